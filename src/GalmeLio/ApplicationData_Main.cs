@@ -11,7 +11,8 @@ namespace GalmeLio
     [Serializable()]
     public partial class ApplicationData : MBRObj
     {
-
-        
+        public ApplicationData(object parent) : base(parent)
+        {
+        }
     }
 }

@@ -8,14 +8,9 @@ using System.IO ;
 using System.Reflection ;
 
 
-using DevExpress.XtraBars ;
-using DevExpress.XtraEditors ;
-using DevExpress.XtraEditors.Controls ;
 using DevExpress.XtraEditors.Repository ;
-using DevExpress.XtraGrid ;
 using DevExpress.XtraGrid.Columns ;
 using DevExpress.XtraGrid.Views.BandedGrid ;
-using DevExpress.XtraGrid.Views.Grid ;
 
 
 namespace GalmeLio

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Microsoft.DirectX.AudioVideoPlayback;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 
 namespace GalmeLio

@@ -169,12 +169,14 @@ namespace GalmeLio
                 catch { };
                 Rectangle aLocatedRectangle = new Rectangle(detectorData.displayedCurveList.locatedRectangle.Left + 1, detectorData.displayedCurveList.locatedRectangle.Top, detectorData.displayedCurveList.locatedRectangle.Width - 2, detectorData.displayedCurveList.locatedRectangle.Height - 1);
                 Rectangle clipRectangle_Left_Top_Width_Height = new Rectangle(e.ClipRectangle.Left, e.ClipRectangle.Top, e.ClipRectangle.Width, e.ClipRectangle.Height);
-                // A false result means painting could not finish. Refresh repaints, and the loop
-                // keeps going until it succeeds.
-                while (!GraphicRelateds.PaintObjects_DisplayedCurveList(null, this, e.Graphics, e.ClipRectangle, detectorData, System.Windows.Forms.Screen.PrimaryScreen.Bounds))
+                // A false result means a range was reset: the list is laid out and painted again,
+                // at most twice more, so a range that stays empty cannot hold the paint.
+                for (int tries = 0; tries < 3; tries++)
                 {
-                    this.Refresh();
-                };
+                    if (GraphicRelateds.PaintObjects_DisplayedCurveList(null, this, e.Graphics, e.ClipRectangle, detectorData, System.Windows.Forms.Screen.PrimaryScreen.Bounds)) break;
+                    GraphicRelateds.ReArrangeLayOut_DisplayedCurveList(null, this, null, ClientRectangle, detectorData);
+                    haveToReArrangeLayOut.Reset();
+                }
             }
             catch (OverflowException)
             {

@@ -4,15 +4,9 @@ using System.IO;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using GalmeLio.CIE;
 
 using System.Runtime.Serialization;
 
-using DevExpress.Utils;
-using DevExpress.XtraEditors;
-using DevExpress.XtraBars;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraEditors.Repository;
 
 namespace GalmeLio
 {
@@ -580,7 +574,7 @@ namespace GalmeLio
 
 			this.pRCS = new PRCS(this);
 			this.bG_CaliPixelPos_s = new IndexedFloatValueList(this);
-			if(deviceType == Device.enum_Type.MP9403)
+			if(deviceType == Device.enum_Type.MP9403 || deviceType == Device.enum_Type.OTO_Visible_1)
 			{
 				this.bG_CaliPixelPos_s.Add( new IndexedFloatValue(bG_CaliPixelPos_s, 200));
 				this.bG_CaliPixelPos_s.Add( new IndexedFloatValue(bG_CaliPixelPos_s, 1600));
@@ -2152,7 +2146,7 @@ namespace GalmeLio
 		{
 			DetectorDataList detectorDataList_parent
 					= (DetectorDataList)Get_ParentObject("DetectorDataList");
-			if(detectorDataList_parent.axisUnit == DetectorDataList.enum_AxisUnit.WaveLengthAsXAxisUnit)
+			if(detectorDataList_parent.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
 			{
 				for( int i = 0 ; i < this.detectorPointList.Count ; i++)
 				{

@@ -62,6 +62,9 @@ namespace GalmeLio
 		{
 			AvailableDevices,
 			DataSavedInFile,
+			// The devices found at start: they measure, and their settings may be changed.
+			Experiment_Measurement = AvailableDevices,
+			Collecting = AvailableDevices,
 		}
 		
 

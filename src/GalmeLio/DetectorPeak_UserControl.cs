@@ -4,11 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraBars;
 
 namespace GalmeLio
 {

@@ -5,11 +5,6 @@ using System.Runtime.Serialization;
 using System.IO;
 
 using DevExpress.Data;
-using DevExpress.Data.Filtering;
-using DevExpress.Data.Selection;
-using DevExpress.XtraEditors.DXErrorProvider;
-using DevExpress.Utils;
-using DevExpress.XtraEditors;
 using System.Windows.Forms;
 
 namespace GalmeLio

@@ -5,7 +5,6 @@ using System.IO;
 using System.ComponentModel;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
-using DevExpress.XtraEditors;
 
 namespace GalmeLio
 {

@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Drawing ;
-using DevExpress.XtraGrid.Views.Grid;
 using System.Windows.Forms;
 using System.ComponentModel.Design.Serialization;
 using System.Runtime.Serialization;
 using DevExpress.XtraEditors;
-using DevExpress.XtraBars;
 
 namespace GalmeLio
 {
@@ -40,6 +38,8 @@ namespace GalmeLio
         {
             Generic = 0,
             Compared = 1,
+            // A curve of one of the list's own detectors, as Update_displayedCurveList makes them.
+            DetectorData = Generic,
         };
 
         // The following is for displaying.
@@ -106,10 +106,18 @@ namespace GalmeLio
 
         public float maximum;
         public float minimum;
+        // The response range an automatic range always covers, the default displayed range.
+        public float minimum_DaqDefault = 0;
+        public float maximum_DaqDefault = 100;
+        // Set when the layout or the ranges change, so peak outlines are laid out again.
+        public bool haveToFillGraphPathOfPeaks = true;
 
         private DisplayedCurveList ownerList;
         private MainForm mainForm;
 
+        public DisplayedCurve(object parent) : base(parent)
+        {
+        }
 
         public void OnRecordChanged()
         {
@@ -570,7 +578,7 @@ namespace GalmeLio
         {
             DetectorDataList m_detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
-            if (m_detectorDataList[IndexInList].purposes == DetectorDataList.enum_detectorPurposes.Signals)
+            if (m_detectorDataList[IndexInList].purposes == DetectorData.enum_Purposes.Generic)
             {
                 AxisColor = m_detectorDataList[IndexInList].device.curveColor;
             }
@@ -1096,7 +1104,7 @@ namespace GalmeLio
             MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
             DisplayedCurveList displayedCurveList = (DisplayedCurveList)Get_ParentObject("DisplayedCurveList");
             DetectorDataList detectorDataList = (DetectorDataList)mainDetectorData.Get_ParentObject("DetectorDataList");
-            if (detectorDataList[IndexInList].purposes == DetectorDataList.enum_detectorPurposes.Signals)
+            if (detectorDataList[IndexInList].purposes == DetectorData.enum_Purposes.Generic)
             {
                 AxisColor = detectorDataList[IndexInList].device.curveColor;
             }
@@ -1643,25 +1651,25 @@ namespace GalmeLio
         public bool SetData_vScrollBar()
         {
             // The scroll value is the negated begin, so that moving the thumb upward raises the
-            // range. If begin falls outside minimum..maximum, the range is shifted in and false is
-            // returned without setting Value.
-            vScrollBar.Maximum = (int)(maximum);
-            vScrollBar.Minimum = (int)(minimum);
+            // range; the bar therefore runs from -maximum to -minimum. If begin falls outside
+            // minimum..maximum, the range is shifted in and false is returned without setting Value.
+            vScrollBar.Maximum = -(int)(minimum);
+            vScrollBar.Minimum = -(int)(maximum);
             float difference = displayedEnd - displayedBegin;
             if (difference > (maximum - minimum))
             {
                 difference = maximum - minimum;
             }
             
-            if ((int)displayedBegin < vScrollBar.Minimum)
+            if ((int)displayedBegin < (int)minimum)
             {
-                DisplayedBegin = vScrollBar.Minimum;
+                DisplayedBegin = minimum;
                 DisplayedEnd = displayedBegin + difference;
                 return false;
             }
-            else if ((int)displayedBegin > vScrollBar.Maximum)
+            else if ((int)displayedBegin > (int)maximum)
             {
-                DisplayedBegin = vScrollBar.Maximum;
+                DisplayedBegin = maximum;
                 DisplayedEnd = displayedBegin + difference;
                 return false;
             }

@@ -22,7 +22,9 @@ namespace GalmeLio
 		{
 			Generic,
 			pictureBox_OpenedFormList_Plate_Paint,
-			InitialDisplayedRanges
+			InitialDisplayedRanges,
+			// A full copy of the curves, display flags included.
+			CollectingDataCurves = Generic
 		};
 		public Rectangle locatedRectangle;
 		public Matrix translateMatrix;
@@ -32,6 +34,21 @@ namespace GalmeLio
         public bool timeAxisDisplayed = true;
         public bool remarksDisplayed = false;
 		public Font font = new Font("Arial", 10, FontStyle.Regular);
+
+		public DisplayedCurveList(object parent) : base(parent)
+		{
+			tobeExclusivelyUsed = new Mutex();
+			translateMatrix = new Matrix();
+			displayedTimeAxis = new DisplayedTimeAxis(this);
+		}
+
+		public void SetAll_haveToFillGraphPathOfPeaks()
+		{
+			for (int i = 0; i < Count; i++)
+			{
+				this[i].haveToFillGraphPathOfPeaks = true;
+			}
+		}
         public void CopyFrom(DisplayedCurveList displayedCurveList)
         {
             this.displayedRangeSaved = displayedCurveList.displayedRangeSaved;

@@ -19,10 +19,11 @@ namespace GalmeLio
 		public  Mutex tobeExclusivelyUsed;
 		public PictureBox_DetectorCurve_Tag  pictureBox_DetectorCurve_Tag;  //the display property record in Form MainForm
 		public CIE_PictureBox cIE_PictureBox;
+		public Practice.DetectorCurvePictureBox detectorCurvePictureBox;
 		public   PictureBox pictureBox_Slider;
 		public   	Font pictureBox_Slider_Font;
 
-		public	HScrollBar hScrollBar;
+		public	System.Windows.Forms.HScrollBar hScrollBar;
 		public 	SimpleButton simpleButton_ZoomIn, simpleButton_ZoomOut;
 
 		public Object sourceObject;
@@ -56,6 +57,15 @@ namespace GalmeLio
 		public float minimum;
 
 		public MainForm mainForm;
+
+		public DisplayedTimeAxis(object parent) : base(parent)
+		{
+			tobeExclusivelyUsed = new Mutex();
+			translateMatrix = new Matrix();
+			sourceObjectTypeName = "";
+			axisText = "";
+			mainForm = (MainForm)Get_ParentObject("MainForm");
+		}
 
 		public void OnRecordChanged()
 		{
@@ -822,7 +832,7 @@ namespace GalmeLio
 			{
 				this.mainForm.barStaticItem_PixelIndex.Caption = "Sensor Pixel Index: " + value.ToString();
 			}
-			else if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.MillisecondsAsXAxisUnit)
+			else if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
 			{
 				this.mainForm.barStaticItem_PixelIndex.Caption = "WaveLength: " + value.ToString();
 			}

@@ -9,6 +9,8 @@ namespace GalmeLio
 	public class GenericListForMultiSelectionForm : System.Windows.Forms.Form
 	{
 		public MainForm mainForm = null;
+		public Practice.SampleRunForm sampleRunForm = null;
+		public int focusedRowHandle = -1;
 
 		private DevExpress.XtraEditors.SimpleButton simpleButton_Cancel;
 		public DevExpress.XtraEditors.SimpleButton simpleButton_OK;
@@ -184,13 +186,27 @@ namespace GalmeLio
 				gridView_Selection.Columns["Selected"].Caption = "Selected";
 				this.Text = "Selected Intervals";
 			}
+			else if (usage == enum_Usage.DetectorDataList)
+			{
+				gridView_Selection.Columns["IndexInList_1_Based"].VisibleIndex = 0;
+				gridView_Selection.Columns["IndexInList_1_Based"].Width = 40;
+				gridView_Selection.Columns["IndexInList_1_Based"].Caption = "#";
+				gridView_Selection.Columns["IndexInList_1_Based"].Options |= DevExpress.XtraGrid.Columns.ColumnOptions.ReadOnly;
+
+				gridView_Selection.Columns["WaveLengthInTimeScan"].VisibleIndex = 1;
+				gridView_Selection.Columns["WaveLengthInTimeScan"].Width = 160;
+				gridView_Selection.Columns["WaveLengthInTimeScan"].Caption = "WaveLength";
+				gridView_Selection.Columns["WaveLengthInTimeScan"].Options |= DevExpress.XtraGrid.Columns.ColumnOptions.ReadOnly;
+				this.Text = "Select a Channel";
+			}
 		}
-		public enum enum_Usage {SelectDisplayedWaveLengths, SelectDisplayedIntervals};
+		public enum enum_Usage {SelectDisplayedWaveLengths, SelectDisplayedIntervals, DetectorDataList};
 		
 		private void simpleButton_OK_Click(object sender, System.EventArgs e)
 		{
 			// Setting DialogResult closes the modal dialog. With the control box hidden, OK and
 			// Cancel are the only ways to close it.
+			this.focusedRowHandle = gridView_Selection.FocusedRowHandle;
 			this.DialogResult = System.Windows.Forms.DialogResult.OK;	
 		}
 

@@ -3,16 +3,7 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using System.Drawing;
 
-using DevExpress.XtraEditors .Repository ;
-using DevExpress.XtraEditors.Controls ;
-using DevExpress.XtraEditors;
-using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
-using DevExpress.LookAndFeel;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid;
-using  DevExpress.XtraGrid . Views . Grid ; 
-using DevExpress.XtraTab;
 
 using System.Runtime.Serialization.Formatters.Binary;
 

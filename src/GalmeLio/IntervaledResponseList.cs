@@ -6,7 +6,6 @@ using System.Runtime.Serialization.Formatters .Binary ;
 using System.IO;
 
 using DevExpress.Data;
-using DevExpress.XtraGrid;
 
 namespace GalmeLio
 {

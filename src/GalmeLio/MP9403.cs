@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
-using DevExpress.Utils;
 using System.Runtime.InteropServices;
 
 namespace GalmeLio

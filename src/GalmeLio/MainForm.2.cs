@@ -12,16 +12,8 @@ using System.Resources;
 using System.Runtime.Serialization.Formatters.Binary;
 
 
-using DevExpress.XtraGrid;
-using DevExpress.Utils;
-using DevExpress.Data.Filtering;
-using DevExpress.XtraGrid.Columns;
 
-using DevExpress.XtraBars;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraBars.Docking;
 
 
 namespace GalmeLio
@@ -233,18 +225,18 @@ namespace GalmeLio
 
 
 			//3.阀值设置界面
-			pRCS_UserControl = new PRCS_UserControl();
-			this.pRCS_UserControl.Location = new System.Drawing.Point(0, 0);
-			this.pRCS_UserControl.Size = new System.Drawing.Size(dockPanel_PRCS.ClientSize.Width, dockPanel_PRCS.ClientSize.Height);
+			noiseLevels_PRCS_UserControl = new NoiseLevels_PRCS_UserControl();
+			this.noiseLevels_PRCS_UserControl.Location = new System.Drawing.Point(0, 0);
+			this.noiseLevels_PRCS_UserControl.Size = new System.Drawing.Size(dockPanel_PRCS.ClientSize.Width, dockPanel_PRCS.ClientSize.Height);
 			
-			this.pRCS_UserControl.Name = "PRCS_UserControl";
-			this.pRCS_UserControl.dockPanel = dockPanel_PRCS;
-			this.pRCS_UserControl.detectorData = CurDetectorData;
-			this.pRCS_UserControl.mainForm = this;
+			this.noiseLevels_PRCS_UserControl.Name = "PRCS_UserControl";
+			this.noiseLevels_PRCS_UserControl.dockPanel = dockPanel_PRCS;
+			this.noiseLevels_PRCS_UserControl.detectorData = CurDetectorData;
+			this.noiseLevels_PRCS_UserControl.mainForm = this;
 			
 
-			this.dockPanel_PRCS.SizeChanged += new System.EventHandler(this.pRCS_UserControl.On_SizeChanged_DockPanel);
-			this.dockPanel_PRCS.Controls.Add(this.pRCS_UserControl);	
+			this.dockPanel_PRCS.SizeChanged += new System.EventHandler(this.noiseLevels_PRCS_UserControl.On_SizeChanged_DockPanel);
+			this.dockPanel_PRCS.Controls.Add(this.noiseLevels_PRCS_UserControl);	
 			//---------------------------------
 
 

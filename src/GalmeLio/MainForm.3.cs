@@ -4,8 +4,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Security;
 
-using Microsoft .DirectX;
-using Microsoft .DirectX.Direct3D;
 
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -14,14 +12,6 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.IO.Ports;
 
-using DevExpress.Skins;
-using DevExpress.LookAndFeel;
-using DevExpress.Utils;
-using DevExpress.XtraBars;
-using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
 
 
 namespace GalmeLio
@@ -160,9 +150,6 @@ namespace GalmeLio
 						rawData_UserControl .DO_Load_gridControl_RawData ();
 						rawData_UserControl .gridControl_RawData .RefreshDataSource ();
                         
-						pRCS_UserControl .detectorData =CurDetectorData ;
-						pRCS_UserControl .pRCS =CurDetectorData .pRCS ;
-
 						noiseLevels_PRCS_UserControl .detectorData =CurDetectorData ;
 						noiseLevels_PRCS_UserControl .pRCS =CurDetectorData .pRCS ;
 						noiseLevels_PRCS_UserControl .UpdateControls ();
@@ -228,7 +215,6 @@ namespace GalmeLio
 		public void SetAllDockPanel_Visible()
 		{
 			rawData_UserControl.Visible =true ;
-			pRCS_UserControl .Visible =true ;
 			noiseLevels_PRCS_UserControl.Visible =true;
 			detectorPeak_UserControl .Visible =true ;
 			if (curApplication ==enum_Applications.Intensity_Blank )

@@ -11,12 +11,7 @@ using System.Runtime;
 using System.Diagnostics;
 
 
-using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Docking;
 
 
 namespace GalmeLio
@@ -109,7 +104,6 @@ namespace GalmeLio
         public void ContinuousScan()
         {
             rawData_UserControl.Visible = false;
-            pRCS_UserControl.Visible = false;
             noiseLevels_PRCS_UserControl.Visible = false;
             detectorPeak_UserControl.Visible = false;
             if ((int)curApplication == (int)enum_Applications.Intensity_Blank)
@@ -163,7 +157,6 @@ namespace GalmeLio
 
             barButtonItem_SingleScan.Caption = "Stop Single Scan";
             rawData_UserControl.Visible = false;
-            pRCS_UserControl.Visible = false;
             noiseLevels_PRCS_UserControl.Visible = false;
             detectorPeak_UserControl.Visible = false;
 

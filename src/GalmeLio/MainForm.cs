@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 
-using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using Microsoft.DirectX.AudioVideoPlayback;
 
@@ -150,13 +149,6 @@ namespace GalmeLio
 		public DevExpress.XtraBars.BarStaticItem barStaticItem_OnOffLine;
 		private DevExpress.XtraBars.BarButtonItem barButtonItem_PixelToWaveLengthMapping;
 		private DevExpress.XtraBars.BarButtonItem barButtonItem1;
-		/// <summary>
-		/// Returns printDialog, which stays null until something assigns it.
-		/// </summary>
-		public System.Windows.Forms.PrintDialog PrintDialog
-		{
-			get { return printDialog; }
-		}
 
 		private DevExpress.XtraEditors.Repository.RepositoryItemComboBox repositoryItemComboBox3;
 
@@ -191,7 +183,7 @@ namespace GalmeLio
 		{
 			try
 			{
-				System.Drawing.Image loadImage = System.Drawing.Image.FromFile(fileName);
+				System.Drawing.Image loadImage = System.Drawing.Image.FromFile(fileName.Replace('\\', Path.DirectorySeparatorChar));
 				return loadImage;
 			}
 			catch(System.Exception ex)
@@ -516,7 +508,7 @@ namespace GalmeLio
 
 		public DetectorCurve_UserControl detectorCurve_UserControl = null;
 		public RawData_UserControl rawData_UserControl = null;
-		public PRCS_UserControl pRCS_UserControl = null;
+		public NoiseLevels_PRCS_UserControl pRCS_UserControl = null;
 		public NoiseLevels_PRCS_UserControl noiseLevels_PRCS_UserControl = null;
 
 		
@@ -622,7 +614,6 @@ namespace GalmeLio
 		public Update_SensorValueCaption_Delegate update_SensorValueCaption_Delegate = null;
 
 		public string CurDetectorDataList_FilePathName = "";
-		public System.Windows.Forms.PrintDialog printDialog = null;
 
 
 		public System.Threading.Mutex toUsingToPrinting = new System.Threading.Mutex();

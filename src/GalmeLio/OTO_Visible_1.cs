@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using DevExpress.Data;
 using System.Windows.Forms;
 using System.Text;
 
@@ -93,7 +92,7 @@ namespace GalmeLio
 			: base(parent)
 		{
 			// Properties
-			this.type = enum_Type.MP9403;
+			this.type = enum_Type.OTO_Visible_1;
 
 			this.pixelForOneFrame = OTO_Visible_1_PixelForOneFrame;
 			this.resolution = 2048;

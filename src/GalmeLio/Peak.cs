@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Microsoft.DirectX;
 using Microsoft.DirectX.AudioVideoPlayback;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.Serialization;

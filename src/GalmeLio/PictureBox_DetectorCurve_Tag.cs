@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Threading;
-using Microsoft.DirectX;
 
 
 namespace GalmeLio
@@ -192,16 +191,16 @@ namespace GalmeLio
 					detectorData.displayedCurveList.locatedRectangle.Height-1);
 
 				Rectangle       clip_Rect = new Rectangle(e.ClipRectangle.Left,e.ClipRectangle.Top,e.ClipRectangle.Width,e.ClipRectangle.Height);
-				// Painting is repeated until PaintObjects_DisplayedCurveList reports success,
-				// refreshing the box between tries; if it never succeeds this loop does not end.
-				while(true)
+				// A failed paint has reset a range: the list is laid out and painted again, at most
+				// twice more, so a range that stays empty cannot hold the paint.
+				for(int tries = 0; tries < 3; tries++)
 				{
 					if(GraphicRelateds.PaintObjects_DisplayedCurveList(null,this,e.Graphics,e.ClipRectangle,detectorData, Screen.PrimaryScreen.Bounds))
 					{
 						break;
 					}
-					pictureBox_DetectorCurve.Refresh();
-										
+					GraphicRelateds.ReArrangeLayOut_DisplayedCurveList(null,this,null,this.pictureBox_DetectorCurve.ClientRectangle,detectorData);
+					haveToReArrangeLayOut.Reset();
 				}
 	
 				//*****************************************************************************//

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
-using DevExpress.Data;
 using System.Media;
 
 namespace GalmeLio

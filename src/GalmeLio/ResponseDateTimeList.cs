@@ -5,7 +5,6 @@ using System.Runtime.Serialization.Formatters .Binary ;
 using System.IO;
 
 using DevExpress.Data;
-using DevExpress.XtraGrid;
 
 namespace GalmeLio
 {

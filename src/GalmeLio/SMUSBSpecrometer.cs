@@ -18,6 +18,17 @@ namespace GalmeLio
     {
         static public int SMUSBSpecrometer_PixelForOneFrame = 1501;
 
+        /// <summary>
+        /// Return codes of SDUSBTrigger: 0 is success (OpenDevice takes any other value as a
+        /// failure); the two warnings still deliver a valid scan.
+        /// </summary>
+        public enum enum_SMUSBSpecrometer
+        {
+            answer_Success = 0,
+            answer_WarningBufferFull = 1,
+            answer_WarningITMinimum = 2
+        }
+
         public SMUSBSpecrometer(Object parent)
             : base(parent)
         {

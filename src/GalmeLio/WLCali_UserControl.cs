@@ -4,7 +4,6 @@ namespace GalmeLio
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-    using DevExpress.XtraBars.Docking;
 
 	public class WLCali_UserControl : System.Windows.Forms.UserControl
 	{

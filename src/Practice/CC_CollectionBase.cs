@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using GalmeLio;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Drawing.Printing;
 using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
-using DevExpress.Utils;
 using GalmeLio;
 using Practice;
 

@@ -4,14 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Drawing.Printing;
-using DevExpress.Utils;
-using DevExpress.XtraEditors;
-using DevExpress.XtraBars;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraPrinting;
 using Practice;
 
 namespace Practice

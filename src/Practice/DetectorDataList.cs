@@ -4,6 +4,7 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Threading;
 using System.IO;
+using GalmeLio;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -5,9 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraBars;
+using GalmeLio;
 
 namespace Practice
 {
@@ -336,7 +334,7 @@ namespace Practice
           , exportStr
           );
       else if(fileFormat == GenericIOs.enum_FileFormats.Excel)
-        GenericIOs.WriteExcelCell(excelWorksheet, 0, excelRowCounter, exportStr);
+        Auto_Intervaled_Export_Form.WriteExcelCell(excelWorksheet, 0, excelRowCounter, exportStr);
 
       exportStr = "SampleName: " + parentSampleRun.fileName; 
       exportStr = exportStr + "(WaveLength = " + ((int)waveLengthInTimeScan).ToString() + ")"; 
@@ -346,7 +344,7 @@ namespace Practice
           , exportStr
           );
       else if(fileFormat == GenericIOs.enum_FileFormats.Excel)
-        GenericIOs.WriteExcelCell(excelWorksheet, 0, excelRowCounter, exportStr);
+        Auto_Intervaled_Export_Form.WriteExcelCell(excelWorksheet, 0, excelRowCounter, exportStr);
 
       exportStr = ""; 
       excelRowCounter ++;
@@ -355,7 +353,7 @@ namespace Practice
           , exportStr
           );
       else if(fileFormat == GenericIOs.enum_FileFormats.Excel)
-        GenericIOs.WriteExcelCell(excelWorksheet, 0, excelRowCounter, exportStr);
+        Auto_Intervaled_Export_Form.WriteExcelCell(excelWorksheet, 0, excelRowCounter, exportStr);
 
       if(fileFormat == GenericIOs.enum_FileFormats.TEXT)
       {
@@ -371,8 +369,8 @@ namespace Practice
         for(int i = 0; i < detectorPointList.Count; i ++ )
         {
           excelRowCounter ++;
-          GenericIOs.WriteExcelCell(excelWorksheet, 0, excelRowCounter, System.Convert.ToString(Math.Round(detectorPointList[i].Time, 3)));
-          GenericIOs.WriteExcelCell(excelWorksheet, 1, excelRowCounter, System.Convert.ToString(Math.Round(detectorPointList[i].Response, 4)));
+          Auto_Intervaled_Export_Form.WriteExcelCell(excelWorksheet, 0, excelRowCounter, System.Convert.ToString(Math.Round(detectorPointList[i].Time, 3)));
+          Auto_Intervaled_Export_Form.WriteExcelCell(excelWorksheet, 1, excelRowCounter, System.Convert.ToString(Math.Round(detectorPointList[i].Response, 4)));
         }
       }
 
@@ -401,6 +399,7 @@ namespace Practice
       {
         DisplayedCurve displayedCurve = new DisplayedCurve(displayedCurveList);
         displayedCurve.axisText = "count(s)(波長: " + ((int)(detectorDataList[i].waveLengthInTimeScan)).ToString() + ")";
+        displayedCurve.sourceObjectTypeName = this.GetType().Name;
         displayedCurve.sourceIndex = i;
         if(i == 0)
           displayedCurve.AxisColor = Color.Black;

@@ -4,20 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters;
 using DevExpress.XtraBars;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraPrinting;
 using System.Threading;
-using DevExpress.XtraBars.Docking;
 using System.Runtime.Serialization.Formatters.Binary;
-using MathLib;
-using System.Printing;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.IO;
-using GenericUI_Library;
 using GalmeLio;
 
 namespace Practice
@@ -556,7 +547,7 @@ namespace Practice
                 dr = MessageBox.Show(this, "檔案已變更, 是否儲存 ?", "儲存檔案", MessageBoxButtons.YesNoCancel);
                 if (dr == DialogResult.Yes)
                 {
-                    Stream stream = new FileStream(sampleRun.name, FileMode.Create, FileAccess.Write, FileShare.Read);
+                    Stream stream = new FileStream(sampleRun.fileName, FileMode.Create, FileAccess.Write, FileShare.Read);
                     Do_Save(stream);
                     stream.Close();
                 }
@@ -593,6 +584,7 @@ namespace Practice
                     curDetectorData = sampleRun.detectorDataList[detectorData_Device_IndexInList];
 
                     detectorCurve_UC.detectorCurve_DPB.detectorData = curDetectorData;
+                    curDetectorData.displayedCurveList.displayedTimeAxis.detectorCurvePictureBox = detectorCurve_UC.detectorCurve_DPB;
 
 
                     this.Text = "時間掃描: " + openFileDialog.FileName;
@@ -673,10 +665,10 @@ namespace Practice
                 stream = saveFileDialog.OpenFile();
                 if (stream != null)
                 {
-                    sampleRun.name = saveFileDialog.FileName;
+                    sampleRun.fileName = saveFileDialog.FileName;
 
                     Do_Save(stream);
-                    sampleRun.name = saveFileDialog.FileName;
+                    sampleRun.fileName = saveFileDialog.FileName;
 
 
                     this.Text = "時間掃描: " + sampleRun.fileName;
@@ -807,7 +799,7 @@ namespace Practice
                 saveFileDialog_forExportTxtFile.Dispose();
                 return;
             }
-            singleCurve.ExportRawData_Txt(saveFileDialog_forExportTxtFile.FileName, GenericIOs.enum_FileFormats.ASCII);
+            singleCurve.ExportRawData_Txt(saveFileDialog_forExportTxtFile.FileName, GenericIOs.enum_FileFormats.TEXT);
             System.Diagnostics.Process.Start(saveFileDialog_forExportTxtFile.FileName);
             saveFileDialog_forExportTxtFile.Dispose();
         }
@@ -828,6 +820,7 @@ namespace Practice
 
         private void SampleRunForm_Closed(object sender, System.EventArgs e)
         {
+            if (mainForm.sampleRunForm == this) mainForm.sampleRunForm = null;
         }
 
         //use Win32
