@@ -407,7 +407,7 @@ namespace GalmeLio {
 			comboBoxEdit_FitPeakFunction.Properties.Items.Add(PRCS.enum_FitPeakFunction.GaussAmp.ToString());
 			comboBoxEdit_FitPeakFunction.Properties.Items.Add(PRCS.enum_FitPeakFunction.Lorentz.ToString());
 			comboBoxEdit_FitPeakFunction.Properties.Items.Add(PRCS.enum_FitPeakFunction.NotFit.ToString());
-			comboBoxEdit_FitPeakFunction.EditValue = pRCS.fitPeakFunction;
+			comboBoxEdit_FitPeakFunction.EditValue = pRCS.fitPeakFunction.ToString();
 			// smoothEnable
 			checkBox_SmoothEnable.Checked = pRCS.smoothEnable;
 		}
