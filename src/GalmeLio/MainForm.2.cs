@@ -14,6 +14,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 
 using DevExpress.XtraEditors.Repository;
+using PRCS_UserControl = GalmeLio.NoiseLevels_PRCS_UserControl;
 
 
 namespace GalmeLio
@@ -225,18 +226,19 @@ namespace GalmeLio
 
 
 			//3.阀值设置界面
-			noiseLevels_PRCS_UserControl = new NoiseLevels_PRCS_UserControl();
-			this.noiseLevels_PRCS_UserControl.Location = new System.Drawing.Point(0, 0);
-			this.noiseLevels_PRCS_UserControl.Size = new System.Drawing.Size(dockPanel_PRCS.ClientSize.Width, dockPanel_PRCS.ClientSize.Height);
+			pRCS_UserControl = new PRCS_UserControl();
+			noiseLevels_PRCS_UserControl = pRCS_UserControl;
+			this.pRCS_UserControl.Location = new System.Drawing.Point(0, 0);
+			this.pRCS_UserControl.Size = new System.Drawing.Size(dockPanel_PRCS.ClientSize.Width, dockPanel_PRCS.ClientSize.Height);
 			
-			this.noiseLevels_PRCS_UserControl.Name = "PRCS_UserControl";
-			this.noiseLevels_PRCS_UserControl.dockPanel = dockPanel_PRCS;
-			this.noiseLevels_PRCS_UserControl.detectorData = CurDetectorData;
-			this.noiseLevels_PRCS_UserControl.mainForm = this;
+			this.pRCS_UserControl.Name = "PRCS_UserControl";
+			this.pRCS_UserControl.dockPanel = dockPanel_PRCS;
+			this.pRCS_UserControl.detectorData = CurDetectorData;
+			this.pRCS_UserControl.mainForm = this;
 			
 
-			this.dockPanel_PRCS.SizeChanged += new System.EventHandler(this.noiseLevels_PRCS_UserControl.On_SizeChanged_DockPanel);
-			this.dockPanel_PRCS.Controls.Add(this.noiseLevels_PRCS_UserControl);	
+			this.dockPanel_PRCS.SizeChanged += new System.EventHandler(this.pRCS_UserControl.On_SizeChanged_DockPanel);
+			this.dockPanel_PRCS.Controls.Add(this.pRCS_UserControl);	
 			//---------------------------------
 
 
@@ -572,7 +574,9 @@ namespace GalmeLio
                 return;
             }
 
-            CurDetectorData.device.Do_Peak_SearchAndFitting();
+            // The device belongs to the entry in availableDevices; the peaks are searched in the
+            // current data, whose pRCS the Peak filters panel edits.
+            CurDetectorData.UpdatePeakIdentification();
             detectorCurve_UserControl.UpdateUsedDetectorData();
 
             detectorPeak_UserControl.gridControl_DetectorPeak.RefreshDataSource();

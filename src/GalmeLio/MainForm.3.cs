@@ -150,6 +150,9 @@ namespace GalmeLio
 						rawData_UserControl .DO_Load_gridControl_RawData ();
 						rawData_UserControl .gridControl_RawData .RefreshDataSource ();
                         
+						pRCS_UserControl .detectorData =CurDetectorData ;
+						pRCS_UserControl .pRCS =CurDetectorData .pRCS ;
+
 						noiseLevels_PRCS_UserControl .detectorData =CurDetectorData ;
 						noiseLevels_PRCS_UserControl .pRCS =CurDetectorData .pRCS ;
 						noiseLevels_PRCS_UserControl .UpdateControls ();
@@ -178,7 +181,8 @@ namespace GalmeLio
 
 		public void UpdateDetectorCurve_UserControl()
 		{
-			if (!CurDetectorDataList .isNotAskedToStop .WaitOne (0,true) )
+			// Held only while a run winds down: the stop flag stays reset after a Single Scan.
+			if (CurDetectorDataList .startToRun != null && !CurDetectorDataList .isNotAskedToStop .WaitOne (0,true) )
 			{
 				return;
 			}
@@ -215,6 +219,7 @@ namespace GalmeLio
 		public void SetAllDockPanel_Visible()
 		{
 			rawData_UserControl.Visible =true ;
+			pRCS_UserControl .Visible =true ;
 			noiseLevels_PRCS_UserControl.Visible =true;
 			detectorPeak_UserControl .Visible =true ;
 			if (curApplication ==enum_Applications.Intensity_Blank )

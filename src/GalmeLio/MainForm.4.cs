@@ -104,6 +104,7 @@ namespace GalmeLio
         public void ContinuousScan()
         {
             rawData_UserControl.Visible = false;
+            pRCS_UserControl.Visible = false;
             noiseLevels_PRCS_UserControl.Visible = false;
             detectorPeak_UserControl.Visible = false;
             if ((int)curApplication == (int)enum_Applications.Intensity_Blank)
@@ -157,6 +158,7 @@ namespace GalmeLio
 
             barButtonItem_SingleScan.Caption = "Stop Single Scan";
             rawData_UserControl.Visible = false;
+            pRCS_UserControl.Visible = false;
             noiseLevels_PRCS_UserControl.Visible = false;
             detectorPeak_UserControl.Visible = false;
 
@@ -490,6 +492,8 @@ namespace GalmeLio
         private void barCheckItem_ContinuousRawDataExportedToSameFile_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             continuousRawDataExportedToSameFile = !continuousRawDataExportedToSameFile;
+            // The scans write Spectrum_RawData_Channel_N.txt into this folder.
+            Directory.CreateDirectory(systemDirectory + @"\ExportedRawDataFiles_TXT");
             barCheckItem_ContinuousRawDataExportedToSameFile.Checked = continuousRawDataExportedToSameFile;
         }
 
