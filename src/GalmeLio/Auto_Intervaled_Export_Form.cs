@@ -550,7 +550,7 @@ namespace GalmeLio
 			Update_acquisitionParameters_ToolBar() ;
 			//
 			//
-			int	startingTopBar_Y = 56 ;
+			int	startingTopBar_Y = barDockControlTop.Height ;
 			//
 			gridControl__Auto_Intervaled_Export.Size = new Size( base.ClientSize.Width, base.ClientSize.Height - startingTopBar_Y - hScrollBar_Auto_Intervaled_Export.Height ) ;
             gridControl__Auto_Intervaled_Export.Location = new Point( 0, startingTopBar_Y ) ;
@@ -938,9 +938,9 @@ namespace GalmeLio
                 {
                     //
                     RetriveFrom_AllSelected();
-                    // A wavelength choice changes only the rows, so a data refresh is enough. The
-                    // interval handler rebuilds the bands because the set of intervals changes.
-                    gridControl__Auto_Intervaled_Export.RefreshDataSource();
+                    // The new list starts at the first interval again, so the band captions are
+                    // rebuilt with it.
+                    DO_Load_gridControl__Auto_Intervaled_Export();
                     //
                 }
                 //

@@ -735,7 +735,9 @@ namespace GalmeLio
 			// A hand-written number scanner. A number starts on a sign, a dot or a digit. It ends
 			// on any other character, on a second sign or a second dot, or on a sign after the
 			// dot. 'E' or 'e' after a main part switches to the exponent part. A lone ".", "+" or
-			// "-" is discarded instead of being parsed.
+			// "-" is discarded instead of being parsed. The line end added here ends a number at
+			// the end of the file too.
+			text += "\n";
 			int index_Char = 0;
 			enum_RawDataTextParsingStatus status = enum_RawDataTextParsingStatus.None;
 			string st_Char = "";

@@ -317,7 +317,7 @@ namespace GalmeLio
 		{
 			// Peak search and fitting runs synchronously on the UI thread before the grid layout
 			// is refreshed.
-			this.detectorData.device.Do_Peak_SearchAndFitting();
+			this.detectorData.UpdatePeakIdentification();
 			this.DO_Load_gridControl_DetectorPeak();
 		}
 

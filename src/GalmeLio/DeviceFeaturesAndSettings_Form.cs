@@ -381,9 +381,9 @@ namespace GalmeLio
 
             this.wLCali_UserControl = new WLCali_UserControl();
             this.wLCali_UserControl.Location = new System.Drawing.Point(0, 0);
-            this.wLCali_UserControl.Size = new System.Drawing.Size(dockPanel_BG_CaliPixelPos.ClientRectangle.Width, dockPanel_BG_CaliPixelPos.ClientRectangle.Height);
+            this.wLCali_UserControl.Size = new System.Drawing.Size(dockPanel_WLCali.ClientRectangle.Width, dockPanel_WLCali.ClientRectangle.Height);
             this.wLCali_UserControl.Name = "DeviceFeatures_UserControl";
-            this.wLCali_UserControl.dockPanel = this.dockPanel_BG_CaliPixelPos;
+            this.wLCali_UserControl.dockPanel = this.dockPanel_WLCali;
             this.wLCali_UserControl.detectorDataList = this.detectorDataList;
             this.wLCali_UserControl.detectorData = this.detectorData;
             this.wLCali_UserControl.mainForm = mainForm;
@@ -434,7 +434,8 @@ namespace GalmeLio
         private void DeviceFeaturesAndSettings_Form_SizeChanged(object sender, System.EventArgs e)
         {
             // Resizes the tab container built in Load. The single fill panel tracks the form's
-            // client area.
+            // client area. Mono sizes the window once before Load has built the panels.
+            if (this.dockPanel_DeviceFeatures == null) return;
             this.dockPanel_DeviceFeatures.ParentPanel.Size = new System.Drawing.Size(ClientSize.Width, ClientSize.Height);
         }
 
@@ -449,6 +450,9 @@ namespace GalmeLio
             {
                 this.deviceFeatures_UserControl.detectorData = this.detectorData;
                 this.deviceFeatures_UserControl.UpdateUsedDetectorData();
+
+                this.wLCali_UserControl.detectorData = this.detectorData;
+                this.wLCali_UserControl.UpdateUsedDetectorData();
 
                 this.bG_CaliPixelPos_UserControl.detectorData = this.detectorData;
                 this.bG_CaliPixelPos_UserControl.UpdateUsedDetectorData();
@@ -467,7 +471,7 @@ namespace GalmeLio
             // Returns early while the panels are not yet built, for example during Load.
             if (this.bG_CaliPixelPos_UserControl == null) return;
 
-            if (System.Windows.Forms.MessageBox.Show("Will you save changed settings ?", "confirm changes", MessageBoxButtons.YesNo) == DialogResult.OK)
+            if (System.Windows.Forms.MessageBox.Show("Will you save changed settings ?", "confirm changes", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 this.CheckToStoreParameters("barEditItem_Channel_EditValueChanged");
             }

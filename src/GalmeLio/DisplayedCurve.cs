@@ -115,8 +115,12 @@ namespace GalmeLio
         private DisplayedCurveList ownerList;
         private MainForm mainForm;
 
+        // A new curve is shown with its axis: the lists that make curves (Update_displayedCurveList,
+        // the time scan's) only set what differs.
         public DisplayedCurve(object parent) : base(parent)
         {
+            curveDisplayed = true;
+            axisDisplayed = true;
         }
 
         public void OnRecordChanged()
@@ -769,9 +773,8 @@ namespace GalmeLio
                         // drawn. myRegion1 gathers the area of every drawn label.
                         if (myRegion1.IsEmpty(gf))
                         {
-                            gf.DrawString(str, validFont2, myBrush_Pen,
-                            strRectangle,
-                            new StringFormat(StringFormatFlags.DirectionVertical));
+                            GraphicRelateds.DrawString_Vertical(gf, str, validFont2, myBrush_Pen,
+                            strRectangle);
                             myRegion1 = myRegion2;
                             displayedCount++;
                             // If the same text repeats, rounding has made two ticks alike, which
@@ -802,9 +805,8 @@ namespace GalmeLio
                             myRegion2.Intersect(myRegion1);
                             if (myRegion2.IsEmpty(gf))
                             {
-                                gf.DrawString(str, validFont2, myBrush_Pen,
-                                strRectangle,
-                                new StringFormat(StringFormatFlags.DirectionVertical));
+                                GraphicRelateds.DrawString_Vertical(gf, str, validFont2, myBrush_Pen,
+                                strRectangle);
                                 myRegion1.Union(new Region(strRectangle1));
                                 displayedCount++;
                                 if (str == strSaved)
@@ -886,9 +888,8 @@ namespace GalmeLio
                 myRect.Height / 2 - sizef.Width / 2,
                 sizef.Height, sizef.Width);
 
-            gf.DrawString(str, validFont, myBrush_Pen,
-                strRectangle2,
-                new StringFormat(StringFormatFlags.DirectionVertical));
+            GraphicRelateds.DrawString_Vertical(gf, str, validFont, myBrush_Pen,
+                strRectangle2);
 
             gf.Clip = myRegion;
             gf.Transform = myMatrix;
@@ -961,11 +962,10 @@ namespace GalmeLio
                 lv_pointedValue1 = (float)(System.Math.Round(lv_pointedValue, power10));
                 if (!collectingData)
                 {
-                    gf.DrawString(lv_pointedValue1.ToString(),
+                    GraphicRelateds.DrawString_Vertical(gf, lv_pointedValue1.ToString(),
                         pictureBox_Slider_Font,
                         myBrush,
-                        rect,
-                        new StringFormat(StringFormatFlags.DirectionVertical));
+                        rect);
                 }
 
                 float pointedSensorValue = lv_pointedValue1;
@@ -1308,10 +1308,11 @@ namespace GalmeLio
                             progressingForm.Text = "Retrieve CIExy Bitmap Data  .....";
                             progressingForm.UpdateProgressingControls(1f);
                             bm_cIE1931_GAMUT = new Bitmap(displayedCurveList.locatedRectangle.Width, displayedCurveList.locatedRectangle.Height, gf);
-                            for (int px = displayedCurveList.locatedRectangle.Left; px <= displayedCurveList.locatedRectangle.Right; px++)
+                            // The outline path, the mapping and the bitmap all use the curve area's own coordinates.
+                            for (int px = 0; px < displayedCurveList.locatedRectangle.Width; px++)
                             {
-                                progressingForm.UpdateProgressingControls(px - displayedCurveList.locatedRectangle.Left);
-                                for (int py = displayedCurveList.locatedRectangle.Top; py <= displayedCurveList.locatedRectangle.Bottom; py++)
+                                progressingForm.UpdateProgressingControls(px);
+                                for (int py = 0; py < displayedCurveList.locatedRectangle.Height; py++)
                                 {
                                     Point pos = new Point(px, py);
                                     if (gp_cIE1931_GAMUT.IsVisible(pos))
@@ -1332,7 +1333,7 @@ namespace GalmeLio
                                         else if (cIEz > cIEx && cIEz > cIEy)
                                             mAtrix = (255 / cIEz);
 
-                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb((int)(cIEx * mAtrix), (int)(cIEy * mAtrix), (int)(cIEz * mAtrix));
+                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(cIEx * mAtrix)), Math.Max(0, (int)(cIEy * mAtrix)), Math.Max(0, (int)(cIEz * mAtrix)));
                                         bm_cIE1931_GAMUT.SetPixel(px, py, new_c);
                                     }
                                 }
@@ -1417,30 +1418,26 @@ namespace GalmeLio
                             gp_cIE1976_GAMUT.AddLine(p4.X, p4.Y, p5.X, p5.Y);
                         }
 
-                        PointF p6 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(cIE_PictureBox.detectorData_Spectrum.CIEx), GetMappedDisplayedValue(cIE_PictureBox.detectorData_Spectrum.CIEy));
+                        PointF p6 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(cIE_PictureBox.detectorData_Spectrum.CIEu), GetMappedDisplayedValue(cIE_PictureBox.detectorData_Spectrum.CIEv));
                         PointF p7 = new PointF(p6.X + 2, p6.Y + 2);
                         gf.DrawLine(pen_Red, p6.X, p6.Y, p7.X, p7.Y);
 
+                        // The Planckian locus in u',v' (each pair: u', v').
                         PairedFloatValue ct1 = null;
                         PairedFloatValue ct2 = null;
-                        PairedFloatValue e1 = null;
-                        PairedFloatValue e2 = null;
-                        for (int i = 0; i < mainForm.cIE.cIE1931_CT_Std_CIEx.Count; i++)
+                        for (int i = 0; i < mainForm.cIE.cIE1976_CT_Std_CIEuv.Count; i++)
                         {
-                            ct1 = mainForm.cIE.cIE1931_CT_Std_CIEx[i];
-                            e1 = mainForm.cIE.cIE1931_CT_Std_CIEy[i];
+                            ct1 = mainForm.cIE.cIE1976_CT_Std_CIEuv[i];
                             if (ct2 == null)
                             {
                                 ct2 = ct1;
-                                e2 = e1;
                             }
                             else
                             {
-                                PointF p1 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(ct2.floatValue_2), GetMappedDisplayedValue(e2.floatValue_2));
-                                PointF p2 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(ct1.floatValue_2), GetMappedDisplayedValue(e1.floatValue_2));
+                                PointF p1 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(ct2.floatValue_1), GetMappedDisplayedValue(ct2.floatValue_2));
+                                PointF p2 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(ct1.floatValue_1), GetMappedDisplayedValue(ct1.floatValue_2));
                                 gf.DrawLine(pen_White, p1.X, p1.Y, p2.X, p2.Y);
                                 ct2 = ct1;
-                                e2 = e1;
                             }
                         }
                         
@@ -1453,10 +1450,10 @@ namespace GalmeLio
                             progressingForm.Text = "Retrieve CIEuv Bitmap Data  .....";
                             progressingForm.UpdateProgressingControls(1f);
                             bm_cIE1976_GAMUT = new Bitmap(displayedCurveList.locatedRectangle.Width, displayedCurveList.locatedRectangle.Height, gf);
-                            for (int px = displayedCurveList.locatedRectangle.Left; px <= displayedCurveList.locatedRectangle.Right; px++)
+                            for (int px = 0; px < displayedCurveList.locatedRectangle.Width; px++)
                             {
-                                progressingForm.UpdateProgressingControls(px - displayedCurveList.locatedRectangle.Left);
-                                for (int py = displayedCurveList.locatedRectangle.Top; py <= displayedCurveList.locatedRectangle.Bottom; py++)
+                                progressingForm.UpdateProgressingControls(px);
+                                for (int py = 0; py < displayedCurveList.locatedRectangle.Height; py++)
                                 {
                                     Point pos = new Point(px, py);
                                     if (gp_cIE1976_GAMUT.IsVisible(pos))
@@ -1476,7 +1473,8 @@ namespace GalmeLio
                                         else if (r1 > r && r1 > g)
                                             mAtrix = (255 / r1);
 
-                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb((int)(r * mAtrix), (int)(g * mAtrix), (int)(r1 * mAtrix));
+                                        // Pixels on the locus's edge may round to a component just below zero.
+                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(r * mAtrix)), Math.Max(0, (int)(g * mAtrix)), Math.Max(0, (int)(r1 * mAtrix)));
                                         bm_cIE1976_GAMUT.SetPixel(px, py, new_c);
                                     }
                                 }

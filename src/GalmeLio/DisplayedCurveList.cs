@@ -40,6 +40,11 @@ namespace GalmeLio
 			tobeExclusivelyUsed = new Mutex();
 			translateMatrix = new Matrix();
 			displayedTimeAxis = new DisplayedTimeAxis(this);
+			// Axes, labels and the CIE locus are drawn in black: the chart takes the program's
+			// back colour.
+			MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
+			if (mainForm != null)
+				backColor = mainForm.backColor;
 		}
 
 		public void SetAll_haveToFillGraphPathOfPeaks()

@@ -1027,7 +1027,10 @@ namespace GalmeLio
 				this.hScrollBar.LargeChange = (int)(delta/3);
 
 			}
-			this.hScrollBar.LargeChange =1;
+			else
+			{
+				this.hScrollBar.LargeChange =1;
+			}
 			
 			return true;
 		}

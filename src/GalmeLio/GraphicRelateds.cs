@@ -415,6 +415,21 @@ namespace GalmeLio
 			return painted;
 		}
 
+		/// <summary>
+		/// Text read top to bottom in layoutRectangle, as StringFormatFlags.DirectionVertical lays
+		/// it out: turned a quarter clockwise with its top at the rectangle's right side. Drawn
+		/// through a rotated transform, whose placement all GDI+ implementations share, unlike the
+		/// vertical format's.
+		/// </summary>
+		public static void DrawString_Vertical(Graphics gf, string text, Font font, Brush brush, RectangleF layoutRectangle)
+		{
+			Matrix savedTransform = gf.Transform;
+			gf.TranslateTransform(layoutRectangle.Right, layoutRectangle.Top);
+			gf.RotateTransform(90);
+			gf.DrawString(text, font, brush, new RectangleF(0, 0, layoutRectangle.Height, layoutRectangle.Width));
+			gf.Transform = savedTransform;
+		}
+
 		private static void FillRectangle(Graphics gf, Rectangle rectangle, Color color)
 		{
 			if (rectangle.Width <= 0 || rectangle.Height <= 0)
@@ -455,7 +470,6 @@ namespace GalmeLio
 				return;
 			double step = GetTickStep(span, length);
 			int digits = Math.Max(0, Math.Min(10, -(int)Math.Floor(Math.Log10(step))));
-			StringFormat verticalFormat = new StringFormat(StringFormatFlags.DirectionVertical);
 			Pen pen = new Pen(color, 1);
 			SolidBrush brush = new SolidBrush(color);
 			int axisX = axisLocatedLeft ? strip.Right - 1 : strip.Left;
@@ -484,7 +498,7 @@ namespace GalmeLio
 					float tickEnd = axisLocatedLeft ? axisX - 5 : axisX + 5;
 					gf.DrawLine(pen, axisX, y, tickEnd, y);
 					float labelX = axisLocatedLeft ? tickEnd - 1 - size.Height : tickEnd + 1;
-					gf.DrawString(label, font, brush, new RectangleF(labelX, y - size.Width / 2, size.Height, size.Width), verticalFormat);
+					DrawString_Vertical(gf, label, font, brush, new RectangleF(labelX, y - size.Width / 2, size.Height, size.Width));
 				}
 			}
 
@@ -496,7 +510,7 @@ namespace GalmeLio
 			else
 			{
 				float textX = axisLocatedLeft ? strip.Left + 2 : strip.Right - 2 - textSize.Height;
-				gf.DrawString(text, font, brush, new RectangleF(textX, strip.Top + strip.Height / 2 - textSize.Width / 2, textSize.Height, textSize.Width), verticalFormat);
+				DrawString_Vertical(gf, text, font, brush, new RectangleF(textX, strip.Top + strip.Height / 2 - textSize.Width / 2, textSize.Height, textSize.Width));
 			}
 		}
 		#endregion Painting
@@ -596,8 +610,10 @@ namespace GalmeLio
 			using (Graphics gf = pictureBox_Slider.CreateGraphics())
 			{
 				gf.DrawRectangle(Pens.Black, rect);
-				StringFormat format = vertical ? new StringFormat(StringFormatFlags.DirectionVertical) : new StringFormat();
-				gf.DrawString(text, font, Brushes.Black, rect, format);
+				if (vertical)
+					DrawString_Vertical(gf, text, font, Brushes.Black, rect);
+				else
+					gf.DrawString(text, font, Brushes.Black, rect);
 			}
 		}
 		#endregion Position tips

@@ -499,8 +499,6 @@ namespace GalmeLio
 			new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem_TimScan),
 			new DevExpress.XtraBars.LinkPersistInfo(this.barSubItem_BackGroundSpectrum),
 			new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem_Auto_Intervaled_Export),
-			new DevExpress.XtraBars.LinkPersistInfo(this.barCheckItem_ByScanIntervals),
-			new DevExpress.XtraBars.LinkPersistInfo(this.barCheckItem_ByTimeIntervals),
 			new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem_DeviceFeaturesAndSettings_System)});
 			this.barSubItem_Acquisition.Name = "barSubItem_Acquisition";
 			// 
@@ -960,7 +958,6 @@ namespace GalmeLio
 			this.Controls.Add(this.barDockControlBottom);
 			this.Controls.Add(this.barDockControlTop);
 			this.Name = "MainForm";
-			this.Text = "MainForm";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.MainForm_Closing);
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.MainForm_Closing_1);
 			this.SizeChanged += new System.EventHandler(this.MainForm_SizeChanged);

@@ -264,6 +264,7 @@ namespace GalmeLio
 				peak.standardWaveLength = peak_Src.standardWaveLength;
 				peakList_WLCali.Add(peak);
 			}
+			gridControl_WLCali.DataSource = peakList_WLCali;
 		}
 
 		private void barButtonItem_Add_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)

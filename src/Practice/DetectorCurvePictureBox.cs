@@ -339,6 +339,7 @@ namespace Practice
 				// zoom.
 				if(selectRectangle.Width>10 && selectRectangle.Height>10)
 				{
+					this.detectorDataList.useDynamicRangesWhenCollectingData.Reset();
 					GraphicRelateds.UpdateDisplayedDataRanges(this, selectRectangle);
 					this.haveToReArrangeLayOut.Set();
 					this.Refresh();
@@ -368,6 +369,7 @@ namespace Practice
 			{
 				rolee=2;
 			}
+			this.detectorDataList.useDynamicRangesWhenCollectingData.Reset();
 			GraphicRelateds.ExpandDisplayedDataRanges_Vertically(this, rolee);
 			this.detectorData.displayedCurveList.SetAll_haveToFillGraphPathOfPeaks();
 			this.haveToReArrangeLayOut.Set();
@@ -435,6 +437,18 @@ namespace Practice
 			if(detectorDataList[0].detectorPointList.Count==0) 
 			{
 				detectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+				return ;
+			}
+
+			// Until the user zooms, the ranges follow the data: points outside them lay the whole chart out again.
+			if(detectorDataList.useDynamicRangesWhenCollectingData.WaitOne(0,true) && this.detectorData.IsDisplayedResponseRangesExpanded(null))
+			{
+				this.detectorData.InitialDisplayedRanges(null);
+				this.have_beginvalue_Latest=false;
+				this.beginvalue_Latest=-1;
+				this.haveToReArrangeLayOut.Set();
+				detectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+				this.Refresh();
 				return ;
 			}
 

@@ -261,7 +261,7 @@ namespace Practice
             this.isNotAskedToStop.Set();
 
             SampleRunForm sampleRunForm = this.sampleRun.sampleRunForm;
-            sampleRunForm.detectorCurve_UC.detectorCurve_DPB.Refresh();
+            sampleRunForm.detectorCurve_UC.detectorCurve_DPB.BeginInvoke(sampleRunForm.detectorCurve_UC.detectorCurve_DPB.update_DPB_Delegate, -1, -1);
 
             GalmeLio.DetectorDataList detectorDataList_Device = (GalmeLio.DetectorDataList)this.detectorData_Device.Get_ParentObject("DetectorDataList");
 
@@ -310,7 +310,7 @@ namespace Practice
                     sampleRunForm.BeginInvoke(sampleRunForm.status_barStaticItemCaptionChange_Delegate, "正在接收偵檢器訊號");
                     sampleRunForm.detectorCurve_UC.detectorCurve_DPB.haveToReArrangeLayOut.Set();
                     this.InitialDisplayedRanges();
-                    sampleRunForm.detectorCurve_UC.detectorCurve_DPB.Refresh();
+                    sampleRunForm.detectorCurve_UC.detectorCurve_DPB.BeginInvoke(sampleRunForm.detectorCurve_UC.detectorCurve_DPB.update_DPB_Delegate, -1, -1);
 
                     this.sampleRun.isInWaitingState = false;
                 }
@@ -346,6 +346,7 @@ namespace Practice
 
             }
 
+            this.runTimeTimer.Stop();
             this.sampleRun.timeRun = (float)(DateTime.Now - this.dateTimeRun).TotalMinutes;
 
             if (this.sampleRun.isInWaitingState)
@@ -359,6 +360,7 @@ namespace Practice
             stream.Close();
             this.tobeExclusivelyUsed.ReleaseMutex();
             this.isNotAskedToStop.Set();
+            sampleRunForm.detectorCurve_UC.detectorCurve_DPB.BeginInvoke(sampleRunForm.detectorCurve_UC.detectorCurve_DPB.update_DPB_Delegate, nDataToStartToUpdateDPB, this[0].detectorPointList.Count - 1);
             this.startToRun = null;
             sampleRunForm.BeginInvoke(sampleRunForm.status_barStaticItemCaptionChange_Delegate, "Ready");
         }

@@ -55,6 +55,8 @@ namespace Practice
 			timeRun = (float)formatter.Deserialize(stream);
 			detectorDataList.samplingRateInTimeScan = (int)formatter.Deserialize(stream);
 			detectorDataList.DeSerialize(stream, formatter);
+			// The file holds no value ranges of the curves: they are made again as for new settings.
+			detectorDataList.Update_displayedCurveList();
 			this.MemberModified = false;
 			return true;
 		}

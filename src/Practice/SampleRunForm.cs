@@ -99,6 +99,7 @@ namespace Practice
             // detectorCurve的資料都在detectorDataList中, 所以只要一個detectorCurve就可以控制所有curve,
             sampleRun.detectorDataList.detectorData_Device = mainForm.CurDetectorDataList[detectorData_Device_IndexInList];
             curDetectorData = sampleRun.detectorDataList[detectorData_Device_IndexInList];
+            sampleRun.MemberModified = false; // nothing to save in a new run
         }
 
 
@@ -800,7 +801,14 @@ namespace Practice
                 return;
             }
             singleCurve.ExportRawData_Txt(saveFileDialog_forExportTxtFile.FileName, GenericIOs.enum_FileFormats.TEXT);
-            System.Diagnostics.Process.Start(saveFileDialog_forExportTxtFile.FileName);
+            try
+            {
+                System.Diagnostics.Process.Start(saveFileDialog_forExportTxtFile.FileName);
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // No program opens text files here: the file is written all the same.
+            }
             saveFileDialog_forExportTxtFile.Dispose();
         }
 

@@ -256,6 +256,29 @@ namespace DevExpress.XtraBars.Docking
 			}
 		}
 
+		// A panel docked on a side takes no more room than the docked controls around it leave.
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			Control parent = Parent;
+			if (parent != null && Dock != DockStyle.None && Dock != DockStyle.Fill)
+			{
+				Size room = parent.DisplayRectangle.Size;
+				for (int i = parent.Controls.GetChildIndex(this) + 1; i < parent.Controls.Count; i++)
+				{
+					Control outer = parent.Controls[i];
+					if (outer.Dock == DockStyle.Top || outer.Dock == DockStyle.Bottom)
+						room.Height -= outer.Height;
+					else if (outer.Dock == DockStyle.Left || outer.Dock == DockStyle.Right)
+						room.Width -= outer.Width;
+				}
+				if ((Dock == DockStyle.Top || Dock == DockStyle.Bottom) && height > room.Height)
+					height = Math.Max(0, room.Height);
+				if ((Dock == DockStyle.Left || Dock == DockStyle.Right) && width > room.Width)
+					width = Math.Max(0, room.Width);
+			}
+			base.SetBoundsCore(x, y, width, height, specified);
+		}
+
 		private string TabCaption()
 		{
 			return tabText.Length > 0 ? tabText : Text;

@@ -177,7 +177,7 @@ namespace DevExpress.XtraBars
 			if (dockControls.Count == 0)
 			{
 				for (int i = 0; i < 4; i++)
-					dockControls.Add(new BarDockControl());
+					dockControls.list.Add(new BarDockControl());
 			}
 			DockStyle[] sides = { DockStyle.Top, DockStyle.Bottom, DockStyle.Left, DockStyle.Right };
 			for (int i = 0; i < dockControls.Count; i++)
@@ -282,7 +282,7 @@ namespace DevExpress.XtraBars
 	public class BarDockControls : IEnumerable
 	{
 		private readonly BarManager manager;
-		private readonly List<BarDockControl> list = new List<BarDockControl>();
+		internal readonly List<BarDockControl> list = new List<BarDockControl>();
 
 		internal BarDockControls(BarManager manager)
 		{
@@ -999,7 +999,9 @@ namespace DevExpress.XtraBars
 				editor.Leave += delegate { CommitText(editor); };
 			}
 			editor.MouseDown += Editor_MouseDown;
-			editor.Size = new Size(link.width > 0 ? link.width : 100, editor.Height);
+			int width = link.width > 0 ? link.width : 100;
+			editor.Size = new Size(width, editor.Height);
+			editor.MinimumSize = new Size(width, 0);
 			ToolStripControlHost view = new ToolStripControlHost(editor);
 			view.AutoSize = false;
 			view.Size = new Size(editor.Width, editor.Height);

@@ -60,7 +60,12 @@ namespace DevExpress.XtraGrid
 			grid.CellValidating += Grid_CellValidating;
 			grid.CellClick += Grid_CellClick;
 			grid.CurrentCellDirtyStateChanged += Grid_CurrentCellDirtyStateChanged;
-			grid.DataError += delegate (object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
+			grid.DataError += delegate (object sender, DataGridViewDataErrorEventArgs e)
+			{
+				e.ThrowException = false;
+				if (e.RowIndex >= 0 && e.RowIndex < grid.RowCount && e.Exception != null)
+					grid.Rows[e.RowIndex].ErrorText = e.Exception.Message;
+			};
 			grid.Scroll += delegate
 			{
 				HideComboEditor();
@@ -198,6 +203,8 @@ namespace DevExpress.XtraGrid
 			base.OnHandleCreated(e);
 			if (layoutDirty)
 				ApplyLayout();
+			else
+				RefreshRows();
 		}
 
 		private static Type ItemTypeOf(IList list)

@@ -7,11 +7,12 @@
  * counts (pPeak), and answers 0; a failed read answers 3.
  * The colour functions compute from the last frame, with the CIE 1931 2 degree tables read from
  * CIE/CIE1931Observer_X2.txt, _Y2.txt, _Z2.txt in the current folder ("wavelength value" lines):
- * CIE1931xy; TC (CCT by McCamy's formula); LpLdLL (peak from 380 to 780 nm, peak above 780 nm, and the
- * visible peak's half width); LC (centroid wavelength: mode 1 weighted by the photopic curve, mode 2 of
+ * CIE1931xy; TC (CCT by McCamy's formula); LpLdLL (peak from 380 to 780 nm, peak above 780 nm, dominant
+ * wavelength and the visible peak's half width); Purity (excitation purity, %); LC (centroid wavelength: mode 1 weighted by the photopic curve, mode 2 of
  * the counts themselves); Lx (683 x sum of y-bar x counts x step, the counts taken as W/m2/nm).
- * The dominant wavelength (Ld), Purity and CRI are not computed: they give 0. A colour function with no
- * frame or no tables answers 1.
+ * Dominant wavelength and purity are taken from the equal-energy white point (1/3, 1/3); for purples the
+ * complementary wavelength is given, negative. CRI is not computed (it needs the test colour samples'
+ * reflectances, which are not here): it gives 0. A colour function with no frame or no tables answers 1.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -194,10 +195,52 @@ int TC(double *pCCT)
 	return 0;
 }
 
-/* Visible peak (380-780 nm), infrared peak (above 780 nm), dominant wavelength (0) and the visible peak's half width. */
+/* The ray from the white point through the colour meets the spectral locus (the tables' chromaticities
+ * in wavelength order) at the dominant wavelength; when it meets the purple line joining the locus's ends,
+ * the opposite ray gives the complementary wavelength, returned negative. Purity is the distance from the
+ * white point to the colour over that to the locus (or purple line), in %. */
+static int Dominant(double *pLd, double *pPurity)
+{
+	double X, Y, Z, lx[CIE_ROWS], ly[CIE_ROWS];
+	const double w = 1.0 / 3;
+	*pLd = 0;
+	*pPurity = 0;
+	if (!Tristimulus(&X, &Y, &Z)) return 0;
+	double dx = X / (X + Y + Z) - w, dy = Y / (X + Y + Z) - w;
+	if (dx == 0 && dy == 0) return 1;
+	for (int i = 0; i < cieRows; i++)
+	{
+		double sum = cieX[i] + cieY[i] + cieZ[i];
+		lx[i] = sum > 0 ? cieX[i] / sum : w;
+		ly[i] = sum > 0 ? cieY[i] / sum : w;
+	}
+	for (int pass = 0; pass < 2; pass++)
+	{
+		double sign = pass == 0 ? 1 : -1;
+		for (int i = 0; i < cieRows; i++)
+		{
+			/* segment i -> i + 1 of the locus; the last one is the purple line back to the first point */
+			int j = i + 1 < cieRows ? i + 1 : 0;
+			double ex = lx[j] - lx[i], ey = ly[j] - ly[i], rx = lx[i] - w, ry = ly[i] - w;
+			double denom = sign * (dy * ex - dx * ey);
+			if (denom == 0) continue;
+			double t = (ry * ex - rx * ey) / denom;
+			double s = sign * (dx * ry - dy * rx) / denom;
+			if (t <= 0 || s < 0 || s > 1) continue;
+			if (pass == 0) *pPurity = 100 / t;
+			if (j == 0) continue;
+			*pLd = sign * (cieWaveLengths[i] + s * (cieWaveLengths[j] - cieWaveLengths[i]));
+			return 1;
+		}
+	}
+	return 1;
+}
+
+/* Visible peak (380-780 nm), infrared peak (above 780 nm), dominant wavelength and the visible peak's half width. */
 int LpLdLL(double *pLpV, double *pLpIR, double *pLd, double *pLL)
 {
 	int peak = -1, peakIR = -1;
+	double purity;
 	if (pixelCount < 2) return 1;
 	for (int i = 0; i < pixelCount; i++)
 	{
@@ -206,7 +249,7 @@ int LpLdLL(double *pLpV, double *pLpIR, double *pLd, double *pLL)
 	}
 	*pLpV = peak < 0 ? 0 : waveLengths[peak];
 	*pLpIR = peakIR < 0 ? 0 : waveLengths[peakIR];
-	*pLd = 0;
+	Dominant(pLd, &purity);
 	*pLL = 0;
 	if (peak < 0) return 0;
 	double half = counts[peak] / 2;
@@ -249,11 +292,10 @@ int LC(int nMode, double *pLC)
 	return 0;
 }
 
-/* Not computed by this stand-in. */
 int Purity(double *pPurity)
 {
-	*pPurity = 0;
-	return 0;
+	double ld;
+	return Dominant(&ld, pPurity) ? 0 : 1;
 }
 
 /* Not computed by this stand-in; the caller's reference covers one value. */

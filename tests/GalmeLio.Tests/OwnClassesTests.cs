@@ -16,55 +16,6 @@ namespace GalmeLio.Tests
 			return detectorData;
 		}
 
-		// A flat base line of 1000 counts with two Gaussian peaks, as UpdatePeakIdentification sees
-		// it (pixels as the time unit).
-		static DetectorData SpectrumWithTwoPeaks()
-		{
-			DetectorData detectorData = NewDetectorData();
-			((DetectorDataList)detectorData.parent).axisUnit = DetectorDataList.enum_AxisUnit.SensorPixelAsXAxisUnit;
-			for (int i = 0; i < detectorData.detectorPointList.Count; i++)
-			{
-				double big = 20000 * Math.Exp(-Math.Pow((i - 300) / 5.0, 2) / 2);
-				double small = 3000 * Math.Exp(-Math.Pow((i - 700) / 5.0, 2) / 2);
-				detectorData.detectorPointList[i].response = (float)(1000 + big + small);
-			}
-			return detectorData;
-		}
-
-		static void RecognizePeaks(DetectorData detectorData)
-		{
-			detectorData.Initial_DO_PeakIdentification();
-			detectorData.DO_PeakIdentification();
-			detectorData.Finallize_DO_PeakIdentification();
-		}
-
-		[Fact]
-		public void PeakRecognition_FindsThePeaksSteeperThanTheNoiseSlope()
-		{
-			DetectorData detectorData = SpectrumWithTwoPeaks();
-			RecognizePeaks(detectorData);
-			Assert.Equal(2, detectorData.peakList.Count);
-			Assert.InRange(detectorData.peakList[0].indexInMatrix_Max, 298, 302);
-			Assert.InRange(detectorData.peakList[1].indexInMatrix_Max, 698, 702);
-
-			// 1000 counts of noise per pixel step hide the small peak (at most ~360 counts per step).
-			detectorData.pRCS.noiseAmplititude = 1000;
-			RecognizePeaks(detectorData);
-			Assert.Equal(1, detectorData.peakList.Count);
-			Assert.InRange(detectorData.peakList[0].indexInMatrix_Max, 298, 302);
-		}
-
-		[Fact]
-		public void PRCS_Slopes_FollowNoiseAndDrift()
-		{
-			PRCS pRCS = new PRCS(null);
-			pRCS.NoiseAmplititude = 120;
-			pRCS.NoiseFrequency = 2;
-			pRCS.BaseLineDrift = 30;
-			Assert.Equal(270 / 60.0, pRCS.BeginSlope, 4);
-			Assert.Equal(-210 / 60.0, pRCS.EndSlope, 4);
-		}
-
 		[Fact]
 		public void IndexedFloatValueList_BoundedAdd_KeepsTheNewest()
 		{

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
 using Practice;
 using Xunit;
 
@@ -25,6 +27,112 @@ namespace GalmeLio.Tests
 		static void AddPoint(Practice.DetectorData detectorData, float time, float response)
 		{
 			detectorData.detectorPointList.Add(new Practice.DetectorPoint(detectorData.detectorPointList, time, response));
+		}
+
+		static void Invoke(object target, string handler)
+		{
+			target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Invoke(target, new object[] { null, null });
+		}
+
+		static void WaitFor(Func<bool> done, double seconds)
+		{
+			DateTime deadline = DateTime.Now.AddSeconds(seconds);
+			while (!done() && DateTime.Now < deadline)
+			{
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+		}
+
+		// Acquisition > Time Scan, then Run for one second on an SDUSB stand-in whose counts are
+		// 1000 + 10 per nm above 300 nm; the run stops at its run time and saves the .sru.
+		[Fact]
+		public void Run_SamplesTheLiveSpectrumAtTheWavelengths_UntilTheRunTime()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "TimeScanTests_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			string frame = Path.Combine(folder, "frame.txt");
+			using (StreamWriter writer = new StreamWriter(frame))
+			{
+				for (int nm = 300; nm <= 1000; nm++)
+					writer.WriteLine(nm + " " + (1000 + 10 * (nm - 300)));
+			}
+			File.Delete("availableDevices.bin");
+			Environment.SetEnvironmentVariable("SDUSB_FRAME_0", frame);
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+			closer.Interval = 200;
+			closer.Tick += delegate
+			{
+				foreach (Form form in System.Windows.Forms.Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						form.Close();
+						break;
+					}
+				}
+			};
+			closer.Start();
+			MainForm mainForm = new MainForm(new string[0]);
+			try
+			{
+				mainForm.Show();
+				System.Windows.Forms.Application.DoEvents();
+				Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
+				SampleRunForm sampleRunForm = mainForm.sampleRunForm;
+				WaitFor(() => sampleRunForm.loaded.WaitOne(0), 5);
+				SampleRun sampleRun = sampleRunForm.sampleRun;
+				float[] waveLengths = { 500, 550, 620, 700 };
+				for (int i = 0; i < 4; i++)
+					sampleRun.detectorDataList[i].waveLengthInTimeScan = waveLengths[i];
+				sampleRun.detectorDataList.samplingRateInTimeScan = 10;
+				sampleRun.runTime = 1 / 60f;
+				sampleRun.fileName = Path.Combine(folder, "run.sru");
+
+				Invoke(sampleRunForm, "barButtonItem_Run_ItemClick");
+				Assert.NotNull(sampleRun.detectorDataList.startToRun);
+				WaitFor(() => sampleRun.detectorDataList.startToRun == null, 15);
+				Assert.Null(sampleRun.detectorDataList.startToRun);
+
+				SampleRun saved = new SampleRun(null);
+				using (Stream stream = File.OpenRead(sampleRun.fileName))
+					saved.DeSerialize(stream, new BinaryFormatter());
+				Assert.Equal(4, saved.DetectorDataList.Count);
+				for (int i = 0; i < 4; i++)
+				{
+					Practice.DetectorPointList points = saved.DetectorDataList[i].detectorPointList;
+					Assert.Equal(waveLengths[i], saved.DetectorDataList[i].waveLengthInTimeScan);
+					Assert.InRange(points.Count, 3, 11);
+					Assert.Equal(1000 + 10 * (waveLengths[i] - 300), points[points.Count - 1].Response, 1);
+					for (int j = 1; j < points.Count; j++)
+						Assert.True(points[j].Time > points[j - 1].Time);
+					Assert.InRange(points[points.Count - 1].Time, 0.5f / 60, 1 / 60f);
+				}
+				Assert.InRange(saved.timeRun, 1 / 60f, 3 / 60f);
+
+				// The chart's response axes have followed the data.
+				System.Windows.Forms.Application.DoEvents();
+				DisplayedCurveList curves = sampleRunForm.curDetectorData.displayedCurveList;
+				Assert.True(curves[0].DisplayedBegin <= 3000 && curves[3].DisplayedEnd >= 5000);
+
+				// Closing the window gives the scans back to the main window.
+				sampleRunForm.Close();
+				System.Windows.Forms.Application.DoEvents();
+				Assert.Null(mainForm.sampleRunForm);
+				mainForm.barButtonItem_ContinuousScan_ItemClick(null, null);
+				WaitFor(() => mainForm.CurDetectorDataList.startToRun == null, 10);
+				Assert.Null(mainForm.CurDetectorDataList.startToRun);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("SDUSB_FRAME_0", null);
+				mainForm.Close();
+				mainForm.Dispose();
+				closer.Dispose();
+				Directory.Delete(folder, true);
+				File.Delete("availableDevices.bin");
+			}
 		}
 
 		[Fact]
@@ -54,6 +162,8 @@ namespace GalmeLio.Tests
 			Assert.Equal(0.5f, opened.DetectorDataList[1].detectorPointList[1].Time);
 			Assert.Equal(1240f, opened.DetectorDataList[1].detectorPointList[1].Response);
 			Assert.False(opened.MemberModified);
+			opened.DetectorDataList[1].InitialDisplayedRanges(null);
+			Assert.InRange(1240f, opened.DetectorDataList[1].displayedCurveList[1].DisplayedBegin, opened.DetectorDataList[1].displayedCurveList[1].DisplayedEnd);
 			File.Delete(path);
 		}
 
