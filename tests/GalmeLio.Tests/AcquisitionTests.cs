@@ -25,20 +25,7 @@ namespace GalmeLio.Tests
 			File.WriteAllText(frame, "21000");
 			File.Delete("availableDevices.bin");
 			Environment.SetEnvironmentVariable("MP9403_FRAME_0", frame);
-			closer = new System.Windows.Forms.Timer();
-			closer.Interval = 50;
-			closer.Tick += delegate
-			{
-				foreach (Form form in System.Windows.Forms.Application.OpenForms)
-				{
-					if (form.Modal)
-					{
-						form.Close();
-						break;
-					}
-				}
-			};
-			closer.Start();
+			closer = TestHelpers.CloseModalForms(50);
 			mainForm = new MainForm(new string[0]);
 			mainForm.Show();
 			System.Windows.Forms.Application.DoEvents();

@@ -8,11 +8,6 @@ namespace GalmeLio.Tests
 {
 	public class CieTests
 	{
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-		}
-
 		// A spectrum as a scan hands it to CIE: an MP9403 detector without a wavelength
 		// calibration, whose pixel i lies at i nm.
 		static DetectorData Spectrum(Func<double, double> response)
@@ -106,30 +101,17 @@ namespace GalmeLio.Tests
 			File.Delete("availableDevices.bin");
 			File.Delete("powerStandardData.bin");
 			Environment.SetEnvironmentVariable("SDUSB_FRAME_0", frame);
-			Timer closer = new Timer();
-			closer.Interval = 200;
-			closer.Tick += delegate
-			{
-				foreach (Form form in System.Windows.Forms.Application.OpenForms)
-				{
-					if (form.Modal)
-					{
-						form.Close();
-						break;
-					}
-				}
-			};
-			closer.Start();
+			Timer closer = TestHelpers.CloseModalForms(200);
 			MainForm mainForm = new MainForm(new string[0]);
 			try
 			{
 				mainForm.Show();
 				System.Windows.Forms.Application.DoEvents();
 				CIE_UserControl panel = mainForm.cIE_UserControl;
-				((DevExpress.XtraBars.BarEditItem)Field(panel, "barEditItem_Power_Standard_Value")).EditValue = "2";
-				((DevExpress.XtraBars.BarEditItem)Field(panel, "barEditItem_Current_Standard_Value")).EditValue = "0.5";
-				((DevExpress.XtraBars.BarEditItem)Field(panel, "barEditItem_Voltage_Standard_Value")).EditValue = "12";
-				((DevExpress.XtraBars.BarEditItem)Field(panel, "barEditItem_Lm_Standard_Value")).EditValue = "500";
+				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(panel, "barEditItem_Power_Standard_Value")).EditValue = "2";
+				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(panel, "barEditItem_Current_Standard_Value")).EditValue = "0.5";
+				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(panel, "barEditItem_Voltage_Standard_Value")).EditValue = "12";
+				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(panel, "barEditItem_Lm_Standard_Value")).EditValue = "500";
 				Assert.Equal(2.0, mainForm.power_Standard);
 				Assert.Equal(500.0, mainForm.lm_Standard);
 

@@ -8,14 +8,6 @@ namespace GalmeLio.Tests
 {
 	public class StartTests
 	{
-		static object Field(object o, string name)
-		{
-			Type type = o.GetType();
-			while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-				type = type.BaseType;
-			return type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-
 		// The start as Main makes it: the five panels hold their controls, every menu and tool item
 		// that has a handler in MainForm is joined to it, and the devices are written out.
 		[Fact]
@@ -44,7 +36,7 @@ namespace GalmeLio.Tests
 						?? typeof(MainForm).GetMethod(handlerName + "_1", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (!typeof(BarItem).IsAssignableFrom(field.FieldType) || handler == null || handler.GetMethodBody().GetILAsByteArray().Length <= 2)
 						continue;
-					Delegate events = (Delegate)Field(field.GetValue(mainForm), field.FieldType == typeof(BarEditItem) ? "EditValueChanged" : "ItemClick");
+					Delegate events = (Delegate)TestHelpers.Field(field.GetValue(mainForm), field.FieldType == typeof(BarEditItem) ? "EditValueChanged" : "ItemClick");
 					Assert.True(events != null && Array.Exists(events.GetInvocationList(), d => d.Method == handler), field.Name + " is not joined to " + handler.Name);
 					joined++;
 				}

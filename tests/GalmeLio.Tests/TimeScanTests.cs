@@ -60,20 +60,7 @@ namespace GalmeLio.Tests
 			}
 			File.Delete("availableDevices.bin");
 			Environment.SetEnvironmentVariable("SDUSB_FRAME_0", frame);
-			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
-			closer.Interval = 200;
-			closer.Tick += delegate
-			{
-				foreach (Form form in System.Windows.Forms.Application.OpenForms)
-				{
-					if (form.Modal)
-					{
-						form.Close();
-						break;
-					}
-				}
-			};
-			closer.Start();
+			Timer closer = TestHelpers.CloseModalForms(200);
 			MainForm mainForm = new MainForm(new string[0]);
 			try
 			{
