@@ -121,6 +121,7 @@ namespace GalmeLio
         {
             curveDisplayed = true;
             axisDisplayed = true;
+            peakBaseLineDisplayed = true;
         }
 
         public void OnRecordChanged()

@@ -159,6 +159,34 @@ namespace GalmeLio.Tests
 			tag.haveToReArrangeLayOut.Set();
 		}
 
+		// A recognized peak's base line is drawn in red under the curve.
+		[Fact]
+		public void Paint_DrawsTheBaseLinesOfRecognizedPeaks()
+		{
+			DetectorData detectorData = mainForm.CurDetectorData;
+			for (int i = 0; i < detectorData.detectorPointList.Count; i++)
+				detectorData.detectorPointList[i].response = (float)(1000 + 20000 * Math.Exp(-Math.Pow((i - 500) / 8.0, 2)));
+			detectorData.InitialDisplayedRanges(null);
+			detectorData.UpdatePeakIdentification();
+			Assert.Equal(1, detectorData.peakList.Count);
+			Rectangle provided = new Rectangle(0, 0, 600, 400);
+			using (Bitmap bitmap = new Bitmap(provided.Width, provided.Height))
+			using (Graphics gf = Graphics.FromImage(bitmap))
+			{
+				LayOut(detectorData, provided);
+				GraphicRelateds.PaintObjects_DisplayedCurveList(null, tag, gf, provided, detectorData, provided);
+				Rectangle area = detectorData.displayedCurveList.locatedRectangle;
+				int baseLinePixels = 0;
+				for (int y = area.Top; y < area.Bottom; y++)
+					for (int x = area.Left; x < area.Right; x++)
+						if (bitmap.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
+							baseLinePixels++;
+				Assert.True(baseLinePixels > 2);
+			}
+			detectorData.peakList.Clear();
+			tag.haveToReArrangeLayOut.Set();
+		}
+
 		// Transmittion keeps its ranges in -1..105: the scroll bar takes any begin in them.
 		[Fact]
 		public void VScrollBar_TakesEveryBeginOfTheTransmittionRange()
