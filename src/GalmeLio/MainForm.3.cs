@@ -112,6 +112,7 @@ namespace GalmeLio
 				if (barButtonItem_ContinuousScan .Caption =="Continuous Scan" )
 				{
 					barButtonItem_Acquisition_ContinuousScanButton .Glyph =Image_FromFile (systemDirectory +"\\Images\\Start.jpg");
+					barEditItem_Application .Enabled =true ;
 				}
 				else 
 				{
