@@ -801,14 +801,7 @@ namespace Practice
                 return;
             }
             singleCurve.ExportRawData_Txt(saveFileDialog_forExportTxtFile.FileName, GenericIOs.enum_FileFormats.TEXT);
-            try
-            {
-                System.Diagnostics.Process.Start(saveFileDialog_forExportTxtFile.FileName);
-            }
-            catch (System.ComponentModel.Win32Exception)
-            {
-                // No program opens text files here: the file is written all the same.
-            }
+            System.Diagnostics.Process.Start(saveFileDialog_forExportTxtFile.FileName);
             saveFileDialog_forExportTxtFile.Dispose();
         }
 
