@@ -60,6 +60,7 @@ namespace DevExpress.XtraGrid
 			grid.CellValidating += Grid_CellValidating;
 			grid.CellClick += Grid_CellClick;
 			grid.CurrentCellDirtyStateChanged += Grid_CurrentCellDirtyStateChanged;
+			grid.CellContentClick += Grid_CurrentCellDirtyStateChanged;
 			grid.DataError += delegate (object sender, DataGridViewDataErrorEventArgs e)
 			{
 				e.ThrowException = false;
@@ -477,10 +478,10 @@ namespace DevExpress.XtraGrid
 				grid.BeginEdit(true);
 		}
 
-		// A check box writes into its item at once.
+		// A check box writes into its item at once (Mono's grid raises no dirty event for it, only CellContentClick).
 		private void Grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
 		{
-			if (grid.IsCurrentCellDirty && grid.CurrentCell is DataGridViewCheckBoxCell)
+			if (grid.IsCurrentCellInEditMode && grid.CurrentCell is DataGridViewCheckBoxCell)
 				grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
 		}
 
