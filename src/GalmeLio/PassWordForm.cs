@@ -68,7 +68,7 @@ namespace GalmeLio
 			this.simpleButton_OK.Size = new System.Drawing.Size(96, 28);
 			this.simpleButton_OK.TabIndex = 2;
 			this.simpleButton_OK.Text = "OK";
-			this.simpleButton_OK.Click += new System.EventHandler(this.simpleButton_OK_Click);
+			this.simpleButton_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			// 
 			// simpleButton_Cancel
 			// 
@@ -77,10 +77,12 @@ namespace GalmeLio
 			this.simpleButton_Cancel.Size = new System.Drawing.Size(96, 28);
 			this.simpleButton_Cancel.TabIndex = 3;
 			this.simpleButton_Cancel.Text = "Cancel";
-			this.simpleButton_Cancel.Click += new System.EventHandler(this.simpleButton_Cancel_Click);
+			this.simpleButton_Cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			// 
 			// PassWordForm
 			// 
+			this.AcceptButton = this.simpleButton_OK;
+			this.CancelButton = this.simpleButton_Cancel;
 			this.ClientSize = new System.Drawing.Size(328, 108);
 			this.Controls.Add(this.simpleButton_Cancel);
 			this.Controls.Add(this.simpleButton_OK);
@@ -95,16 +97,6 @@ namespace GalmeLio
 			this.Text = "PassWord";
 			((System.ComponentModel.ISupportInitialize)(this.textEdit_PassWord.Properties)).EndInit();
 			this.ResumeLayout(false);
-		}
-
-		private void simpleButton_OK_Click(object sender, System.EventArgs e)
-		{
-			this.DialogResult = System.Windows.Forms.DialogResult.OK;
-		}
-
-		private void simpleButton_Cancel_Click(object sender, System.EventArgs e)
-		{
-			this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 		}
 	}
 }
