@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -143,6 +145,73 @@ namespace GalmeLio.Tests
 
 			Click("barButtonItem_ClearAllCompred_ItemClick");
 			Assert.Equal(count, mainForm.CurDetectorDataList.Count);
+		}
+
+		// Print Graph's page: the header texts above and the curves in the middle of the page.
+		[Fact]
+		public void PrintPage_LaysOutTheHeaderAndTheCurves()
+		{
+			SetResponses(mainForm.CurDetectorData, 500);
+			mainForm.CurDetectorData.InitialDisplayedRanges(null);
+			mainForm.CurDetectorDataList.title = "Lamp Report";
+			Rectangle page = new Rectangle(0, 0, 850, 1100);
+			using (Bitmap bitmap = new Bitmap(page.Width, page.Height))
+			using (Graphics gf = Graphics.FromImage(bitmap))
+			{
+				gf.Clear(Color.White);
+				PrintPageEventArgs e = new PrintPageEventArgs(gf, page, page, new PageSettings());
+				mainForm.toUsingToPrinting.WaitOne(); // as Print Graph takes it; the page gives it back
+				typeof(MainForm).GetMethod("printDocument_PrintPage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mainForm, new object[] { null, e });
+				Func<int, int, int> inked = (top, bottom) =>
+				{
+					int n = 0;
+					for (int y = top; y < bottom; y += 2)
+						for (int x = 0; x < page.Width; x += 2)
+							if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+								n++;
+					return n;
+				};
+				Assert.True(inked(0, 150) > 50);
+				int curvePixels = 0;
+				for (int y = 300; y < 740; y++)
+					for (int x = 0; x < page.Width; x++)
+						if (bitmap.GetPixel(x, y).ToArgb() == mainForm.CurDetectorData.device.curveColor.ToArgb())
+							curvePixels++;
+				Assert.True(curvePixels > 300);
+			}
+			mainForm.detectorCurve_UserControl.pictureBox_DetectorCurve_Tag.haveToReArrangeLayOut.Set();
+		}
+
+		// Started on a spectrum file with a calibration: the file's responses at the given wavelengths.
+		[Fact]
+		public void CommandLineStart_ShowsTheSpectrumWithTheGivenCalibration()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "FilesTests_spectrum.dat");
+			using (FileStream fs = new FileStream(path, FileMode.Create))
+			{
+				BinaryFormatter formatter = new BinaryFormatter();
+				formatter.Serialize(fs, DateTime.Now);
+				formatter.Serialize(fs, 1024);
+				for (int i = 0; i < 1024; i++)
+					formatter.Serialize(fs, (float)(i * 2));
+			}
+			MainForm started = new MainForm(new string[] { "Run1", "Spectrum_FilePathName:" + path, "WLCaliStdList",
+				"100", "350", "300", "450", "500", "550", "700", "650", "900", "750" });
+			try
+			{
+				started.Show();
+				System.Windows.Forms.Application.DoEvents();
+				DetectorPointList points = started.CurDetectorData.detectorPointList;
+				Assert.Equal(20f, points[10].response);
+				Assert.Equal(302.5f, points[4].WaveLength, 2);
+				Assert.Equal(550f, points[499].WaveLength, 2);
+			}
+			finally
+			{
+				started.Close();
+				started.Dispose();
+				File.Delete(path);
+			}
 		}
 	}
 }
