@@ -171,10 +171,37 @@ namespace GalmeLio
 			return created;
 		}
 
-		private static void HideControl(Control control)
+		private static void HideControls(params Control[] controls)
 		{
-			if (control != null)
-				control.Visible = false;
+			foreach (Control control in controls)
+			{
+				if (control != null)
+					control.Visible = false;
+			}
+		}
+
+		private static void AddZoomButtons<T>(ref T zoomIn, ref T zoomOut, EventHandler zoomIn_Click, EventHandler zoomOut_Click, Control host) where T : Control, new()
+		{
+			if (AddControl(ref zoomIn, host))
+			{
+				zoomIn.Text = "+";
+				zoomIn.Click += zoomIn_Click;
+			}
+			if (AddControl(ref zoomOut, host))
+			{
+				zoomOut.Text = "-";
+				zoomOut.Click += zoomOut_Click;
+			}
+		}
+
+		private static void ShowAt(Control zoomIn, Rectangle zoomInBounds, Control scrollBar, Rectangle scrollBarBounds, Control zoomOut, Rectangle zoomOutBounds)
+		{
+			zoomIn.Bounds = zoomInBounds;
+			scrollBar.Bounds = scrollBarBounds;
+			zoomOut.Bounds = zoomOutBounds;
+			zoomIn.Visible = true;
+			scrollBar.Visible = true;
+			zoomOut.Visible = true;
 		}
 
 		private static void AddPositionTips(DisplayedCurveList displayedCurveList, Control host)
@@ -213,59 +240,33 @@ namespace GalmeLio
 				DisplayedCurve displayedCurve = displayedCurveList[i];
 				if (!HasAxisStrip(displayedCurve))
 				{
-					HideControl(displayedCurve.vScrollBar);
-					HideControl(displayedCurve.simpleButton_ZoomIn);
-					HideControl(displayedCurve.simpleButton_ZoomOut);
+					HideControls(displayedCurve.vScrollBar, displayedCurve.simpleButton_ZoomIn, displayedCurve.simpleButton_ZoomOut);
 					continue;
 				}
 				if (AddControl(ref displayedCurve.vScrollBar, host))
 					displayedCurve.vScrollBar.Scroll += new ScrollEventHandler(displayedCurve.vScrollBar_Scroll);
-				if (AddControl(ref displayedCurve.simpleButton_ZoomIn, host))
-				{
-					displayedCurve.simpleButton_ZoomIn.Text = "+";
-					displayedCurve.simpleButton_ZoomIn.Click += new EventHandler(displayedCurve.simpleButton_ZoomIn_Click);
-				}
-				if (AddControl(ref displayedCurve.simpleButton_ZoomOut, host))
-				{
-					displayedCurve.simpleButton_ZoomOut.Text = "-";
-					displayedCurve.simpleButton_ZoomOut.Click += new EventHandler(displayedCurve.simpleButton_ZoomOut_Click);
-				}
+				AddZoomButtons(ref displayedCurve.simpleButton_ZoomIn, ref displayedCurve.simpleButton_ZoomOut,
+					new EventHandler(displayedCurve.simpleButton_ZoomIn_Click), new EventHandler(displayedCurve.simpleButton_ZoomOut_Click), host);
 				int x = (i % 2 == 0) ? displayedCurve.locatedRectangle.Left - size : displayedCurve.locatedRectangle.Right;
-				displayedCurve.simpleButton_ZoomIn.Bounds = new Rectangle(x, area.Top, size, size);
-				displayedCurve.vScrollBar.Bounds = new Rectangle(x, area.Top + size, size, Math.Max(0, area.Height - 2 * size));
-				displayedCurve.simpleButton_ZoomOut.Bounds = new Rectangle(x, area.Bottom - size, size, size);
-				displayedCurve.simpleButton_ZoomIn.Visible = true;
-				displayedCurve.vScrollBar.Visible = true;
-				displayedCurve.simpleButton_ZoomOut.Visible = true;
+				ShowAt(displayedCurve.simpleButton_ZoomIn, new Rectangle(x, area.Top, size, size),
+					displayedCurve.vScrollBar, new Rectangle(x, area.Top + size, size, Math.Max(0, area.Height - 2 * size)),
+					displayedCurve.simpleButton_ZoomOut, new Rectangle(x, area.Bottom - size, size, size));
 			}
 
 			DisplayedTimeAxis displayedTimeAxis = displayedCurveList.displayedTimeAxis;
 			if (!displayedCurveList.timeAxisDisplayed)
 			{
-				HideControl(displayedTimeAxis.hScrollBar);
-				HideControl(displayedTimeAxis.simpleButton_ZoomIn);
-				HideControl(displayedTimeAxis.simpleButton_ZoomOut);
+				HideControls(displayedTimeAxis.hScrollBar, displayedTimeAxis.simpleButton_ZoomIn, displayedTimeAxis.simpleButton_ZoomOut);
 				return;
 			}
 			if (AddControl(ref displayedTimeAxis.hScrollBar, host))
 				displayedTimeAxis.hScrollBar.Scroll += new ScrollEventHandler(displayedTimeAxis.hScrollBar_Scroll);
-			if (AddControl(ref displayedTimeAxis.simpleButton_ZoomIn, host))
-			{
-				displayedTimeAxis.simpleButton_ZoomIn.Text = "+";
-				displayedTimeAxis.simpleButton_ZoomIn.Click += new EventHandler(displayedTimeAxis.simpleButton_ZoomIn_Click);
-			}
-			if (AddControl(ref displayedTimeAxis.simpleButton_ZoomOut, host))
-			{
-				displayedTimeAxis.simpleButton_ZoomOut.Text = "-";
-				displayedTimeAxis.simpleButton_ZoomOut.Click += new EventHandler(displayedTimeAxis.simpleButton_ZoomOut_Click);
-			}
+			AddZoomButtons(ref displayedTimeAxis.simpleButton_ZoomIn, ref displayedTimeAxis.simpleButton_ZoomOut,
+				new EventHandler(displayedTimeAxis.simpleButton_ZoomIn_Click), new EventHandler(displayedTimeAxis.simpleButton_ZoomOut_Click), host);
 			int y = displayedTimeAxis.locatedRectangle.Bottom;
-			displayedTimeAxis.simpleButton_ZoomIn.Bounds = new Rectangle(area.Left, y, size, size);
-			displayedTimeAxis.hScrollBar.Bounds = new Rectangle(area.Left + size, y, Math.Max(0, area.Width - 2 * size), size);
-			displayedTimeAxis.simpleButton_ZoomOut.Bounds = new Rectangle(area.Right - size, y, size, size);
-			displayedTimeAxis.simpleButton_ZoomIn.Visible = true;
-			displayedTimeAxis.hScrollBar.Visible = true;
-			displayedTimeAxis.simpleButton_ZoomOut.Visible = true;
+			ShowAt(displayedTimeAxis.simpleButton_ZoomIn, new Rectangle(area.Left, y, size, size),
+				displayedTimeAxis.hScrollBar, new Rectangle(area.Left + size, y, Math.Max(0, area.Width - 2 * size), size),
+				displayedTimeAxis.simpleButton_ZoomOut, new Rectangle(area.Right - size, y, size, size));
 		}
 		#endregion Layout
 
@@ -519,8 +520,8 @@ namespace GalmeLio
 		private static void HidePositionTips(DisplayedCurveList displayedCurveList)
 		{
 			for (int i = 0; i < displayedCurveList.Count; i++)
-				HideControl(displayedCurveList[i].pictureBox_Slider);
-			HideControl(displayedCurveList.displayedTimeAxis.pictureBox_Slider);
+				HideControls(displayedCurveList[i].pictureBox_Slider);
+			HideControls(displayedCurveList.displayedTimeAxis.pictureBox_Slider);
 		}
 
 		public static void Invisible_PositionTips(DetectorData detectorData)
