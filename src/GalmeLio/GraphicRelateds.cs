@@ -536,6 +536,20 @@ namespace GalmeLio
 				HidePositionTips(detectorData.displayedCurveList);
 		}
 
+		// False, with the tips hidden, when there is no list, nothing is to be shown or point is
+		// outside the curve area.
+		private static bool PositionTipsShown(DisplayedCurveList displayedCurveList, Point point, bool displayed)
+		{
+			if (displayedCurveList == null)
+				return false;
+			if (!displayed || !displayedCurveList.locatedRectangle.Contains(point))
+			{
+				HidePositionTips(displayedCurveList);
+				return false;
+			}
+			return true;
+		}
+
 		/// <summary>
 		/// Shows the values at point in the Y-axis strips (displayedCurveList_or_displayedTimeAxis
 		/// true) or in the X-axis strip (false); outside the curve area, or when displayed is
@@ -543,14 +557,9 @@ namespace GalmeLio
 		/// </summary>
 		public static void Display_PositionTips(DetectorData detectorData, Point point, bool displayed, bool displayedCurveList_or_displayedTimeAxis)
 		{
-			if (detectorData == null || detectorData.displayedCurveList == null)
+			if (detectorData == null || !PositionTipsShown(detectorData.displayedCurveList, point, displayed))
 				return;
 			DisplayedCurveList displayedCurveList = detectorData.displayedCurveList;
-			if (!displayed || !displayedCurveList.locatedRectangle.Contains(point))
-			{
-				HidePositionTips(displayedCurveList);
-				return;
-			}
 			if (displayedCurveList_or_displayedTimeAxis)
 			{
 				for (int i = 0; i < displayedCurveList.Count; i++)
@@ -568,14 +577,9 @@ namespace GalmeLio
 
 		public static void Display_PositionTips(Practice.DetectorData detectorData, Point point, bool displayed, bool displayedCurveList_or_displayedTimeAxis)
 		{
-			if (detectorData == null || detectorData.displayedCurveList == null)
+			if (detectorData == null || !PositionTipsShown(detectorData.displayedCurveList, point, displayed))
 				return;
 			DisplayedCurveList displayedCurveList = detectorData.displayedCurveList;
-			if (!displayed || !displayedCurveList.locatedRectangle.Contains(point))
-			{
-				HidePositionTips(displayedCurveList);
-				return;
-			}
 			if (displayedCurveList_or_displayedTimeAxis)
 			{
 				for (int i = 0; i < displayedCurveList.Count; i++)
