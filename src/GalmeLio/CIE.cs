@@ -128,9 +128,9 @@ namespace GalmeLio
         } //public void ImportObserverData()
         public void Calculate_CIE1931Properties (DetectorData detectorData)
         {
-            // MP9403 data is integrated here from the response curve. SMUSBSpecrometer values are
-            // read from the device instead.
-            if (detectorData.device.type == Device.enum_Type.MP9403)
+            // MP9403 and OTO_Visible_1 data is integrated here from the response curve.
+            // SMUSBSpecrometer values are read from the device instead.
+            if (detectorData.device.type == Device.enum_Type.MP9403 || detectorData.device.type == Device.enum_Type.OTO_Visible_1)
             {
                 float X = 0f;
                 float Y = 0f;

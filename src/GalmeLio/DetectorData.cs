@@ -2297,13 +2297,13 @@ namespace GalmeLio
 			this.cubic_splineDataSet = true;
 		}
 		/// <summary>
-		/// Converts a 1-based pixel to a wavelength. MP9403 uses a piecewise-linear fit through the
-		/// calibration peaks, SMUSBSpecrometer uses the device's per-pixel wavelength table, and
-		/// any other device returns the pixel unchanged.
+		/// Converts a 1-based pixel to a wavelength. MP9403 and OTO_Visible_1 use a piecewise-linear
+		/// fit through the calibration peaks, SMUSBSpecrometer uses the device's per-pixel wavelength
+		/// table, and any other device returns the pixel unchanged.
 		/// </summary>
 		public float GetWaveLengthFromPixel(float indexPixel_OneBased)
 		{	
-			if(device.type == Device.enum_Type.MP9403)
+			if(device.type == Device.enum_Type.MP9403 || device.type == Device.enum_Type.OTO_Visible_1)
 			{
 				if(peakList_WLCali.Count < 5)
 				{
@@ -2368,12 +2368,12 @@ namespace GalmeLio
 		}
 
 		/// <summary>
-		/// Inverse of GetWaveLengthFromPixel. MP9403 inverts the same line segments, and the result
-		/// is truncated to int.
+		/// Inverse of GetWaveLengthFromPixel. MP9403 and OTO_Visible_1 invert the same line segments,
+		/// and the result is truncated to int.
 		/// </summary>
 		public int  GetPixelFromWaveLength(float waveLength)
 		{
-			if(device.type == Device.enum_Type.MP9403)
+			if(device.type == Device.enum_Type.MP9403 || device.type == Device.enum_Type.OTO_Visible_1)
 			{
 			if(peakList_WLCali.Count < 5)
 			{

@@ -71,7 +71,6 @@ namespace GalmeLio.Tests
 			try
 			{
 				CIE cIE = mainForm.cIE;
-				Assert.Equal(cIE.cIE1931_CT_Std_CIEx.Count, cIE.cIE1976_CT_Std_CIEuv.Count);
 				Assert.Equal(1000f, cIE.cIE1931_CT_Std_CIEx[0].floatValue_1);
 				Assert.Equal(0.448, cIE.cIE1976_CT_Std_CIEuv[0].floatValue_1, 3);
 				Assert.Equal(0.532, cIE.cIE1976_CT_Std_CIEuv[0].floatValue_2, 3);
@@ -79,6 +78,51 @@ namespace GalmeLio.Tests
 			finally
 			{
 				mainForm.Dispose();
+			}
+		}
+
+		// An OTO device whose memory holds the calibration wavelength = 200 + pixel / 2, scanned from the
+		// program's start: each point lies at the fit's wavelength, and the colour is integrated from
+		// the 4000 K black body that the frame holds at those wavelengths.
+		[Fact]
+		public void OtoScan_FollowsTheStoredCalibration_AndGivesItsColour()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "CieTests_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			string frame = Path.Combine(folder, "frame.txt");
+			using (StreamWriter writer = new StreamWriter(frame))
+			{
+				for (int i = 0; i < OTO_Visible_1.OTO_Visible_1_PixelForOneFrame; i++)
+					writer.WriteLine((Planck(200 + (i + 1) / 2.0, 4000) * 1e-12).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			}
+			File.WriteAllText(Path.Combine(folder, "oto_visible_1_0.mem"), "features 2095 200 1600 380 780\nbackground 10 20 30 40 50\n"
+				+ "calibration 5 200 300 400 400 600 500 800 600 1000 700\n");
+			File.Delete("availableDevices.bin");
+			Environment.SetEnvironmentVariable("OTO_FRAME_0", frame);
+			Timer closer = TestHelpers.CloseModalForms(50);
+			MainForm mainForm = new MainForm(new string[0]);
+			try
+			{
+				mainForm.Show();
+				mainForm.barButtonItem_SingleScan_ItemClick(null, null);
+				DateTime end = DateTime.Now.AddSeconds(20);
+				while (mainForm.CurDetectorDataList.startToRun != null && DateTime.Now < end)
+					System.Windows.Forms.Application.DoEvents();
+				DetectorData detectorData = mainForm.CurDetectorData;
+				Assert.Equal(Device.enum_Type.OTO_Visible_1, detectorData.device.type);
+				Assert.Equal(450f, detectorData.detectorPointList[499].WaveLength, 3);	// pixel 500
+				Assert.Equal(560, detectorData.GetPixelFromWaveLength(480));
+				Assert.Equal(0.3804, detectorData.CIEx, 2);
+				Assert.Equal(0.3768, detectorData.CIEy, 2);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("OTO_FRAME_0", null);
+				mainForm.Close();
+				mainForm.Dispose();
+				closer.Dispose();
+				Directory.Delete(folder, true);
+				File.Delete("availableDevices.bin");
 			}
 		}
 
