@@ -109,8 +109,6 @@ namespace GalmeLio
         // The response range an automatic range always covers, the default displayed range.
         public float minimum_DaqDefault = 0;
         public float maximum_DaqDefault = 100;
-        // Set when the layout or the ranges change, so peak outlines are laid out again.
-        public bool haveToFillGraphPathOfPeaks = true;
 
         private DisplayedCurveList ownerList;
         private MainForm mainForm;

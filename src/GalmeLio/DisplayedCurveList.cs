@@ -47,12 +47,10 @@ namespace GalmeLio
 				backColor = mainForm.backColor;
 		}
 
+		// The time scan calls this when its layout or ranges change. The curves keep no peak
+		// outlines to lay out again: each paint draws them from the peaks.
 		public void SetAll_haveToFillGraphPathOfPeaks()
 		{
-			for (int i = 0; i < Count; i++)
-			{
-				this[i].haveToFillGraphPathOfPeaks = true;
-			}
 		}
         public void CopyFrom(DisplayedCurveList displayedCurveList)
         {

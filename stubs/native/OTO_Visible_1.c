@@ -140,15 +140,6 @@ static void Save_Memory(OTO_Device *d)
 	fclose(f);
 }
 
-unsigned char OTO_Get_NumDevices(int *numDevice)
-{
-	int count = 0;
-	for (int i = 0; i < DEVICES; i++)
-		if (Frame_Path(i) != NULL) count++;
-	*numDevice = count;
-	return 0;
-}
-
 unsigned char OTO_Open_Device(int deviceNum, int *hDevice)
 {
 	const char *path;
@@ -341,11 +332,6 @@ unsigned char OTO_GetSpectrumFrame_Averaged(int hDevice, float integrationTime, 
 	free(sum);
 	free(frame);
 	return ret;
-}
-
-unsigned char OTO_GetSpectrumFrame(int hDevice, float integrationTime, int doInternalBackGroundCorrection, int pixelForOneFrame, float *spectrumFrame)
-{
-	return OTO_GetSpectrumFrame_Averaged(hDevice, integrationTime, doInternalBackGroundCorrection, pixelForOneFrame, spectrumFrame, 1, 1);
 }
 
 unsigned char OTO_Close_Device(int hDevice)

@@ -23,12 +23,6 @@ int Rectangle_Win32PInvoke(void *hdc, int ulCornerX, int ulCornerY, int lrCorner
 	return 1;
 }
 
-int Rectangle_Win32PInvoke_Test(void *hdc, int ulCornerX, int ulCornerY, int lrCornerX, int lrCornerY,
-	const char *penColor, const char *penStyle, int penWidth)
-{
-	return 1;
-}
-
 int LineTo_Win32PInvoke(void *hdc, int nXEnd, int nYEnd, const char *penColor, const char *penStyle, int penWidth)
 {
 	return 1;

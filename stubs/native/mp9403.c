@@ -152,12 +152,6 @@ int MP9403_Read(int hDevice, int *addata, int rlen)
 	return 0;
 }
 
-/* No digital inputs are wired. */
-int MP9403_DI(int hDevice)
-{
-	return Get_Device(hDevice) == NULL ? -1 : 0;
-}
-
 int MP9403_DO(int hDevice, int dodata)
 {
 	MP9403_Device *d = Get_Device(hDevice);
