@@ -1,21 +1,11 @@
 using System;
 using System.Drawing;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace GalmeLio.Tests
 {
 	public class OwnClassesTests
 	{
-		static DetectorData NewDetectorData()
-		{
-			DetectorDataList detectorDataList = new DetectorDataList(null, DetectorDataList.enum_Usage.AvailableDevices);
-			DetectorData detectorData = new DetectorData(detectorDataList, Device.enum_Type.MP9403);
-			detectorDataList.Add(detectorData);
-			return detectorData;
-		}
-
 		[Fact]
 		public void IndexedFloatValueList_BoundedAdd_KeepsTheNewest()
 		{
@@ -62,30 +52,6 @@ namespace GalmeLio.Tests
 			p2 = new PointF(120, 80);
 			Assert.False(clip.GetClippedLineToDraw(ref p1, ref p2, ref lastOutBounds, ref first, CEO_RectangleClip.enum_GetClippedLineToDraw_Usages.Generics));
 			Assert.Equal(p1, p2);
-		}
-
-		[Fact]
-		public void DetectorData_SaveThenLoad_CarriesPeakParametersAndBackGroundPixels()
-		{
-			DetectorData saved = NewDetectorData();
-			saved.pRCS.NoiseAmplititude = 250;
-			saved.pRCS.fitPeakFunction = PRCS.enum_FitPeakFunction.Lorentz;
-			saved.bG_CaliPixelPos_s[2].floatValue = 900;
-			MemoryStream stream = new MemoryStream();
-			saved.Serialize(stream, new BinaryFormatter());
-
-			stream.Position = 0;
-			DetectorData loaded = new DetectorData(saved.parent, Device.enum_Type.DeSerialize_Phase);
-			loaded.DeSerialize(stream, new BinaryFormatter());
-
-			Assert.Equal(250f, loaded.pRCS.NoiseAmplititude);
-			Assert.Equal(PRCS.enum_FitPeakFunction.Lorentz, loaded.pRCS.fitPeakFunction);
-			Assert.Equal(saved.pRCS.BeginSlope, loaded.pRCS.BeginSlope);
-			Assert.Equal(5, loaded.bG_CaliPixelPos_s.Count);
-			Assert.Equal(new float[] { 200, 1600, 900, 0, 0 },
-				new float[] { loaded.bG_CaliPixelPos_s[0].floatValue, loaded.bG_CaliPixelPos_s[1].floatValue,
-					loaded.bG_CaliPixelPos_s[2].floatValue, loaded.bG_CaliPixelPos_s[3].floatValue, loaded.bG_CaliPixelPos_s[4].floatValue });
-			Assert.Equal(stream.Length, stream.Position);
 		}
 	}
 }

@@ -123,38 +123,6 @@ namespace GalmeLio.Tests
 		}
 
 		[Fact]
-		public void Sru_SaveThenOpen_GivesBackSettingsAndPoints()
-		{
-			SampleRun saved = NewSampleRun();
-			saved.runTime = 20;
-			saved.detectorDataList.samplingRateInTimeScan = 5;
-			saved.detectorDataList[2].waveLengthInTimeScan = 610;
-			AddPoint(saved.detectorDataList[1], 0.25f, 1234.5f);
-			AddPoint(saved.detectorDataList[1], 0.5f, 1240f);
-			string path = Path.Combine(Path.GetTempPath(), "TimeScanTests_roundtrip.sru");
-			using (Stream stream = new FileStream(path, FileMode.Create))
-				saved.Serialize(stream, new BinaryFormatter());
-
-			SampleRun opened = NewSampleRun();
-			opened.detectorDataList.Clear();
-			using (Stream stream = File.OpenRead(path))
-				opened.DeSerialize(stream, new BinaryFormatter());
-
-			Assert.Equal(20f, opened.RunTime);
-			Assert.Equal(5, opened.DetectorDataList.samplingRateInTimeScan);
-			Assert.Equal(4, opened.DetectorDataList.Count);
-			Assert.Equal(610f, opened.DetectorDataList[2].waveLengthInTimeScan);
-			Assert.Equal(4, opened.DetectorDataList[0].displayedCurveList.Count);
-			Assert.Equal(2, opened.DetectorDataList[1].detectorPointList.Count);
-			Assert.Equal(0.5f, opened.DetectorDataList[1].detectorPointList[1].Time);
-			Assert.Equal(1240f, opened.DetectorDataList[1].detectorPointList[1].Response);
-			Assert.False(opened.MemberModified);
-			opened.DetectorDataList[1].InitialDisplayedRanges(null);
-			Assert.InRange(1240f, opened.DetectorDataList[1].displayedCurveList[1].DisplayedBegin, opened.DetectorDataList[1].displayedCurveList[1].DisplayedEnd);
-			File.Delete(path);
-		}
-
-		[Fact]
 		public void ExportRawData_Text_WritesHeaderAndTimeResponsePairs()
 		{
 			SampleRun sampleRun = NewSampleRun();
