@@ -14,7 +14,7 @@ $(BUILD)/lib%.so: stubs/native/%.c
 	gcc -shared -fPIC -O2 -Wall -o $@ $< -lm
 
 test: all
-	@cd $(BUILD) && { MONO_IOMAP=all xvfb-run -a mono $(XUNIT) GalmeLio.Tests.dll -noshadow -parallel none -xml tests.xml; r=$$?; \
+	@cd $(BUILD) && rm -f tests.xml && { MONO_IOMAP=all xvfb-run -a mono $(XUNIT) GalmeLio.Tests.dll -noshadow -parallel none -xml tests.xml; r=$$?; \
 	  echo "xunit: $$(grep -o ' passed="[0-9]*"' tests.xml | head -1 | grep -o '[0-9]*') passed, $$(grep -o ' failed="[0-9]*"' tests.xml | head -1 | grep -o '[0-9]*') failed"; exit $$r; }
 
 run: all
