@@ -94,7 +94,9 @@ namespace GalmeLio.Tests
 					Assert.Equal(1000 + 10 * (waveLengths[i] - 300), points[points.Count - 1].Response, 1);
 					for (int j = 1; j < points.Count; j++)
 						Assert.True(points[j].Time > points[j - 1].Time);
-					Assert.InRange(points[points.Count - 1].Time, 0.5f / 60, 1 / 60f);
+					// The points' clock starts before the run-time timer, and a sample may be under
+					// way when it ends: the last point may lie a little past the run time.
+					Assert.InRange(points[points.Count - 1].Time, 0.5f / 60, 1.5f / 60);
 				}
 				Assert.InRange(saved.timeRun, 1 / 60f, 3 / 60f);
 
