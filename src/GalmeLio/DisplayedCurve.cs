@@ -1195,7 +1195,7 @@ namespace GalmeLio
                         }
                         else if (bm_cIE1931_GAMUT != null)
                         {
-                            gf.DrawImage(bm_cIE1931_GAMUT, displayedCurveList.locatedRectangle.Left - this.locatedRectangle.Width, displayedCurveList.locatedRectangle.Top, displayedCurveList.locatedRectangle.Width, displayedCurveList.locatedRectangle.Height);
+                            gf.DrawImage(bm_cIE1931_GAMUT, 0, 0, displayedCurveList.locatedRectangle.Width, displayedCurveList.locatedRectangle.Height);
                         }
 
                         PairedFloatValue pairedFromStd_Last_1931 = null;
@@ -1354,7 +1354,7 @@ namespace GalmeLio
                         }
                         else if (bm_cIE1976_GAMUT != null)
                         {
-                            gf.DrawImage(bm_cIE1976_GAMUT, displayedCurveList.locatedRectangle.Left - this.locatedRectangle.Width, displayedCurveList.locatedRectangle.Top, displayedCurveList.locatedRectangle.Width, displayedCurveList.locatedRectangle.Height);
+                            gf.DrawImage(bm_cIE1976_GAMUT, 0, 0, displayedCurveList.locatedRectangle.Width, displayedCurveList.locatedRectangle.Height);
                         }
 
                         PairedFloatValue pairedFromStd_Last_1976 = null;

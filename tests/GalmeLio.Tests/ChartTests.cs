@@ -187,6 +187,43 @@ namespace GalmeLio.Tests
 			tag.haveToReArrangeLayOut.Set();
 		}
 
+		// Three detectors give the CIE diagram two axes on its left: the colour fill, cached at the
+		// first paint and drawn at the next, still fills the locus at its left edge (x 0.05, y 0.5).
+		[Fact]
+		public void CieFill_LiesInsideTheLocus_WithTwoLeftAxes()
+		{
+			DetectorDataList cieList = mainForm.cIE.cIE_CIEXYZ_DetectorDataList;
+			cieList.Add(new DetectorData(cieList, Device.enum_Type.MP9403));
+			cieList.Add(new DetectorData(cieList, Device.enum_Type.MP9403));
+			cieList.Update_displayedCurveList();
+			CIE_PictureBox pictureBox = (CIE_PictureBox)TestHelpers.Field(mainForm.cIE_UserControl, "cIE_PictureBox_CIEXYZ");
+			DetectorData detectorData = pictureBox.detectorData;
+			Rectangle provided = new Rectangle(0, 0, 400, 300);
+			try
+			{
+				detectorData.InitialDisplayedRanges(detectorData.displayedCurveList);
+				GraphicRelateds.ReArrangeLayOut_DisplayedCurveList(null, pictureBox, null, provided, detectorData);
+				using (Bitmap bitmap = new Bitmap(provided.Width, provided.Height))
+				using (Graphics gf = Graphics.FromImage(bitmap))
+				{
+					GraphicRelateds.PaintObjects_DisplayedCurveList(null, pictureBox, gf, provided, detectorData, provided);
+					GraphicRelateds.PaintObjects_DisplayedCurveList(null, pictureBox, gf, provided, detectorData, provided);
+					DisplayedCurveList curves = detectorData.displayedCurveList;
+					Assert.Equal(2 * GraphicRelateds.axisStripWidth, curves.locatedRectangle.Left);
+					Color inside = bitmap.GetPixel(curves.locatedRectangle.Left + (int)curves.displayedTimeAxis.GetMappedDisplayedValue(0.05f),
+						curves.locatedRectangle.Top + (int)curves[0].GetMappedDisplayedValue(0.5f));
+					Assert.NotEqual(curves.BackColor.ToArgb(), inside.ToArgb());
+				}
+			}
+			finally
+			{
+				cieList.RemoveAt(2);
+				cieList.RemoveAt(1);
+				cieList.Update_displayedCurveList();
+				pictureBox.haveToReArrangeLayOut.Set();
+			}
+		}
+
 		// Transmittion keeps its ranges in -1..105: the scroll bar takes any begin in them.
 		[Fact]
 		public void VScrollBar_TakesEveryBeginOfTheTransmittionRange()
