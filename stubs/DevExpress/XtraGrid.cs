@@ -83,6 +83,8 @@ namespace DevExpress.XtraGrid
 			comboEditor.DropDownStyle = ComboBoxStyle.DropDown;
 			comboEditor.Visible = false;
 			comboEditor.SelectionChangeCommitted += delegate { CommitComboEditor(true); };
+			// Enter is the editor's own key, not the grid's (which would move the row).
+			comboEditor.PreviewKeyDown += delegate (object sender, PreviewKeyDownEventArgs e) { e.IsInputKey |= e.KeyCode == Keys.Enter; };
 			comboEditor.KeyDown += delegate (object sender, KeyEventArgs e)
 			{
 				if (e.KeyCode == Keys.Enter)
