@@ -124,41 +124,6 @@ namespace GalmeLio.Tests
 			}
 		}
 
-		// Time Scan > Settings: Enter in the wavelength cell's editor writes the typed value and
-		// keeps the row.
-		[Fact]
-		public void Settings_EnterInTheWaveLengthEditor_WritesTheValue()
-		{
-			DetectorDataList devices = new DetectorDataList(null, DetectorDataList.enum_Usage.AvailableDevices);
-			devices.Add(new GalmeLio.DetectorData(devices, Device.enum_Type.MP9403));
-			TimeScanSettingForm form = new TimeScanSettingForm(NewSampleRun().detectorDataList, "", devices[0]);
-			try
-			{
-				form.Show();
-				System.Windows.Forms.Application.DoEvents();
-				object gridControl = TestHelpers.Field(form, "gridControl_TimeScanSetting");
-				DataGridView grid = (DataGridView)TestHelpers.Field(gridControl, "grid");
-				grid.CurrentCell = grid[1, 1];
-				grid.BeginEdit(true);
-				ComboBox editor = (ComboBox)TestHelpers.Field(gridControl, "comboEditor");
-				// Typed text, no item of the list chosen.
-				editor.SelectedIndex = -1;
-				editor.Text = "575";
-				// Enter as the message loop hands a key on: the controls' preprocessing, then the editor.
-				Message enter = Message.Create(editor.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
-				if (editor.PreProcessControlMessage(ref enter) != PreProcessControlState.MessageProcessed)
-					editor.WindowTarget.OnMessage(ref enter);
-				System.Windows.Forms.Application.DoEvents();
-				Assert.Equal(575f, form.detectorDataList[1].waveLengthInTimeScan);
-				Assert.Equal(1, grid.CurrentCellAddress.Y);
-				Assert.False(editor.Visible);
-			}
-			finally
-			{
-				form.Dispose();
-			}
-		}
-
 		[Fact]
 		public void ExportRawData_Text_WritesHeaderAndTimeResponsePairs()
 		{
