@@ -303,6 +303,7 @@ namespace GalmeLio
 			for (int index = 0; index < Count; index++)
 			{
 				DetectorData detectorData = this[index];
+				if (detectorData.purposes == DetectorData.enum_Purposes.Compared) continue;
 				if (detectorData.device.type == Device.enum_Type.MP9403)
 				{
 					MP9403 mP9403 = (MP9403) detectorData.device;

@@ -155,6 +155,19 @@ namespace GalmeLio.Tests
 			Assert.Equal(Math.Log10(1.25), absorption.detectorPointList[800].response, 4);
 		}
 
+		// A pasted (compared) curve has no device to open and does not keep Single Scan from scanning.
+		[Fact]
+		public void SingleScan_ScansWithAComparedCurveShown()
+		{
+			SetParameters(1, 0);
+			WriteFrame(i => 21500);
+			mainForm.curApplication = MainForm.enum_Applications.Intensity_Blank;
+			DetectorData compared = new DetectorData(mainForm.CurDetectorDataList, Device.enum_Type.MP9403);
+			compared.purposes = DetectorData.enum_Purposes.Compared;
+			mainForm.CurDetectorDataList.Add(compared);
+			Assert.Equal(1500 * Scale, Scan(MainForm.enum_Applications.Intensity_Blank).detectorPointList[0].response, 2);
+		}
+
 		[Fact]
 		public void BackGroundSpectrum_IsSubtractedOnceSetAndSwitchedOn()
 		{
