@@ -701,26 +701,24 @@ namespace GalmeLio
                     curDetectorDataList_detectorData.device.curveColor = this.deviceFeatures_UserControl.curveColor;
                     detectorData.device.CheckAndCorrectErrorFeaturesSetting();
 
-                    // copy peakList_WLCali_UserControl to detectorData.peakListCali_WL
-                    detectorData.peakList_WLCali.Clear();
-                    for (int i = 0; i < this.wLCali_UserControl.peakList_WLCali.Count; i++)
+                    // copy detectorData.peakList_WLCali to curDetectorDataList_detectorData.peakList_WLCali
+                    curDetectorDataList_detectorData.peakList_WLCali.Clear();
+                    for (int i = 0; i < detectorData.peakList_WLCali.Count; i++)
                     {
-                        Peak peak = this.wLCali_UserControl.peakList_WLCali[i];
-                        detectorData.peakList_WLCali.Add(peak);
+                        Peak peak = detectorData.peakList_WLCali[i];
+                        curDetectorDataList_detectorData.peakList_WLCali.Add(peak);
                     }
-                    this.wLCali_UserControl.peakList_WLCali.Clear();
-                    detectorData.CheckToCorrect_peakList_WLCali();
+                    curDetectorDataList_detectorData.CheckToCorrect_peakList_WLCali();
                     
 
 
                     // copy bG_CaliPixelPos_s
-                    detectorData.bG_CaliPixelPos_s.Clear();
-                    for (int i = 0; i < this.bG_CaliPixelPos_UserControl.bG_CaliPixelPos_s.Count; i++)
+                    curDetectorDataList_detectorData.bG_CaliPixelPos_s.Clear();
+                    for (int i = 0; i < detectorData.bG_CaliPixelPos_s.Count; i++)
                     {
-                        detectorData.bG_CaliPixelPos_s.Add(new IndexedFloatValue(detectorData.bG_CaliPixelPos_s, this.bG_CaliPixelPos_UserControl.bG_CaliPixelPos_s[i].floatValue));
+                        curDetectorDataList_detectorData.bG_CaliPixelPos_s.Add(new IndexedFloatValue(curDetectorDataList_detectorData.bG_CaliPixelPos_s, detectorData.bG_CaliPixelPos_s[i].floatValue));
                     }
-                    this.bG_CaliPixelPos_UserControl.bG_CaliPixelPos_s.Clear();
-                    detectorData.CheckToCorrect_bG_CaliPixelPos_s();
+                    curDetectorDataList_detectorData.CheckToCorrect_bG_CaliPixelPos_s();
 
                     mainForm.CurDetectorDataList[detectorData.IndexInList].ClearAll_WaveLengthAndFactor_Factor_IntensityCalibration();
                 }

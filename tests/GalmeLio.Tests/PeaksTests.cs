@@ -139,6 +139,40 @@ namespace GalmeLio.Tests
 			Assert.True(peakList.IsStandardWaveLengthsReasonableForCalibration());
 		}
 
+		// Stored into Device(s) while a scan runs keeps the standards typed in, and gives them to the
+		// running list's entry.
+		[Fact]
+		public void StoredIntoDevices_DuringARun_KeepsTheTypedStandards()
+		{
+			File.Delete("availableDevices.bin");
+			System.Windows.Forms.Timer closer = TestHelpers.CloseModalForms(50);
+			MainForm mainForm = new MainForm(new string[0]);
+			DeviceFeaturesAndSettings_Form form = new DeviceFeaturesAndSettings_Form();
+			try
+			{
+				mainForm.Show();
+				mainForm.CurDetectorDataList.startToRun = new System.Threading.Thread(delegate () { });
+				form.detectorDataList = mainForm.availableDevices;
+				form.mainForm = mainForm;
+				form.Show();
+				form.wLCali_UserControl.peakList_WLCali.Clear();
+				for (int i = 1; i <= 5; i++)
+					AddStandard(form.wLCali_UserControl.peakList_WLCali, 100 * i, 300 + 100 * i);
+				form.CheckToStoreParameters("barButtonItem_ConfirmChange");
+				Assert.Equal(500f, mainForm.availableDevices[0].peakList_WLCali[1].standardWaveLength);
+				Assert.Equal(500f, mainForm.CurDetectorDataList[0].GetWaveLengthFromPixel(200), 3);
+			}
+			finally
+			{
+				mainForm.CurDetectorDataList.startToRun = null;
+				form.Dispose();
+				mainForm.Close();
+				mainForm.Dispose();
+				closer.Dispose();
+				File.Delete("availableDevices.bin");
+			}
+		}
+
 		// Stored into Device(s) writes features, calibration and the calibrated flag into the MP9403's
 		// EEPROM (the stand-in keeps it next to the frame file); a device opened later reads them back.
 		[Fact]
