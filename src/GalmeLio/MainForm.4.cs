@@ -122,6 +122,9 @@ namespace GalmeLio
 
             // set to the first Channel of available devices
             curChannel = 1; // channel start with index1 instead of index0
+            process_barEditItem_Channel_EditValueChanged = false;
+            barEditItem_Channel.EditValue = curChannel;
+            process_barEditItem_Channel_EditValueChanged = true;
             // Setting this lets the display ranges follow the incoming data. The Initial Displayed
             // Ranges command resets it to fix the ranges.
             CurDetectorDataList.useDynamicRangesWhenCollectingData.Set();
@@ -174,6 +177,9 @@ namespace GalmeLio
             CopyFrom_AvailableDevices();
             // set to the first Channel of available devices
             curChannel = 1; // channel start with index1 instead of index0
+            process_barEditItem_Channel_EditValueChanged = false;
+            barEditItem_Channel.EditValue = curChannel;
+            process_barEditItem_Channel_EditValueChanged = true;
             CurDetectorDataList.useDynamicRangesWhenCollectingData.Set();
             UpdateAllPanelsForNew_CurDetectorData();
             availableDevices.isParametersChanged_CopyedTo_CurDetectorDataList = true;

@@ -168,6 +168,19 @@ namespace GalmeLio.Tests
 			Assert.Equal(1500 * Scale, Scan(MainForm.enum_Applications.Intensity_Blank).detectorPointList[0].response, 2);
 		}
 
+		// A scan shows channel 1, in the Channel combo too, whichever channel was chosen before.
+		[Fact]
+		public void SingleScan_SetsTheChannelComboToOne()
+		{
+			SetParameters(1, 0);
+			DevExpress.XtraBars.BarEditItem channel = (DevExpress.XtraBars.BarEditItem)TestHelpers.Field(mainForm, "barEditItem_Channel");
+			mainForm.process_barEditItem_Channel_EditValueChanged = false;
+			channel.EditValue = 2;
+			mainForm.process_barEditItem_Channel_EditValueChanged = true;
+			Scan(MainForm.enum_Applications.Intensity_Blank);
+			Assert.Equal(1, Convert.ToInt32(channel.EditValue));
+		}
+
 		[Fact]
 		public void BackGroundSpectrum_IsSubtractedOnceSetAndSwitchedOn()
 		{
