@@ -499,6 +499,8 @@ namespace GalmeLio
 			new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem_TimScan),
 			new DevExpress.XtraBars.LinkPersistInfo(this.barSubItem_BackGroundSpectrum),
 			new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem_Auto_Intervaled_Export),
+			new DevExpress.XtraBars.LinkPersistInfo(this.barCheckItem_ByScanIntervals),
+			new DevExpress.XtraBars.LinkPersistInfo(this.barCheckItem_ByTimeIntervals),
 			new DevExpress.XtraBars.LinkPersistInfo(this.barButtonItem_DeviceFeaturesAndSettings_System)});
 			this.barSubItem_Acquisition.Name = "barSubItem_Acquisition";
 			// 
