@@ -103,6 +103,7 @@ namespace GalmeLio
 
 				System.IO.FileStream fs = new System.IO.FileStream(spectrum_FilePathName_ChromManager, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
 				BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				formatter.Binder = new SpectrumFileBinder();
 
 				DateTime dt = (DateTime)formatter.Deserialize(fs);
 				int pixelCountCurved = (int)formatter.Deserialize(fs);

@@ -332,6 +332,7 @@ namespace GalmeLio
 						
 						application =new Application (this);
 						BinaryFormatter deserializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+						deserializer.Binder = new SpectrumFileBinder();
 						application.DeSerialize (myStream,deserializer) ;
 						myStream .Close ();
 						

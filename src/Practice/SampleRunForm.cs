@@ -577,6 +577,7 @@ namespace Practice
 
 
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = new SpectrumFileBinder();
                     sampleRun.DeSerialize(stream, binaryFormatter);
                     stream.Close();
                     sampleRun.fileName = openFileDialog.FileName;

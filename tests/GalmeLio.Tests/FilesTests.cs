@@ -66,7 +66,7 @@ namespace GalmeLio.Tests
 			Application opened = new Application(mainForm);
 			using (Stream stream = File.OpenRead(path))
 			{
-				opened.DeSerialize(stream, new BinaryFormatter());
+				opened.DeSerialize(stream, new BinaryFormatter { Binder = new SpectrumFileBinder() });
 			}
 			DetectorDataList list = opened.curDetectorDataList_Intensity_Blank;
 			Assert.Equal("Lamp Report", list.title);
@@ -182,6 +182,21 @@ namespace GalmeLio.Tests
 			mainForm.detectorCurve_UserControl.pictureBox_DetectorCurve_Tag.haveToReArrangeLayOut.Set();
 		}
 
+		[Serializable]
+		class OtherProgramsObject : System.Runtime.Serialization.ISerializable
+		{
+			public static bool made;
+
+			public OtherProgramsObject() { }
+
+			OtherProgramsObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			{
+				made = true;
+			}
+
+			public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
+		}
+
 		// Started on a spectrum file with a calibration: the file's responses at the given wavelengths.
 		[Fact]
 		public void CommandLineStart_ShowsTheSpectrumWithTheGivenCalibration()
@@ -205,6 +220,14 @@ namespace GalmeLio.Tests
 				Assert.Equal(20f, points[10].response);
 				Assert.Equal(302.5f, points[4].WaveLength, 2);
 				Assert.Equal(550f, points[499].WaveLength, 2);
+
+				// A file that names a type no spectrum file holds is refused before such an object is made.
+				using (FileStream fs = new FileStream(path, FileMode.Create))
+					new BinaryFormatter().Serialize(fs, new OtherProgramsObject());
+				MainForm refused = new MainForm(new string[] { "Run1", "Spectrum_FilePathName:" + path });
+				Record.Exception(() => refused.Show());
+				refused.Dispose();
+				Assert.False(OtherProgramsObject.made);
 			}
 			finally
 			{
