@@ -81,6 +81,7 @@ namespace GalmeLio
         public void Clear()
         {
             List.Clear();
+            OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         public void Insert(int index, Application application)
@@ -100,6 +101,8 @@ namespace GalmeLio
             set
             {
                 List[index] = value;
+                value.OwnerList = this;
+                OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
             }
         }
 

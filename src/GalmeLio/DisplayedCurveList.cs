@@ -173,9 +173,9 @@ namespace GalmeLio
 			}
 		}
 		/// <summary>
-		/// Every insertion path, including the indexer set, ends here, so ownership is assigned to
-		/// this list and listeners receive ItemAdded. Non-DisplayedCurve values are stored but get
-		/// no owner.
+		/// Every insertion path ends here, so ownership is assigned to this list and listeners
+		/// receive ItemAdded; the indexer set does the same with ItemChanged. Non-DisplayedCurve
+		/// values are stored but get no owner.
 		/// </summary>
 		protected override void OnInsertComplete(int index, object value) 
 		{
@@ -276,6 +276,7 @@ namespace GalmeLio
 		public void Clear( ) 
 		{
 			List.Clear( );
+			OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 			MemberModified = true;
 		}
 
@@ -299,6 +300,9 @@ namespace GalmeLio
 			set
 			{
 				List[index] = value;
+				value.OwnerList = this;
+				OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+				MemberModified = true;
 			}
 		}
 

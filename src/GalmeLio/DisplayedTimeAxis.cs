@@ -125,7 +125,7 @@ namespace GalmeLio
 			sourceIndex			 = (int)formatter.Deserialize(stream);
 			axisText			   = (string)formatter.Deserialize(stream);
 			axisColor				= (Color)formatter.Deserialize(stream);
-			DisplayedCurveList  displayedCurveList = (DisplayedCurveList) parent;
+			DisplayedCurveList  displayedCurveList = (DisplayedCurveList)Get_ParentObject("DisplayedCurveList");
 			if ( displayedCurveList.DisplayedRangeSaved)
 			{
 				displayedBegin			= (float)formatter.Deserialize(stream);

@@ -91,6 +91,7 @@ namespace GalmeLio
 		public void Clear()
 		{
 			List.Clear();
+			OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 			MemberModified = true;
 		}
 		public void Insert(int index, DisplayedTimeAxis displayedTimeAxis)
@@ -113,6 +114,9 @@ namespace GalmeLio
 			set
 			{
 				List[index] = value;
+				value.OwnerList = this;
+				OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+				MemberModified = true;
 			}
 		}
 

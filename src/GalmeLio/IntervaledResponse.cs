@@ -64,6 +64,7 @@ namespace GalmeLio
 		{
 			formatter.Serialize(stream,Selected);
 			formatter.Serialize(stream,WaveLength);
+			formatter.Serialize(stream,Pixel);
 			formatter.Serialize(stream,responseAr.Count);
 			for(int i=0;i<responseAr.Count;i++)
 				formatter.Serialize(stream,(float)responseAr[i]);
@@ -72,6 +73,7 @@ namespace GalmeLio
 		{
 			Selected =(bool)formatter.Deserialize(stream);
 			WaveLength=(float)formatter.Deserialize(stream);
+			Pixel=(float)formatter.Deserialize(stream);
 			responseAr.Clear();
 			int count=(int)formatter.Deserialize (stream);  
 			for(int i=0;i<count;i++)

@@ -70,9 +70,8 @@ namespace GalmeLio
 				progressingForm.Text="Retrieving From "+fullName+" .....";
 				application_Temp=new Application (null);
 				
-				stream= new FileStream(fullName, FileMode.Open, FileAccess.Read, FileShare.Read); 
-				application_Temp.DeSerialize (stream,formatter);
-				stream.Close ();
+				using (stream= new FileStream(fullName, FileMode.Open, FileAccess.Read, FileShare.Read))
+					application_Temp.DeSerialize (stream,formatter);
 
 				detectorData_Temp=null;
 				if(mainForm.curApplication ==MainForm.enum_Applications.Intensity_Blank )   
@@ -201,6 +200,7 @@ namespace GalmeLio
 		public void Clear()
 		{
 			List.Clear();
+			OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 		public void Insert (int index ,IntervaledResponse intervaledResponse)
 		{
@@ -213,7 +213,12 @@ namespace GalmeLio
 		public IntervaledResponse this[int index] 
 		{ 
 			get { return (IntervaledResponse)List[index]; }
-			set { List[index] = value; }
+			set
+			{
+				List[index] = value;
+				value.OwnerList=this;
+				OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+			}
 		}
 		
 		//===================================

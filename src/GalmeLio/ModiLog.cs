@@ -22,7 +22,7 @@ namespace GalmeLio
 		
 		public bool saveToNewFolder=false;
 		
-		public  string  newFolderToSaveTo;
+		public  string  newFolderToSaveTo="";
 		private ModiLogList ownerList;
 
 		protected void OnRecordChanged()

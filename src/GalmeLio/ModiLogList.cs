@@ -18,7 +18,7 @@ namespace GalmeLio
 		public bool  memberModified=false;
 		public bool  saveToNewFolder=false;
 		
-		public  string  newFolderToSaveTo;
+		public  string  newFolderToSaveTo="";
 		
 		public ModiLogList()
 		{
@@ -135,6 +135,11 @@ namespace GalmeLio
 		{
 			base.OnRemoveComplete (index, value);
 			OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
+		}
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete ();
+			OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 		
 		//事件内部激发器：

@@ -121,8 +121,7 @@ namespace GalmeLio
 		}
 		public override Boolean DeSerialize(Stream stream, IFormatter formatter)
 		{
-			base.DeSerialize(stream, formatter);
-			return true;
+			return base.DeSerialize(stream, formatter);
 		}
 
         /// <summary>

@@ -107,6 +107,7 @@ namespace GalmeLio
 		public void Clear() 
 		{
 			List.Clear(); 
+			OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 			MemberModified = true;
 		}
 
@@ -125,7 +126,13 @@ namespace GalmeLio
 		public PairedFloatValue this [int index]
 		{
 			get { return (PairedFloatValue)List[index]; }
-			set { List[index] = value; }
+			set
+			{
+				List[index] = value;
+				value.OwnerList = this;
+				OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+				MemberModified = true;
+			}
 		}
 		#endregion
 
@@ -211,15 +218,15 @@ namespace GalmeLio
 					}
 					else if (paringStatus == enum_RawDataTextParsingStatus.MainPart)
 					{
-						if (mainPartHasSymbol == false && mainPartHasDot ==false)
+						if (mainPartHasSymbol == false && mainPartHasDot ==false && floatString == "")
 						{
 							mainPartHasSymbol = true;
 							floatString += chString;
 						}
 						else
 						{
-							// A second sign in the main part ends the number and drops this sign.
-							// "12-3" yields 12, and then 3 is read as a new number.
+							// A sign after the start of the main part ends the number and drops this
+							// sign. "12-3" yields 12, and then 3 is read as a new number.
 							if (floatString != "." && floatString != "+"&& floatString != "-")
 							{
 								valueStr = floatString;
@@ -233,14 +240,14 @@ namespace GalmeLio
 					}
 					else
 					{
-						if (expPartHasSymbol == false && expPartHasDot ==false)
+						if (expPartHasSymbol == false && expPartHasDot ==false && expStr.Length == 1)
 						{
 							expPartHasSymbol = true;
 							expStr += chString;
 						}
 						else
 						{
-							if (expStr != "." && expStr != "+"&& expStr != "-")
+							if (expStr.Substring(1) != "" && expStr.Substring(1) != "." && expStr.Substring(1) != "+" && expStr.Substring(1) != "-")
 							{
 								// The exponent text starts with the 'e' itself, so "1.5" followed
 								// by "e-3" joins to "1.5e-3".
@@ -292,7 +299,7 @@ namespace GalmeLio
 						}
 						else
 						{
-							if (expStr != "." && expStr != "+"&& expStr != "-")
+							if (expStr.Substring(1) != "" && expStr.Substring(1) != "." && expStr.Substring(1) != "+" && expStr.Substring(1) != "-")
 							{
 								valueStr = floatString+expStr;
 								valueStrReady = true;
@@ -337,7 +344,7 @@ namespace GalmeLio
 					else  //paringStatus == folatParsingStatus.ExpPart
 					{
 						// A second 'e' ends the number; the text before it becomes the value.
-						if (expStr != "." && expStr != "+"&& expStr != "-")
+						if (expStr.Substring(1) != "" && expStr.Substring(1) != "." && expStr.Substring(1) != "+" && expStr.Substring(1) != "-")
 						{
 							valueStr = floatString+expStr;
 							valueStrReady = true;
@@ -389,7 +396,7 @@ namespace GalmeLio
 					}
 					else  //paringStatus == folatParsingStatus.ExpPart
 					{
-						if (expStr != "." && expStr != "+"&& expStr != "-")
+						if (expStr.Substring(1) != "" && expStr.Substring(1) != "." && expStr.Substring(1) != "+" && expStr.Substring(1) != "-")
 						{
 							valueStr = floatString+expStr;
 							valueStrReady = true;
@@ -403,9 +410,9 @@ namespace GalmeLio
 
 				if (valueStrReady)
 				{
-					// Uses the current culture; under a culture with a comma decimal separator,
-					// "1.5" will not parse as intended.
-					float result = (float)Convert.ToDouble(valueStr);
+					// The text only ever holds a dot as decimal separator, so it is read with the
+					// invariant culture whatever the current one.
+					float result = (float)Convert.ToDouble(valueStr, System.Globalization.CultureInfo.InvariantCulture);
 					
 					if (A_valueFound == false)
 					{

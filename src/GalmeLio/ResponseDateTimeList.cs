@@ -78,6 +78,7 @@ namespace GalmeLio
 			public void Clear()
 			{
 				List.Clear();
+				OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 				MemberModified=true;
 			}
 			public void Insert (int index ,ResponseDateTime responseDateTime)
@@ -92,7 +93,13 @@ namespace GalmeLio
 			public ResponseDateTime this[int index] 
 			{ 
 				get { return (ResponseDateTime)List[index]; }
-				set { List[index] = value; }
+				set
+				{
+					List[index] = value;
+					value.OwnerList=this;
+					OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+					MemberModified=true;
+				}
 			}
 			//===================================
 			public ResponseDateTime NextResponseDateTime(ResponseDateTime responseDateTime)

@@ -66,8 +66,7 @@ namespace GalmeLio
 
         public override bool DeSerialize(Stream stream, IFormatter formatter)
         {
-            base.DeSerialize(stream, formatter);
-            return true;
+            return base.DeSerialize(stream, formatter);
         }
         ////////////////////////////////////////////////////////////////////////////////////////////////
         // funtion   : create LIB instance

@@ -69,15 +69,16 @@ namespace Practice
 
      
 		/// <summary>
-		/// The getter reads the local flag, but the setter never stores value; it only pushes true
-		/// to the owner's MemberModified, so any assignment marks every owner as modified.
+		/// The setter stores value; setting true also pushes true to the owner's MemberModified,
+		/// while clearing leaves the owner as it is.
 		/// </summary>
 		public bool MemberModified
 		{
 			get {return memberModified;}
 			set
 			{
-				if(parent!=null)
+				memberModified=value;
+				if(memberModified && parent!=null)
 				{
 					Type parentType=parent.GetType();
 					MemberInfo[] memberInfos=parentType.GetMember("MemberModified");
@@ -96,8 +97,8 @@ namespace Practice
 			get {return memberModified_InIndependentFiles;}
 			set
 			{
-				// The owner is notified only while the local flag is true, and the passed value is
-				// always replaced by true.
+				// The value is stored; the owner is notified, with true, only when it is true.
+				memberModified_InIndependentFiles=value;
 				if(memberModified_InIndependentFiles==true)
 				{
 					if(parent!=null)

@@ -206,6 +206,7 @@ namespace Practice
         public void Clear()
         {
             List.Clear();
+            OnRecordChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
             this.MemberModified = true;
         }
 
@@ -223,7 +224,13 @@ namespace Practice
         public DetectorData this[int index]
         {
             get { return (DetectorData)List[index]; }
-            set { List[index] = value; }
+            set
+            {
+                List[index] = value;
+                value.OwnerList = this;
+                OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+                this.MemberModified = true;
+            }
         }
 
         public DetectorData NextDetectorData(DetectorData detectorData)
@@ -482,9 +489,11 @@ namespace Practice
                     }
                     catch
                     { }
+                    return;
                 }
 
-                if (this.parent != null)
+                this.memberModified = value;
+                if (this.memberModified && this.parent != null)
                 {
                     System.Type pt = this.parent.GetType();
                     System.Reflection.MemberInfo[] mbInfoArr = pt.GetMember("MemberModified");
@@ -509,6 +518,7 @@ namespace Practice
 			}
 			set
 			{
+				this.memberModified_InIndependentFiles = value;
 				if (this.memberModified_InIndependentFiles == true)
 				{
 					if (this.parent != null)

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -122,6 +123,33 @@ namespace GalmeLio.Tests
 				Directory.Delete(folder, true);
 				File.Delete("availableDevices.bin");
 			}
+		}
+
+		// Saving clears the modified flags down the run; a changed wavelength sets them again up
+		// to the run, and opening the file again tells the channel list's listeners it was emptied.
+		[Fact]
+		public void SaveAndOpen_ClearTheModifiedFlags_AndResetTheChannelList()
+		{
+			SampleRun sampleRun = NewSampleRun();
+			Practice.DetectorData detectorData = sampleRun.detectorDataList[0];
+			AddPoint(detectorData, 0.25f, 1234.5f);
+			MemoryStream stream = new MemoryStream();
+			sampleRun.Serialize(stream, new BinaryFormatter());
+			Assert.False(sampleRun.MemberModified);
+			Assert.False(sampleRun.detectorDataList.MemberModified);
+			Assert.False(detectorData.MemberModified);
+
+			detectorData.WaveLengthInTimeScan = 700;
+			Assert.True(detectorData.MemberModified);
+			Assert.True(sampleRun.detectorDataList.MemberModified);
+			Assert.True(sampleRun.MemberModified);
+
+			bool reset = false;
+			sampleRun.detectorDataList.ListChanged += delegate(object sender, ListChangedEventArgs e) { reset |= e.ListChangedType == ListChangedType.Reset; };
+			stream.Position = 0;
+			sampleRun.DeSerialize(stream, new BinaryFormatter());
+			Assert.True(reset);
+			Assert.Equal(1, sampleRun.detectorDataList[0].detectorPointList.Count);
 		}
 
 		[Fact]
