@@ -56,6 +56,7 @@ namespace GalmeLio
 
 			int i=0;
 			BinaryFormatter  formatter = new BinaryFormatter ();
+			formatter.Binder = new SpectrumFileBinder();
 			Stream stream;
 			Application application_Temp;
 			DetectorData detectorData_Temp;

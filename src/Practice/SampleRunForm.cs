@@ -546,7 +546,11 @@ namespace Practice
             {
                 DialogResult dr = DialogResult.None;
                 dr = MessageBox.Show(this, "檔案已變更, 是否儲存 ?", "儲存檔案", MessageBoxButtons.YesNoCancel);
-                if (dr == DialogResult.Yes)
+                if (dr == DialogResult.Yes && sampleRun.fileName == "")
+                {
+                    Do_SaveAs();
+                }
+                else if (dr == DialogResult.Yes)
                 {
                     Stream stream = new FileStream(sampleRun.fileName, FileMode.Create, FileAccess.Write, FileShare.Read);
                     Do_Save(stream);

@@ -85,7 +85,7 @@ namespace GalmeLio.Tests
 
 				SampleRun saved = new SampleRun(null);
 				using (Stream stream = File.OpenRead(sampleRun.fileName))
-					saved.DeSerialize(stream, new BinaryFormatter());
+					saved.DeSerialize(stream, new BinaryFormatter { Binder = new SpectrumFileBinder() });
 				Assert.Equal(4, saved.DetectorDataList.Count);
 				for (int i = 0; i < 4; i++)
 				{
@@ -122,6 +122,47 @@ namespace GalmeLio.Tests
 				closer.Dispose();
 				Directory.Delete(folder, true);
 				File.Delete("availableDevices.bin");
+			}
+		}
+
+		// Open on a changed run that has no file yet, answered Yes to saving: the file name is asked for.
+		[Fact]
+		public void OpenFile_SavingAChangedRunWithoutAName_AsksForTheName()
+		{
+			int dialogs = 0;
+			Timer answerer = new Timer();
+			answerer.Interval = 200;
+			answerer.Tick += delegate
+			{
+				foreach (Form form in System.Windows.Forms.Application.OpenForms)
+				{
+					if (!form.Modal) continue;
+					dialogs++;
+					foreach (Control control in form.Controls)
+						if (control is Button && control.Text.Replace("&", "") == "Yes") { ((Button)control).PerformClick(); return; }
+					form.Close();
+					return;
+				}
+			};
+			answerer.Start();
+			MainForm mainForm = new MainForm(new string[0]);
+			try
+			{
+				mainForm.Show();
+				Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
+				SampleRunForm sampleRunForm = mainForm.sampleRunForm;
+				WaitFor(() => sampleRunForm.loaded.WaitOne(0), 5);
+				dialogs = 0;
+				sampleRunForm.sampleRun.MemberModified = true;
+				Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick");
+				Assert.Equal(3, dialogs); // the question, Save As, Open
+				sampleRunForm.Close();
+			}
+			finally
+			{
+				mainForm.Close();
+				mainForm.Dispose();
+				answerer.Dispose();
 			}
 		}
 
