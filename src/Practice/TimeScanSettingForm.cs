@@ -348,11 +348,11 @@ namespace Practice
 
             if (view.FocusedColumn.FieldName == "WaveLengthInTimeScan")
             {
-                int value = Convert.ToInt32(e.Value);
+                float value;
 
                 // Only the device range is checked, so a typed value between the 50 steps is
-                // accepted.
-                if (value < detectorData_Device.device.waveLengthStart || value > detectorData_Device.device.waveLengthEnd)
+                // accepted; a text that is no number is refused the same way.
+                if (!float.TryParse(Convert.ToString(e.Value), out value) || value < detectorData_Device.device.waveLengthStart || value > detectorData_Device.device.waveLengthEnd)
                 {
                     e.ErrorText = "The specified WaveLength not supported";
                     e.Valid = false;
