@@ -999,8 +999,8 @@ namespace GalmeLio
 			//
 			string	charString = "ABCDEFGHIJKLMNOPQRSTUVWXYZ" ;
 
-			// Maps a 0-based column index to one letter, 0 to "A" and 25 to "Z". Indices of 26 and
-			// above return "A".
+			// Maps a 0-based column index to its column letters, 0 to "A", 25 to "Z", 26 to "AA"
+			// and 27 to "AB".
 			if( startIndex < charString.Length )
 			{
 
@@ -1008,7 +1008,7 @@ namespace GalmeLio
 
 			}
 
-			return "A" ;
+			return GetASCIIChar( startIndex / charString.Length - 1 ) + charString.Substring( startIndex % charString.Length, 1 ) ;
 			//
 		}
 		//

@@ -141,6 +141,11 @@ namespace GalmeLio.Tests
 				"           5,          402, 1.234568E+07, 1.234568E+07",
 			}, File.ReadAllLines(path));
 			Directory.Delete(folder, true);
+
+			// The Excel export names its cells by these letters: past Z the columns go on in two.
+			Assert.Equal("Z", Auto_Intervaled_Export_Form.GetASCIIChar(25));
+			Assert.Equal("AA", Auto_Intervaled_Export_Form.GetASCIIChar(26));
+			Assert.Equal("BA", Auto_Intervaled_Export_Form.GetASCIIChar(52));
 		}
 	}
 }
