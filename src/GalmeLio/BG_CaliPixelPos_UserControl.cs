@@ -95,6 +95,7 @@ namespace GalmeLio
             this.Name = "BG_CaliPixelPos_UserControl";
             this.Size = new System.Drawing.Size(608, 288);
             this.Load += new System.EventHandler(this.BG_CaliPixelPos_UserControl_Load);
+            this.SizeChanged += new System.EventHandler(this.BG_CaliPixelPos_UserControl_SizeChanged);
             ((System.ComponentModel.ISupportInitialize)(this.gridControl_BG_CaliPixelPos)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView_BG_CaliPixelPos)).EndInit();
             this.ResumeLayout(false);
@@ -131,6 +132,7 @@ namespace GalmeLio
             {
                 allowEdit = false;
             }
+            gridView_BG_CaliPixelPos.Columns["FloatValue"].OptionsColumn.AllowEdit = allowEdit;
             // Called once by hand so the grid fills the control right after loading.
             this.BG_CaliPixelPos_UserControl_SizeChanged(null, null);
         }
@@ -181,6 +183,7 @@ namespace GalmeLio
             {
                 bG_CaliPixelPos_s.Add(new IndexedFloatValue(this.bG_CaliPixelPos_s, detectorData.bG_CaliPixelPos_s[i].floatValue));
             }
+            gridControl_BG_CaliPixelPos.DataSource = bG_CaliPixelPos_s;
         }
     }
 }

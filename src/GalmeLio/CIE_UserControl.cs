@@ -841,17 +841,20 @@ namespace GalmeLio
 			else mainForm.barButtonItem_SingleScan_ItemClick(null, null);
 			while(mainForm.CurDetectorDataList.startToRun != null)System.Threading.Thread.Sleep(100);
 
-			// Calibration runs only when power, current and voltage are all nonzero; lm_Standard
-			// is not checked. SavePowerStandardData and the "OK" message run either way.
+			// Calibration runs only when power, current and voltage are all nonzero; each constant
+			// is replaced only when its measured value (and lm_Standard for flux) is nonzero too.
+			// SavePowerStandardData and the "OK" message run either way.
 			if(mainForm.power_Standard != 0 && mainForm.current_Standard != 0 && mainForm.voltage_Standard != 0)
 			{
 				double _intensity						= detectorData.IntegrateVoltage(380, 780);
 				// Visible power constant is watts per unit of signal integrated over 380 to 780.
 				// For example, 2.0 W over an integral of 4000 gives 0.0005.
-				mainForm.constant_power_Calibraion_Vis	= mainForm.power_Standard / _intensity;
+				if(_intensity != 0)
+					mainForm.constant_power_Calibraion_Vis	= mainForm.power_Standard / _intensity;
 				// Flux constant is the reference lumens over the measured lx. For example, 500 lm
 				// over 250 gives 2.0.
-				mainForm.constant_power_Calibraion_Lm	= mainForm.lm_Standard/detectorData.lx;
+				if(mainForm.lm_Standard != 0 && detectorData.lx != 0)
+					mainForm.constant_power_Calibraion_Lm	= mainForm.lm_Standard/detectorData.lx;
 				// Recomputes the CIE 1931 values from the new scan before the displayed power and
 				// flux are replaced by the reference values.
 				mainForm.cIE.Calculate_CIE1931Properties(detectorData);

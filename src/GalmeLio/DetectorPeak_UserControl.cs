@@ -300,16 +300,21 @@ namespace GalmeLio
 
 				saveFileDialog_savefile.Title = "Please keyin or select a text file(ASCII file) name to save the Peak List Data";
 		
-				if(saveFileDialog_savefile.ShowDialog(this) == DialogResult.OK)
+				try
 				{
-					this.detectorData.Export_peakList(saveFileDialog_savefile.FileName);				
-					saveFileDialog_savefile.Title = "Exporting Peak List  ...  ...";
+					if(saveFileDialog_savefile.ShowDialog(this) == DialogResult.OK)
+					{
+						this.detectorData.Export_peakList(saveFileDialog_savefile.FileName);				
+						saveFileDialog_savefile.Title = "Exporting Peak List  ...  ...";
+					}
 				}
-
-				saveFileDialog_savefile.Dispose();
-				// The mutex is held for as long as the modal dialog is open and the export runs,
-				// so other users of the list wait for the user's choice.
-				this.detectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+				finally
+				{
+					saveFileDialog_savefile.Dispose();
+					// The mutex is held for as long as the modal dialog is open and the export runs,
+					// so other users of the list wait for the user's choice.
+					this.detectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+				}
 			}
 		}
 
@@ -349,12 +354,14 @@ namespace GalmeLio
 			else
 			{
 				DetectorData    deviceData       = null;
-				// availableDevices is indexed only when IndexInList is below its count.
+				// availableDevices is indexed only when IndexInList is below its count; without such
+				// an entry nothing is added.
 				if(this.detectorData.IndexInList < this.mainForm.availableDevices.Count)
 				{
 					deviceData = (DetectorData)this.mainForm.availableDevices[this.detectorData.IndexInList];
 				}
-				this.detectorData.AddNewCaliStds(deviceData.peakList_WLCali);
+				if(deviceData != null)
+					this.detectorData.AddNewCaliStds(deviceData.peakList_WLCali);
 			}
 		}
 	}

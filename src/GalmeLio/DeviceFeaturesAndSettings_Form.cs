@@ -568,8 +568,8 @@ namespace GalmeLio
 
         /// <summary>
         /// Writes every channel in the list, not only the one shown. A handle of -1 means the
-        /// device is not open. A device opened here is closed again after writing, while an already
-        /// open handle is left open.
+        /// device is not open. A device opened here is closed again after writing (its handle back
+        /// to -1), while an already open handle is left open.
         /// </summary>
         public void StoredIntoDevices()
         {
@@ -599,6 +599,7 @@ namespace GalmeLio
                             mP9403.Save_WL_CalibrationData_From_Device();
                             mP9403.SetDeviceCalibrated(true);
                             MP9403.MP9403_CloseDevice(mP9403.hDevice);
+                            mP9403.hDevice = -1;
                         }
                     }
                 }

@@ -327,6 +327,7 @@ namespace GalmeLio
                 if(this.detectorDataList.usage == DetectorDataList.enum_Usage.DataSavedInFile)
                     this.detectorData.device.curveColor = this.curveColor;
 			}
+			dlg.Dispose();
 		}
 
 		private void comboBoxEdit_PixelForOneFrame_KeyUp(object sender, KeyEventArgs e)

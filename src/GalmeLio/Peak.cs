@@ -209,9 +209,9 @@ namespace GalmeLio
 				DetectorData    detectorData = (DetectorData)Get_ParentObject("DetectorData");
 				try
 				{
-					// -1 means no maximum has been found yet; the Count check guards against a
-					// peak outlasting a shortened point list.
-					if(indexInMatrix_Max != -1 && indexInMatrix_Max <detectorData.detectorPointList.Count)
+					// -1 means no maximum has been found yet, or no detector data holds the peak;
+					// the Count check guards against a peak outlasting a shortened point list.
+					if(detectorData != null && indexInMatrix_Max != -1 && indexInMatrix_Max <detectorData.detectorPointList.Count)
 					{
 						return detectorData.detectorPointList[indexInMatrix_Max].Time;
 					}
@@ -299,9 +299,9 @@ namespace GalmeLio
 		{
 			get 
 			{
-				// -1 is the "not computed" marker; the value is cached on first read and is not
-				// refreshed if the indexes change later. The pixel passed on is the index plus
-				// one.
+				// -1 is the "not computed" marker; the value is cached on first read until
+				// CalcBasicPeakData or a new calibration resets it. The pixel passed on is the
+				// index plus one.
 				if(startWaveLength == -1)
 				{
 					DetectorData    detectorData = (DetectorData)Get_ParentObject("DetectorData");
@@ -672,6 +672,8 @@ namespace GalmeLio
 				// NaN.
 				signalToNoiseRatio = height/detectorData.pRCS.NoiseAmplititude;
 			}
+			// The wavelengths cached from the old indexes are read again from the new ones.
+			startWaveLength = endWaveLength = centralWaveLength = fWHM_WaveLength = -1;
 			// A peak that has been calculated is marked Filtered, which decides whether it is
 			// counted by IndexInList_Filtered.
 			function = enum_SupportedFunctions.Filtered;

@@ -273,25 +273,23 @@ namespace GalmeLio
             {
                 bool added = false;
                 Peak peak = this[i];
-                for (int j = 0; j < tempPeakList.Count; j++)
+                if (detectorData.device.type == Device.enum_Type.MP9403)
+                {
+                    if (((peak.centralPixel < 2f)) || ((peak.centralPixel > MP9403.MP9403_PixelForOneFrame)))
+                    {
+                        added = true;
+                    }
+                }
+                else if (detectorData.device.type == Device.enum_Type.OTO_Visible_1)
+                {
+                    if ((peak.centralPixel < 200f) || (peak.centralPixel > OTO_Visible_1.OTO_Visible_1_PixelForOneFrame))
+                    {
+                        added = true;
+                    }
+                }
+                for (int j = 0; !added && j < tempPeakList.Count; j++)
                 {
                     Peak peak2 = tempPeakList[j];
-                    if (detectorData.device.type == Device.enum_Type.MP9403)
-                    {
-                        if (((peak.centralPixel < 2f)) || ((peak.centralPixel > MP9403.MP9403_PixelForOneFrame)))
-                        {
-                            added = true;
-                            break;
-                        }
-                    }
-                    else if (detectorData.device.type == Device.enum_Type.OTO_Visible_1)
-                    {
-                        if ((peak.centralPixel < 200f) || (peak.centralPixel > OTO_Visible_1.OTO_Visible_1_PixelForOneFrame))
-                        {
-                            added = true;
-                            break;
-                        }
-                    }
                     if (peak.centralPixel == peak2.centralPixel)
                     {
                         added = true;

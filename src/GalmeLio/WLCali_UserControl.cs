@@ -196,6 +196,10 @@ namespace GalmeLio
 			{
 				canChangeValue = false;
 			}
+			for(int i = 0; i < this.gridView_WLCali.Columns.Count; i++)
+			{
+				this.gridView_WLCali.Columns[i].OptionsColumn.AllowEdit = canChangeValue;
+			}
 
 			// Applies the below-toolbar layout once the toolbar height is known.
 			WLCali_UserControl_SizeChanged(null, null);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace GalmeLio.Tests
@@ -44,6 +45,26 @@ namespace GalmeLio.Tests
 			peakList.Add(peak);
 		}
 
+		// Answers each modal dialog the program opens as answer decides.
+		static System.Windows.Forms.Timer AnswerModalForms(Action<System.Windows.Forms.Form> answer)
+		{
+			System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer();
+			answerer.Interval = 50;
+			answerer.Tick += delegate
+			{
+				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						answer(form);
+						break;
+					}
+				}
+			};
+			answerer.Start();
+			return answerer;
+		}
+
 		[Fact]
 		public void PeakRecognition_FindsThePeaksSteeperThanTheNoiseSlope()
 		{
@@ -74,6 +95,36 @@ namespace GalmeLio.Tests
 			pRCS.BaseLineDrift = 30;
 			Assert.Equal(270 / 60.0, pRCS.BeginSlope, 4);
 			Assert.Equal(-210 / 60.0, pRCS.EndSlope, 4);
+		}
+
+		// The peak grid reads a peak's wavelengths as soon as recognition adds it, before its
+		// pixels are computed; the computed peak shows the wavelengths of its own pixels.
+		[Fact]
+		public void PeakWaveLengths_ReadWhileRecognitionAddsThePeak_FollowItsComputedPixels()
+		{
+			DetectorData detectorData = SpectrumWithTwoPeaks();
+			float shown = 0;
+			detectorData.peakList.ListChanged += delegate (object sender, System.ComponentModel.ListChangedEventArgs e)
+			{
+				if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded)
+					shown = detectorData.peakList[e.NewIndex].CentralWaveLength + detectorData.peakList[e.NewIndex].FWHM_WaveLength;
+			};
+			RecognizePeaks(detectorData);
+			Assert.InRange(detectorData.peakList[0].CentralWaveLength, 300.3f, 300.7f);	// pixel 299.5 + 1, no calibration
+			Assert.InRange(detectorData.peakList[0].FWHM_WaveLength, 8f, 16f);
+
+			// A peak outside any detector data has no time.
+			System.Windows.Forms.Timer closer = TestHelpers.CloseModalForms(50);
+			try
+			{
+				Peak peak = new Peak(null);
+				peak.indexInMatrix_Max = 5;
+				Assert.Equal(-1f, peak.Time);
+			}
+			finally
+			{
+				closer.Dispose();
+			}
 		}
 
 		[Fact]
@@ -137,6 +188,14 @@ namespace GalmeLio.Tests
 			// Rising wavelengths; the first point is the basic point and may be 0.
 			peakList[0].standardWaveLength = 0;
 			Assert.True(peakList.IsStandardWaveLengthsReasonableForCalibration());
+
+			// A first peak off the sensor is dropped too.
+			PeakList offFirst = new PeakList(detectorData, PeakList.enum_Usage.WLCali);
+			AddStandard(offFirst, 5000, 900);
+			AddStandard(offFirst, 100, 400);
+			offFirst.Sort_CentralPixels();
+			Assert.Equal(1, offFirst.Count);
+			Assert.Equal(100f, offFirst[0].centralPixel);
 		}
 
 		// Stored into Device(s) while a scan runs keeps the standards typed in, and gives them to the
@@ -188,7 +247,7 @@ namespace GalmeLio.Tests
 				DetectorData stored = NewDetectorData();
 				MP9403 device = (MP9403)stored.device;
 				device.pCInterfacePos = 7;
-				device.pixelStart = 120;
+				device.pixelStart = 110;
 				device.pixelEnd = 950;
 				device.waveLengthStart = 380;
 				device.waveLengthEnd = 780;
@@ -201,6 +260,8 @@ namespace GalmeLio.Tests
 
 				DeviceFeaturesAndSettings_Form form = new DeviceFeaturesAndSettings_Form();
 				form.detectorDataList = (DetectorDataList)stored.parent;
+				form.StoredIntoDevices();
+				device.pixelStart = 120;	// stored again into the device closed after the first store
 				form.StoredIntoDevices();
 				form.Dispose();
 				// The calibrated flag (bytes 0..9 at address 20), checked first: a device without it
@@ -237,6 +298,105 @@ namespace GalmeLio.Tests
 			{
 				Environment.SetEnvironmentVariable("MP9403_FRAME_7", null);
 				Directory.Delete(folder, true);
+			}
+		}
+
+		// The peak panel's Export Peak List frees the list when the export fails (a file under a
+		// file here), and Add Selected Peaks as Standards answered No for a channel without a
+		// device does nothing.
+		[Fact]
+		public void PeakPanel_FailedExport_FreesTheList_AndNoWithoutADeviceAddsNothing()
+		{
+			File.Delete("availableDevices.bin");
+			string aFile = Path.GetTempFileName();
+			System.Windows.Forms.Timer answerer = AnswerModalForms(delegate (System.Windows.Forms.Form form)
+			{
+				if (form is PassWordForm)
+					((DevExpress.XtraEditors.TextEdit)TestHelpers.Field(form, "textEdit_PassWord")).EditValue = "PASSWORD_PLACEHOLDER_1";
+				if (form.GetType().Name != "DialogForm")
+				{
+					form.DialogResult = form.GetType().Name == "MessageBoxForm" ? System.Windows.Forms.DialogResult.No : System.Windows.Forms.DialogResult.OK;
+					return;
+				}
+				foreach (System.Windows.Forms.Control control in form.Controls)	// the save dialog's file name
+					if (control is System.Windows.Forms.ComboBox && ((System.Windows.Forms.ComboBox)control).DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown)
+						control.Text = Path.Combine(aFile, "peaks.txt");
+				foreach (System.Windows.Forms.Control control in form.Controls)
+					if (control is System.Windows.Forms.Button && control.Text == "Save")
+						((System.Windows.Forms.Button)control).PerformClick();
+			});
+			MainForm mainForm = new MainForm(new string[0]);
+			try
+			{
+				mainForm.Show();
+				DetectorPeak_UserControl panel = mainForm.detectorPeak_UserControl;
+				BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+				Assert.Throws<TargetInvocationException>(() => typeof(DetectorPeak_UserControl).GetMethod("barButtonItem_Export_PeakList_ItemClick", flags).Invoke(panel, new object[] { null, null }));
+				bool taken = false;
+				System.Threading.Thread other = new System.Threading.Thread(delegate ()
+				{
+					taken = panel.detectorDataList.tobeExclusivelyUsed.WaitOne(0);
+					if (taken)
+						panel.detectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+				});
+				other.Start();
+				other.Join();
+				Assert.True(taken);
+
+				DetectorData second = NewDetectorData();
+				((DetectorDataList)second.parent).Insert(0, NewDetectorData());
+				panel.detectorData = second;	// channel 2, while one device is available
+				typeof(DetectorPeak_UserControl).GetMethod("barButtonItem_AddSelectedPeaksAsCali_Stds_ItemClick", flags).Invoke(panel, new object[] { null, null });
+			}
+			finally
+			{
+				mainForm.Close();
+				mainForm.Dispose();
+				answerer.Dispose();
+				File.Delete(aFile);
+				File.Delete("availableDevices.bin");
+			}
+		}
+
+		// Device Features and Settings for data saved in a file: the grids are read-only and fill
+		// their panel, and changing the channel stores the edits on Yes and shows the new channel.
+		[Fact]
+		public void SettingsForFileData_ReadOnlyGrids_ChannelChangeStoresAndShowsTheNewChannel()
+		{
+			DetectorDataList file = new DetectorDataList(null, DetectorDataList.enum_Usage.DataSavedInFile);
+			file.Add(new DetectorData(file, Device.enum_Type.MP9403));
+			file.Add(new DetectorData(file, Device.enum_Type.MP9403));
+			file[1].peakList_WLCali.Clear();
+			for (int i = 1; i <= 5; i++)
+				AddStandard(file[1].peakList_WLCali, 100 * i, 300 + 100 * i);
+			System.Windows.Forms.Timer answerer = AnswerModalForms(form => form.DialogResult = System.Windows.Forms.DialogResult.Yes);
+			MainForm mainForm = new MainForm(new string[0]);
+			DeviceFeaturesAndSettings_Form settings = new DeviceFeaturesAndSettings_Form();
+			try
+			{
+				settings.detectorDataList = file;
+				settings.mainForm = mainForm;
+				settings.Show();
+				System.Windows.Forms.Application.DoEvents();
+				DevExpress.XtraGrid.GridControl bgGrid = (DevExpress.XtraGrid.GridControl)TestHelpers.Field(settings.bG_CaliPixelPos_UserControl, "gridControl_BG_CaliPixelPos");
+				DevExpress.XtraGrid.GridControl wlGrid = (DevExpress.XtraGrid.GridControl)TestHelpers.Field(settings.wLCali_UserControl, "gridControl_WLCali");
+				Assert.False(((DevExpress.XtraGrid.Views.Grid.GridView)bgGrid.MainView).Columns["FloatValue"].OptionsColumn.AllowEdit);
+				Assert.False(((DevExpress.XtraGrid.Views.Grid.GridView)wlGrid.MainView).Columns["StandardWaveLength"].OptionsColumn.AllowEdit);
+				settings.bG_CaliPixelPos_UserControl.Size = new System.Drawing.Size(300, 200);
+				Assert.Equal(new System.Drawing.Size(300, 200), bgGrid.Size);
+
+				settings.deviceFeatures_UserControl.curveColor = System.Drawing.Color.Red;
+				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(settings, "barEditItem_Channel")).EditValue = 2;
+				Assert.Equal(System.Drawing.Color.Red, file[0].device.curveColor);
+				Assert.Equal(400f, settings.wLCali_UserControl.peakList_WLCali[0].standardWaveLength);
+				Assert.Same(settings.wLCali_UserControl.peakList_WLCali, wlGrid.DataSource);
+				Assert.Same(settings.bG_CaliPixelPos_UserControl.bG_CaliPixelPos_s, bgGrid.DataSource);
+			}
+			finally
+			{
+				settings.Dispose();
+				mainForm.Dispose();
+				answerer.Dispose();
 			}
 		}
 	}
