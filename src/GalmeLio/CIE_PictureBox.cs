@@ -180,9 +180,14 @@ namespace GalmeLio
             }
             catch (OverflowException)
             {
-                // After an overflow the whole area is redrawn. Passing -1 for both times takes the
+                // After an overflow the whole area is redrawn, after this paint rather than inside
+                // it, so a repeated overflow cannot recurse. Passing -1 for both times takes the
                 // full-range branch of On_DaqUpdate.
-                On_DaqUpdate(ClientRectangle, CreateGraphics(), -1f, -1f, detectorData);
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    using (Graphics gf = CreateGraphics())
+                        On_DaqUpdate(ClientRectangle, gf, -1f, -1f, detectorData);
+                }));
             }
         }
         /// <summary>

@@ -156,7 +156,8 @@ namespace GalmeLio
                 // CreateGraphics draws straight onto the picture box outside a Paint cycle, so new
                 // data shows without a full repaint; any exception from the helper is swallowed
                 // here.
-                pictureBox_DetectorCurve_Tag.On_DaqUpdate(this.pictureBox_DetectorCurve_Tag.pictureBox_DetectorCurve.ClientRectangle, this.pictureBox_DetectorCurve_Tag.pictureBox_DetectorCurve.CreateGraphics(), beginTime_detectorPoint, endTime_detectorPoint, detectorData);
+                using (Graphics gf = this.pictureBox_DetectorCurve_Tag.pictureBox_DetectorCurve.CreateGraphics())
+                    pictureBox_DetectorCurve_Tag.On_DaqUpdate(this.pictureBox_DetectorCurve_Tag.pictureBox_DetectorCurve.ClientRectangle, gf, beginTime_detectorPoint, endTime_detectorPoint, detectorData);
             }
             catch
             { }

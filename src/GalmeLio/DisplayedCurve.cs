@@ -1100,6 +1100,8 @@ namespace GalmeLio
             // data's own mutex is taken further down, so callers must lock in the same order to
             // avoid deadlock.
             tobeExclusivelyUsed.WaitOne();
+            try
+            {
             MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
             DisplayedCurveList displayedCurveList = (DisplayedCurveList)Get_ParentObject("DisplayedCurveList");
             DetectorDataList detectorDataList = (DetectorDataList)mainDetectorData.Get_ParentObject("DetectorDataList");
@@ -1169,6 +1171,8 @@ namespace GalmeLio
             DetectorData detectorData = detectorDataList[IndexInList];
             sourceObject = (object)detectorData; // Here is the quick pass. This is a back-door for the displayed curve until "mainDetectorData" is passed to this function
             detectorData.tobeExclusivelyUsed.WaitOne();
+            try
+            {
 
             DetectorPointList detectorPointList = detectorData.detectorPointList;
 
@@ -1597,8 +1601,11 @@ namespace GalmeLio
                             Pen pen_Yellow_PeakBase = new Pen(new SolidBrush(System.Drawing.Color.Yellow), 1);
                         }
                     }
-
-            detectorData.tobeExclusivelyUsed.ReleaseMutex();
+            }
+            finally
+            {
+                detectorData.tobeExclusivelyUsed.ReleaseMutex();
+            }
 
             gf.Clip = saved;
             gf.Transform = myMatrix;
@@ -1612,8 +1619,11 @@ namespace GalmeLio
             }
             displayedBegin_RecentList.Add(new IndexedFloatValue(displayedBegin_RecentList, displayedBegin), 5);
             displayedEnd_RecentList.Add(new IndexedFloatValue(displayedEnd_RecentList, displayedEnd), 5);
-
-            tobeExclusivelyUsed.ReleaseMutex();
+            }
+            finally
+            {
+                tobeExclusivelyUsed.ReleaseMutex();
+            }
             return;
         }
 

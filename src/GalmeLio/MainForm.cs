@@ -244,7 +244,6 @@ namespace GalmeLio
 
 			MainForm.SetROP2_Win32PInvoke(gfhdc,"R2_NOTXORPEN"); 
 			MainForm.Rectangle_Win32PInvoke(gfhdc,rectangle.Left,rectangle.Top,rectangle.Right,rectangle.Bottom,penColor,penStyle,penWidth);
-			MainForm.Rectangle_Win32PInvoke(gfhdc,rectangle.Left,rectangle.Top,rectangle.Right,rectangle.Bottom,penColor,penStyle,penWidth);
 			MainForm.SetROP2_Win32PInvoke(gfhdc,"R2_COPYPEN"); 
 
 			gf.ReleaseHdc(gfhdc);
@@ -324,9 +323,10 @@ namespace GalmeLio
 
 		/// <summary>
 		/// Checks that a file can be written under the given name by creating an empty file and
-		/// deleting it again. While fileName + ".txt" exists, "_A" is appended, e.g. "run" becomes
-		/// "run_A" if run.txt exists. The probe itself is created without the ".txt" extension. Any
-		/// exception, including an empty or malformed name, yields false.
+		/// deleting it again. While fileName + ".txt" or fileName itself exists, "_A" is appended, e.g.
+		/// "run" becomes "run_A" if run.txt exists, so no existing file is touched. The probe itself
+		/// is created without the ".txt" extension. Any exception, including an empty or malformed
+		/// name, yields false.
 		/// </summary>
 		public static bool ValidFileName(string fileName)
 		{
@@ -334,7 +334,7 @@ namespace GalmeLio
 
 			try
 			{
-				while (File.Exists(fileName_New + ".txt"))
+				while (File.Exists(fileName_New + ".txt") || File.Exists(fileName_New))
 				{
 					fileName_New = fileName_New + "_A";
 				}

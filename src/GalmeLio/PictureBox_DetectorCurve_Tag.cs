@@ -208,7 +208,13 @@ namespace GalmeLio
 			}
 			catch (System.OverflowException)
 			{
-				this.On_DaqUpdate(this.pictureBox_DetectorCurve.ClientRectangle,this.pictureBox_DetectorCurve.CreateGraphics(),-1,-1,detectorData);
+				// The full redraw runs after this paint, not inside it, so a repeated overflow
+				// cannot recurse.
+				this.pictureBox_DetectorCurve.BeginInvoke(new MethodInvoker(delegate
+				{
+					using(Graphics gf = this.pictureBox_DetectorCurve.CreateGraphics())
+						this.On_DaqUpdate(this.pictureBox_DetectorCurve.ClientRectangle,gf,-1,-1,detectorData);
+				}));
 			}
 
 
@@ -400,6 +406,7 @@ namespace GalmeLio
 					}
 				}
 			}
+			gf.Dispose();
 
 			//Check if this mouse action is moving.
 			System.TimeSpan   diff = System.DateTime.Now - latestTime_Display_PositionTips;			
@@ -447,6 +454,7 @@ namespace GalmeLio
 		{
 			if( detectorData.importingRawData)
 			{
+				inMouseProcessing.Reset();
 				return;
 			}
 
@@ -457,6 +465,7 @@ namespace GalmeLio
 				// The last rectangle is erased before zooming, so no outline is left on the
 				// screen.
 				MainForm.Win32_DrawGraphicsPath(gf,this.selectRectGraphicsPath,true,"","PS_SOLID",1);
+				gf.Dispose();
 				selectRectGraphicsPath.Reset();
 
 				Rectangle    rect = MainForm.GetNormalizedRectangle(mouseDownPoint.X,mouseDownPoint.Y,e.X,e.Y);

@@ -89,8 +89,9 @@ namespace GalmeLio
 			{
 				Graphics g=pictureBox_Progressing.CreateGraphics();
 				Rectangle greenRect=new Rectangle(pictureBox_Progressing.ClientRectangle.Left,pictureBox_Progressing.ClientRectangle.Top,(int)(pictureBox_Progressing.ClientRectangle.Width*progressPercent/100),pictureBox_Progressing.ClientRectangle.Height);
-				g.FillRectangle(new SolidBrush(Color.LightBlue),pictureBox_Progressing.ClientRectangle);
-				g.FillRectangle(new SolidBrush(Color.Green),greenRect);
+				g.FillRectangle(Brushes.LightBlue,pictureBox_Progressing.ClientRectangle);
+				g.FillRectangle(Brushes.Green,greenRect);
+				g.Dispose();
 				progressPercent_Next=progressPercent+10;
 				return true;
 			}

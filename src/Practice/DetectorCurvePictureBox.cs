@@ -205,6 +205,7 @@ namespace Practice
 			if(this.mouseStatus==enum_MouseStatus.NewPeak)
 			{
 				Graphics graphics=this.CreateGraphics() ;
+				graphics.Dispose();
 				this.Refresh();
                     
 				this.Cursor_Current=this.cursor_Default;
@@ -219,6 +220,7 @@ namespace Practice
                          
 					selectedObjectList=GraphicRelateds.CheckToSelectPointedObjects(graphics, this.ClientRectangle,this.detectorData, 
 						new Point(e.X, e.Y), true);
+					graphics.Dispose();
 					if(selectedObjectList.Count>0)
 					{
 						// Clicking a peak cancels the press and no drag starts.
@@ -292,6 +294,7 @@ namespace Practice
 
 				}
 			}
+			graphics.Dispose();
 
 			if(this.detectorDataList.startToRun==null)
 			{
@@ -332,6 +335,7 @@ namespace Practice
 				// Erases the last drawn rectangle before deciding on the zoom.
 				SampleRunForm.Win32_DrawGraphicsPath(graphics, this.selectRectGraphicsPath, 
 					true,"","PS_SOLID", 1);
+				graphics.Dispose();
 				this.selectRectGraphicsPath.Reset();
                          
 				Rectangle selectRectangle=SampleRunForm.GetNormalizedRectangle(mouseDownPoint.X, mouseDownPoint.Y, e.X, e.Y);
@@ -469,9 +473,11 @@ namespace Practice
 			{
 				MessageBox.Show(err.Message);
 				MessageBox.Show("detectorDataList[0].displayedCurveList == null---"+(detectorDataList[0].displayedCurveList==null).ToString());
-				MessageBox.Show("detectorDataList[0].displayedCurveList.displayedTimeAxis == null---"+(detectorDataList[0].displayedCurveList.displayedTimeAxis==null).ToString());
-				MessageBox.Show("detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix == null---"+(detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix==null).ToString());
-
+				MessageBox.Show("detectorDataList[0].displayedCurveList.displayedTimeAxis == null---"+(detectorDataList[0].displayedCurveList?.displayedTimeAxis==null).ToString());
+				MessageBox.Show("detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix == null---"+(detectorDataList[0].displayedCurveList?.displayedTimeAxis?.translateMatrix==null).ToString());
+				// No strip can be mapped: nothing is invalidated and the list is free again.
+				detectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+				return ;
 			}
 
 			// Width is right minus left after truncating each to int; the strip spans the full

@@ -110,9 +110,10 @@ namespace Practice
 				aDetectorData.displayedCurveList.SetAll_haveToFillGraphPathOfPeaks();
 			}
 
-			// loaded is set before the resize so the size change repaints with a full layout.
+			// loaded is set before the resize so the size change repaints with a full layout. As
+			// on each later resize, 24 pixels of the height are left for the toolbar.
 			this.loaded=true;
-			this.detectorCurve_DPB.Size=new System.Drawing.Size(this.ClientSize.Width, this.ClientSize.Height) ; 
+			this.detectorCurve_DPB.Size=new System.Drawing.Size(this.ClientSize.Width, this.ClientSize.Height-24) ; 
 		}
 
 		

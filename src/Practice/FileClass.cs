@@ -566,11 +566,13 @@ namespace Practice
     #region Draw_DisplayedCurveList(DisplayedCurveList displayedCurveList, PictureBox pictureBox_ToDisplay, Rectangle providedRectangle, Graphics gf, Rectangle clippedRectangle, bool haveToReArrangeLayOut, Rectangle primaryScreen_Bounds)
     public void Draw_DisplayedCurveList(DisplayedCurveList displayedCurveList, PictureBox pictureBox_ToDisplay, Rectangle providedRectangle, Graphics gf, Rectangle clippedRectangle, bool haveToReArrangeLayOut, Rectangle primaryScreen_Bounds)
     {
-      Pen blackPen = new Pen(new SolidBrush(Color.Black), 1);
+      Pen blackPen = new Pen(Color.Black, 1);
       gf.DrawRectangle(blackPen, 
         providedRectangle.Left, providedRectangle.Top, providedRectangle.Width, providedRectangle.Height);
+      blackPen.Dispose();
       Region rg = gf.Clip;
-      gf.Clip = new Region(rg.GetRegionData());
+      using (Region clip = new Region(rg.GetRegionData()))
+        gf.Clip = clip;
       System.Drawing.Drawing2D.Matrix originalMatrix = gf.Transform;
 
       if(haveToReArrangeLayOut)
@@ -578,6 +580,8 @@ namespace Practice
       GraphicRelateds.PaintObjects_DisplayedCurveList(displayedCurveList, null, gf, clippedRectangle, this, primaryScreen_Bounds, false);
       gf.Clip = rg;
       gf.Transform = originalMatrix;
+      rg.Dispose();
+      originalMatrix.Dispose();
     }
     #endregion
 

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace GalmeLio.Tests
@@ -247,6 +249,103 @@ namespace GalmeLio.Tests
 			Assert.False(curve.SetData_vScrollBar());
 			Assert.Equal(105, curve.displayedBegin);
 			tag.haveToReArrangeLayOut.Set();
+		}
+
+		// A paint that fails half way, here on a peak reaching past the point list, leaves the
+		// curve's and the data's mutexes free for the other threads.
+		[Fact]
+		public void FailedPaint_ReleasesTheCurveAndDataMutexes()
+		{
+			DetectorData detectorData = mainForm.CurDetectorData;
+			detectorData.InitialDisplayedRanges(null);
+			Peak peak = new Peak(detectorData.peakList);
+			peak.indexInMatrix_Begin = detectorData.detectorPointList.Count - 2;
+			peak.indexInMatrix_End = detectorData.detectorPointList.Count;
+			detectorData.peakList.Add(peak);
+			Rectangle provided = new Rectangle(0, 0, 600, 400);
+			try
+			{
+				using (Bitmap bitmap = new Bitmap(provided.Width, provided.Height))
+				using (Graphics gf = Graphics.FromImage(bitmap))
+				{
+					LayOut(detectorData, provided);
+					Assert.ThrowsAny<ArgumentException>(() => GraphicRelateds.PaintObjects_DisplayedCurveList(null, tag, gf, provided, detectorData, provided));
+				}
+			}
+			finally
+			{
+				detectorData.peakList.Clear();
+				tag.haveToReArrangeLayOut.Set();
+			}
+			Mutex[] mutexes = { detectorData.tobeExclusivelyUsed, detectorData.displayedCurveList[0].tobeExclusivelyUsed };
+			int free = 0;
+			Thread other = new Thread(() =>
+			{
+				foreach (Mutex mutex in mutexes)
+					if (mutex.WaitOne(0))
+					{
+						free++;
+						mutex.ReleaseMutex();
+					}
+			});
+			other.Start();
+			other.Join();
+			Assert.Equal(2, free);
+		}
+
+		// Checking that a name can be written leaves a file already saved under it as it was.
+		[Fact]
+		public void ValidFileName_LeavesAFileOfThatNameAsItWas()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "ChartTests_" + Guid.NewGuid().ToString("N"));
+			File.WriteAllText(path, "spectrum");
+			try
+			{
+				Assert.True(MainForm.ValidFileName(path));
+				Assert.Equal("spectrum", File.ReadAllText(path));
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		// A click made while raw data is imported ends its mouse action: later data updates draw.
+		[Fact]
+		public void MouseUp_WhileImporting_LetsDataUpdatesDrawAgain()
+		{
+			System.Windows.Forms.MouseEventArgs click = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 50, 50, 0);
+			tag.On_MouseDown(null, click);
+			tag.detectorData.importingRawData = true;
+			try
+			{
+				tag.On_MouseUp(null, click);
+			}
+			finally
+			{
+				tag.detectorData.importingRawData = false;
+			}
+			Assert.False(tag.inMouseProcessing.WaitOne(0));
+		}
+
+		// The time scan's chart leaves 24 pixels under it for the toolbar from its first showing on.
+		[Fact]
+		public void TimeScanChart_LeavesTheToolbarStripFromItsFirstShowing()
+		{
+			Practice.SampleRunForm sampleRunForm = new Practice.SampleRunForm(mainForm, 0);
+			try
+			{
+				sampleRunForm.Show();
+				System.Windows.Forms.Application.DoEvents();
+				Practice.DetectorCurve_UserControl chart = sampleRunForm.detectorCurve_UC;
+				Assert.True(chart.loaded);
+				Assert.Equal(chart.ClientSize.Height - 24, chart.detectorCurve_DPB.Height);
+			}
+			finally
+			{
+				sampleRunForm.Close();
+				sampleRunForm.Dispose();
+			}
 		}
 	}
 }
