@@ -965,6 +965,9 @@ namespace GalmeLio
                         pictureBox_Slider_Font,
                         myBrush,
                         rect);
+                    gf.Dispose();
+                    myPen.Dispose();
+                    myBrush.Dispose();
                 }
 
                 float pointedSensorValue = lv_pointedValue1;
