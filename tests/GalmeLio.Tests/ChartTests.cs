@@ -347,5 +347,30 @@ namespace GalmeLio.Tests
 				sampleRunForm.Dispose();
 			}
 		}
+
+		// A curve whose whole range is one value can't be labelled: its paint ends after its retries.
+		[Fact]
+		public void Paint_OfACurveWithAOneValueRange_Ends()
+		{
+			DetectorData detectorData = mainForm.CurDetectorData;
+			DisplayedCurve curve = detectorData.displayedCurveList[0];
+			float minimum = curve.minimum, maximum = curve.maximum;
+			curve.minimum = curve.maximum = 5;
+			curve.DisplayedBegin = 5;
+			curve.DisplayedEnd = 5;
+			try
+			{
+				using (Bitmap bitmap = new Bitmap(600, 400))
+				using (Graphics gf = Graphics.FromImage(bitmap))
+					tag.On_Paint(null, new System.Windows.Forms.PaintEventArgs(gf, new Rectangle(0, 0, 600, 400)));
+			}
+			finally
+			{
+				curve.minimum = minimum;
+				curve.maximum = maximum;
+				detectorData.InitialDisplayedRanges(null);
+				tag.haveToReArrangeLayOut.Set();
+			}
+		}
 	}
 }
