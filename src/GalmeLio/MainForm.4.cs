@@ -192,8 +192,7 @@ namespace GalmeLio
             barEditItem_Application.Enabled = false;
             // Blocks the UI thread for up to 30000 ms until the worker signals that at least one
             // scan was acquired, then stops the run. If the wait times out and startToRun is still
-            // set, the method returns early and leaves the caption as "Stop Single Scan" and the
-            // application selector disabled.
+            // set, the run is asked to stop as well and the failure is shown.
             if (CurDetectorDataList.atleastOneScanAcquired.WaitOne(30000, true))
             {
                 CurDetectorDataList.StopToRun();   
@@ -202,8 +201,8 @@ namespace GalmeLio
             {
                 if (CurDetectorDataList.startToRun != null)
                 {
+                    CurDetectorDataList.StopToRun();
                     MessageBox.Show("StopToRun failed");
-                    return;
                 }
             }
             barButtonItem_SingleScan.Caption = "Single Scan";
@@ -261,23 +260,28 @@ namespace GalmeLio
             // two threads can deadlock.
             availableDevices.tobeExclusivelyUsed.WaitOne();
             CurDetectorDataList.tobeExclusivelyUsed.WaitOne();
-            // Only channels and points present in both lists are copied, so a size mismatch copies
-            // the shorter range rather than throwing. The inner bound checks
-            // detectorPointList_BackGround counts but indexes detectorPointList.
-            for (int ch = 0; (ch < CurDetectorDataList.Count && ch < availableDevices.Count); ch++)
+            try
             {
-                for (int i = 0; (i < availableDevices[ch].detectorPointList_BackGround.Count && i < CurDetectorDataList[ch].detectorPointList_BackGround.Count); i++)
+                // Only channels and points present in both lists are copied, so a size mismatch
+                // copies the shorter range rather than throwing.
+                for (int ch = 0; (ch < CurDetectorDataList.Count && ch < availableDevices.Count); ch++)
                 {
-                    // The current response becomes the stored background. This is the value used
-                    // when acquisition with background subtraction is turned on.
-                    availableDevices[ch].detectorPointList_BackGround[i].response = CurDetectorDataList[ch].detectorPointList[i].response;
+                    for (int i = 0; (i < availableDevices[ch].detectorPointList_BackGround.Count && i < CurDetectorDataList[ch].detectorPointList.Count); i++)
+                    {
+                        // The current response becomes the stored background. This is the value used
+                        // when acquisition with background subtraction is turned on.
+                        availableDevices[ch].detectorPointList_BackGround[i].response = CurDetectorDataList[ch].detectorPointList[i].response;
+                    }
                 }
+                // Settings are saved while both mutexes are still held, so the saved file matches the
+                // background just copied.
+                SaveSystemSettings();
             }
-            // Settings are saved while both mutexes are still held, so the saved file matches the
-            // background just copied.
-            SaveSystemSettings();
-            CurDetectorDataList.tobeExclusivelyUsed.ReleaseMutex();
-            availableDevices.tobeExclusivelyUsed.ReleaseMutex();
+            finally
+            {
+                CurDetectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+                availableDevices.tobeExclusivelyUsed.ReleaseMutex();
+            }
             MessageBox.Show("This spectrum have been saved for Electronic Dark Current Siganl background subtraction, use Acquisition with  Back Ground Spectrum Subtraction menu selecion for Back Ground Spectrum Subtraction purpose");
         }
 
@@ -558,9 +562,10 @@ namespace GalmeLio
 
         private void MainForm_Closing_1(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // The devices are unloaded on every close event, including a close that the other
-            // Closing handler cancels in order to stop a run first.
-            availableDevices.UnLoadAvailableDevices();              
+            // The devices are unloaded only when the close goes ahead. A close that the other
+            // Closing handler cancels to stop a run first leaves them to the run, which closes
+            // the form again when it ends.
+            if (!e.Cancel) availableDevices.UnLoadAvailableDevices();              
         }
 
         private void dm_ActivePanelChanged(object sender, DevExpress.XtraBars.Docking.ActivePanelChangedEventArgs e)
@@ -589,6 +594,8 @@ namespace GalmeLio
             System.IO.Stream stream = null;
             BinaryFormatter binaryFormatter = null;
             String curveCopiedFilePathNameTemp = systemDirectory + @"\CurveCopied.bin";
+            // Nothing to paste before a curve has been copied.
+            if (!File.Exists(curveCopiedFilePathNameTemp)) return;
             stream = new FileStream(curveCopiedFilePathNameTemp, FileMode.Open, FileAccess.Read, FileShare.Read);
             binaryFormatter = new BinaryFormatter();
             // The pasted curve takes the device type of the first curve in the list. This throws

@@ -47,11 +47,13 @@ namespace GalmeLio.Tests
 		const float Scale = 1.4392129f;
 		string frame;
 		MainForm mainForm;
+		System.Windows.Forms.Timer closer;
 
 		public AcquisitionTests(AcquisitionFixture fixture)
 		{
 			frame = fixture.frame;
 			mainForm = fixture.mainForm;
+			closer = fixture.closer;
 		}
 
 		void WriteFrame(Func<int, int> raw)
@@ -96,6 +98,44 @@ namespace GalmeLio.Tests
 		{
 			typeof(MainForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
 				.Invoke(mainForm, new object[] { null, null });
+		}
+
+		// Lets the run's messages through until it has ended.
+		void WaitForTheRunToEnd()
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (mainForm.CurDetectorDataList.startToRun != null && DateTime.Now < end)
+			{
+				System.Windows.Forms.Application.DoEvents();
+				Thread.Sleep(5);
+			}
+			Assert.Null(mainForm.CurDetectorDataList.startToRun);
+		}
+
+		// The number of message boxes that the action opens (each is closed).
+		int MessageBoxes(Action action)
+		{
+			int count = 0;
+			System.Windows.Forms.Timer counter = new System.Windows.Forms.Timer();
+			counter.Interval = 20;
+			counter.Tick += delegate
+			{
+				foreach (Form form in System.Windows.Forms.Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						count++;
+						form.Close();
+						break;
+					}
+				}
+			};
+			closer.Stop();
+			counter.Start();
+			action();
+			counter.Dispose();
+			closer.Start();
+			return count;
 		}
 
 		[Fact]
@@ -199,6 +239,122 @@ namespace GalmeLio.Tests
 			Click("barCheckItem_AcquisitionWithBackGroundSpectrumSubtraction_ItemClick");
 			detectorData = Scan(MainForm.enum_Applications.Intensity_Blank);
 			Assert.Equal(1000 * Scale, detectorData.detectorPointList[0].response, 2);
+		}
+
+		// A close asked for during a run is cancelled to stop the run first; the devices stay open
+		// for the run until it ends.
+		[Fact]
+		public void Close_DuringARun_LeavesTheDevicesOpenForTheRun()
+		{
+			SetParameters(1, 0);
+			WriteFrame(i => 21000);
+			MP9403 device = (MP9403)mainForm.availableDevices[0].device;
+			mainForm.curApplication = MainForm.enum_Applications.Intensity_Blank;
+			// The run takes this mutex before it ends: held here, the run can't end (and close the
+			// window) before the test has looked.
+			mainForm.CurDetectorDataList.tobeExclusivelyUsed.WaitOne();
+			Click("barButtonItem_ContinuousScan_ItemClick");
+			mainForm.Close();
+			Assert.True(mainForm.Visible);
+			Assert.NotEqual(-1, device.hDevice);
+			mainForm.isNotAskedToBeClosed.Set();
+			mainForm.CurDetectorDataList.tobeExclusivelyUsed.ReleaseMutex();
+			WaitForTheRunToEnd();
+		}
+
+		// A device that stops answering (its frame can't be read) ends the run and is marked closed.
+		[Fact]
+		public void ContinuousScan_DeviceStopsAnswering_EndsTheRun()
+		{
+			SetParameters(1, 0);
+			MP9403 device = (MP9403)mainForm.availableDevices[0].device;
+			mainForm.curApplication = MainForm.enum_Applications.Intensity_Blank;
+			File.Delete(frame);
+			Click("barButtonItem_ContinuousScan_ItemClick");
+			WaitForTheRunToEnd();
+			Assert.Equal(-1, device.hDevice);
+			WriteFrame(i => 21000);
+			device.hDevice = MP9403.MP9403_OpenDevice(device.pCInterfacePos);
+		}
+
+		// Two scans of 16 s: no scan within Single Scan's 30 s, which then stops the run and sets
+		// its caption back.
+		[Fact]
+		public void SingleScan_NoScanWithin30Seconds_StopsTheRun()
+		{
+			SetParameters(2, 0);
+			WriteFrame(i => 21000);
+			mainForm.availableDevices[0].acquisitionParameters.integrationTime = 16000;
+			mainForm.SaveSystemSettings();
+			Scan(MainForm.enum_Applications.Intensity_Blank);
+			Assert.True(((DevExpress.XtraBars.BarItem)TestHelpers.Field(mainForm, "barEditItem_Application")).Enabled);
+		}
+
+		[Fact]
+		public void PasteForCompare_BeforeAnyCopy_AddsNothing()
+		{
+			File.Delete(mainForm.systemDirectory + @"\CurveCopied.bin");
+			mainForm.curApplication = MainForm.enum_Applications.Intensity_Blank;
+			int count = mainForm.CurDetectorDataList.Count;
+			Click("barButtonItem_PasteForCompare_ItemClick");
+			Assert.Equal(count, mainForm.CurDetectorDataList.Count);
+		}
+
+		// The saved settings are paired with the devices they belong to: after an unmonitored
+		// channel is left out, and when fewer devices are found than the settings list.
+		[Fact]
+		public void CopyFromAvailableDevices_PairsTheSettingsWithTheirDevices()
+		{
+			mainForm.curApplication = MainForm.enum_Applications.Intensity_Blank;
+			Environment.SetEnvironmentVariable("MP9403_FRAME_1", frame);
+			mainForm.availableDevices.LoadAvailableDevices();
+			mainForm.availableDevices[0].DataMonmitored = false;
+			mainForm.SaveSystemSettings();
+			mainForm.CopyFrom_AvailableDevices();
+			Assert.Equal(1, mainForm.CurDetectorDataList.Count);
+			Assert.Same(mainForm.availableDevices[1].device, mainForm.CurDetectorData.device);
+
+			mainForm.availableDevices[0].DataMonmitored = true;
+			mainForm.SaveSystemSettings();
+			Environment.SetEnvironmentVariable("MP9403_FRAME_1", null);
+			mainForm.availableDevices.LoadAvailableDevices();
+			mainForm.CopyFrom_AvailableDevices();
+			Assert.Same(mainForm.availableDevices[0].device, mainForm.CurDetectorData.device);
+			mainForm.SaveSystemSettings();
+			mainForm.CopyFrom_AvailableDevices();
+			Assert.Equal(1, mainForm.CurDetectorDataList.Count);
+		}
+
+		// A zero in the first slot is an unused slot, not a position.
+		[Fact]
+		public void BackGroundPositions_AZeroFirst_KeepsTheRealPositions()
+		{
+			DetectorData detectorData = new DetectorData(mainForm.CurDetectorDataList, Device.enum_Type.MP9403);
+			float[] positions = { 0, 300, 900, 0, 0 };
+			for (int i = 0; i < 5; i++)
+				detectorData.bG_CaliPixelPos_s[i].floatValue = positions[i];
+			detectorData.CheckToCorrect_bG_CaliPixelPos_s();
+			Assert.Equal(300, detectorData.bG_CaliPixelPos_s[0].floatValue);
+			Assert.Equal(900, detectorData.bG_CaliPixelPos_s[1].floatValue);
+		}
+
+		// 50 typed into the Noise Amplitude box a key at a time: 5 alone is below the limits, and is
+		// not refused; Enter takes the value.
+		[Fact]
+		public void NoiseAmplitude_TypedKeyByKey_IsTakenOnEnter()
+		{
+			NoiseLevels_PRCS_UserControl panel = mainForm.noiseLevels_PRCS_UserControl;
+			DevExpress.XtraEditors.ComboBoxEdit box = (DevExpress.XtraEditors.ComboBoxEdit)TestHelpers.Field(panel, "comboBoxEdit_NoiseAmplititude");
+			MethodInfo onKeyUp = typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic);
+			Assert.Equal(0, MessageBoxes(() =>
+			{
+				box.Text = "5";
+				onKeyUp.Invoke(box, new object[] { new KeyEventArgs(Keys.D5) });
+				box.Text = "50";
+				onKeyUp.Invoke(box, new object[] { new KeyEventArgs(Keys.D0) });
+				onKeyUp.Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+			}));
+			Assert.Equal(50, panel.pRCS.NoiseAmplititude);
 		}
 	}
 }
