@@ -459,7 +459,7 @@ namespace GalmeLio
 				MP9403_AD(hDevice,shutterValue);
 				int temp = 1;
 				int loopCount = 0;
-				while (temp !=0)
+				while (temp !=0 && loopCount <= 100)
 				{
 			
 
@@ -473,9 +473,9 @@ namespace GalmeLio
 					Thread.Sleep(pollTime);
 				}
 
-				// More than 100 polls means the exposure did not finish in the expected time; the
-				// handle is marked invalid so that later calls return false.
-				if (loopCount > 100)
+				// A device still busy after more than 100 polls did not finish the exposure in the
+				// expected time; the handle is marked invalid so that later calls return false.
+				if (temp != 0)
 				{
 					MainForm.Beep(1000,100);
 					hDevice = -1;
