@@ -649,32 +649,39 @@ namespace GalmeLio
 			for (int pCInterfacePos = 0; pCInterfacePos < 8; pCInterfacePos++)
 			{
 				DetectorData detectorData = new DetectorData(this, Device.enum_Type.OTO_Visible_1);
-				OTO_Visible_1 oTO_Visible_1 = (OTO_Visible_1) detectorData.device;
 
-				oTO_Visible_1.pCInterfacePos = pCInterfacePos;
+				try
+				{
+					OTO_Visible_1 oTO_Visible_1 = (OTO_Visible_1) detectorData.device;
 
-				if (pCInterfacePos == 0) oTO_Visible_1.curveColor = Color.Blue;
-				else  if (pCInterfacePos == 1) oTO_Visible_1.curveColor = Color.Green;
-				else  if (pCInterfacePos == 2) oTO_Visible_1.curveColor = Color.Yellow;
-				else oTO_Visible_1.curveColor = Color.Black;
+					oTO_Visible_1.pCInterfacePos = pCInterfacePos;
+
+					if (pCInterfacePos == 0) oTO_Visible_1.curveColor = Color.Blue;
+					else  if (pCInterfacePos == 1) oTO_Visible_1.curveColor = Color.Green;
+					else  if (pCInterfacePos == 2) oTO_Visible_1.curveColor = Color.Yellow;
+					else oTO_Visible_1.curveColor = Color.Black;
 
 				
 
-				if (oTO_Visible_1.Open_Device_ThreadSyn())
+					if (oTO_Visible_1.Open_Device_ThreadSyn())
+					{
+						//Reads device features.
+						oTO_Visible_1.OTO_Read_DeviceFeatures_ThreadSyn();
+					
+						//Reads BackGround_DarkPixelPositions form device.
+						oTO_Visible_1.OTO_Read_BackGround_CalibrationPixelPositions_From_Device_ThreadSyn();
+					
+						//Reads calibration data
+						oTO_Visible_1.OTO_Read_WL_CalibrationData_From_Device_DotNet_ThreadSyn(); 
+
+
+						// good, so add this detectorData into global available detectorDataList.
+						this.Add (detectorData);
+
+					}
+				}
+				catch
 				{
-					//Reads device features.
-					oTO_Visible_1.OTO_Read_DeviceFeatures_ThreadSyn();
-					
-					//Reads BackGround_DarkPixelPositions form device.
-					oTO_Visible_1.OTO_Read_BackGround_CalibrationPixelPositions_From_Device_ThreadSyn();
-					
-					//Reads calibration data
-					oTO_Visible_1.OTO_Read_WL_CalibrationData_From_Device_DotNet_ThreadSyn(); 
-
-
-					// good, so add this detectorData into global available detectorDataList.
-					this.Add (detectorData);
-
 				}
 
 
@@ -858,8 +865,13 @@ namespace GalmeLio
 					//Clears WaveLengthAndFactor_Factor_IntensityCalibration
 					this[index].ClearAll_WaveLengthAndFactor_Factor_IntensityCalibration();
 
-					//Synchronizes the device.
-					this[index].device = mainForm.availableDevices[index].device;				
+					//Synchronizes the device: the available device of the same type at the same
+					//interface position, as entries may have been removed above.
+					for (int available = 0; available < mainForm.availableDevices.Count; available++)
+					{
+						if (mainForm.availableDevices[available].device.type == this[index].device.type && mainForm.availableDevices[available].device.pCInterfacePos == this[index].device.pCInterfacePos)
+							this[index].device = mainForm.availableDevices[available].device;
+					}
 				}
 
 				mainForm.toUse_SystemSettings.ReleaseMutex();				
