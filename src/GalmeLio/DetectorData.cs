@@ -130,7 +130,7 @@ namespace GalmeLio
 						break;
 					}
 				}
-				if(! added)
+				if(! added && bG_CaliPixelPos_s[i1].floatValue != 0)
 				{
 					sortedList.Add(bG_CaliPixelPos_s[i1]);
 				}
