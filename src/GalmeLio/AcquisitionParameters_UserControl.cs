@@ -255,7 +255,10 @@ namespace GalmeLio
 
         private void comboBoxEdit_IntegrationTime_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            comboBoxEdit_IntegrationTime.DoValidate();
+            // A typed value is validated on Enter (and when the box loses focus), not after each
+            // digit: the first digit of 50 alone is below the limit.
+            if (e.KeyCode == System.Windows.Forms.Keys.Enter)
+                comboBoxEdit_IntegrationTime.DoValidate();
         }
 
         private void comboBoxEdit_IntegrationTime_SelectedValueChanged(object sender, System.EventArgs e)
@@ -314,7 +317,7 @@ namespace GalmeLio
 
         private void comboBoxEdit_IntegrationTime_Validated(object sender, System.EventArgs e)
         {
-            integrationTime = System.Convert.ToInt32(comboBoxEdit_IntegrationTime.EditValue);
+            integrationTime = (float)System.Convert.ToDouble(comboBoxEdit_IntegrationTime.EditValue);
             isParametersChanged = true;
         }
 
@@ -350,7 +353,7 @@ namespace GalmeLio
 
         private void comboBoxEdit_ScansAveraged_Validated(object sender, System.EventArgs e)
         {
-            scansAveraged = System.Convert.ToInt32(comboBoxEdit_ScansAveraged.EditValue);
+            scansAveraged = System.Convert.ToInt32(System.Convert.ToDecimal(comboBoxEdit_ScansAveraged.EditValue));
             isParametersChanged = true;
 
         }
@@ -388,7 +391,7 @@ namespace GalmeLio
 
         private void comboBoxEdit_BoxcarWidth_Validated(object sender, System.EventArgs e)
         {
-            boxcarWidth = System.Convert.ToInt32(comboBoxEdit_BoxcarWidth.EditValue);
+            boxcarWidth = System.Convert.ToInt32(System.Convert.ToDecimal(comboBoxEdit_BoxcarWidth.EditValue));
             isParametersChanged = true;
 
         }

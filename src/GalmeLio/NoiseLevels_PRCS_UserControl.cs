@@ -417,9 +417,10 @@ namespace GalmeLio {
 		}
 
 		private void comboBoxEdit_NoiseAmplititude_KeyUp(object sender, KeyEventArgs e) {
-			// Validating on every key release stores each accepted keystroke at once; an
-			// out-of-range partial entry shows the limits message right away.
-			comboBoxEdit_NoiseAmplititude.DoValidate();
+			// A typed value is validated on Enter (and when the box loses focus), not after each
+			// key: the first digit of 50 alone is below the limit.
+			if (e.KeyCode == Keys.Enter)
+				comboBoxEdit_NoiseAmplititude.DoValidate();
 		}
 
 		private void comboBoxEdit_NoiseAmplititude_SelectedValueChanged(object sender, System.EventArgs e) {
@@ -452,7 +453,8 @@ namespace GalmeLio {
 		}
 
 		private void comboBoxEdit_NoiseFrequency_KeyUp(object sender, KeyEventArgs e) {
-			comboBoxEdit_NoiseFrequency.DoValidate();
+			if (e.KeyCode == Keys.Enter)
+				comboBoxEdit_NoiseFrequency.DoValidate();
 		}
 
 		private void comboBoxEdit_NoiseFrequency_SelectedValueChanged(object sender, System.EventArgs e) {
@@ -485,7 +487,8 @@ namespace GalmeLio {
 		}
 
 		private void comboBoxEdit_BaseLineDrift_KeyUp(object sender, KeyEventArgs e) {
-			comboBoxEdit_BaseLineDrift.DoValidate();
+			if (e.KeyCode == Keys.Enter)
+				comboBoxEdit_BaseLineDrift.DoValidate();
 		}
 
 		private void comboBoxEdit_BaseLineDrift_SelectedValueChanged(object sender, System.EventArgs e) {
