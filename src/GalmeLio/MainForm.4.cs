@@ -53,10 +53,9 @@ namespace GalmeLio
                     }
                     else
                     {
+                        fBD.Dispose();
                         return false;
                     }
-                    // Dispose runs only on the OK path. The cancel branch returns before reaching
-                    // it.
                     fBD.Dispose();
                 }
             }
@@ -497,6 +496,7 @@ namespace GalmeLio
             Auto_Intervaled_Export_Form auto_Intervaled_Export_Form = new Auto_Intervaled_Export_Form();
             auto_Intervaled_Export_Form.mainForm = this;
             auto_Intervaled_Export_Form.ShowDialog();
+            auto_Intervaled_Export_Form.Dispose();
         }
 
         private void barCheckItem_ContinuousRawDataExportedToSameFile_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
