@@ -125,10 +125,13 @@ namespace GalmeLio.Tests
 			}
 		}
 
-		// Open on a changed run that has no file yet, answered Yes to saving: the file name is asked for.
+		// Open on a changed run that has no file yet, answered Yes to saving: the file name is asked
+		// for, and the run is saved and then known under it.
 		[Fact]
 		public void OpenFile_SavingAChangedRunWithoutAName_AsksForTheName()
 		{
+			string path = Path.Combine(Path.GetTempPath(), "TimeScanTests_saved.sru");
+			File.Delete(path);
 			int dialogs = 0;
 			Timer answerer = new Timer();
 			answerer.Interval = 200;
@@ -138,9 +141,18 @@ namespace GalmeLio.Tests
 				{
 					if (!form.Modal) continue;
 					dialogs++;
+					Button answer = null;
 					foreach (Control control in form.Controls)
-						if (control is Button && control.Text.Replace("&", "") == "Yes") { ((Button)control).PerformClick(); return; }
-					form.Close();
+					{
+						if (control is Button && (control.Text == "Yes" || control.Text == "Save"))
+							answer = (Button)control;
+						else if (control.GetType() == typeof(ComboBox) && !control.Text.Contains("*"))
+							control.Text = path; // the file name box
+					}
+					if (answer != null)
+						answer.PerformClick();
+					else
+						form.Close();
 					return;
 				}
 			};
@@ -156,10 +168,14 @@ namespace GalmeLio.Tests
 				sampleRunForm.sampleRun.MemberModified = true;
 				Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick");
 				Assert.Equal(3, dialogs); // the question, Save As, Open
+				Assert.Equal(path, sampleRunForm.sampleRun.fileName);
+				Assert.True(File.Exists(path));
+				Assert.EndsWith(path, sampleRunForm.Text);
 				sampleRunForm.Close();
 			}
 			finally
 			{
+				File.Delete(path);
 				mainForm.Close();
 				mainForm.Dispose();
 				answerer.Dispose();
