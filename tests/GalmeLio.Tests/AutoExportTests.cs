@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using Xunit;
 
@@ -99,6 +100,68 @@ namespace GalmeLio.Tests
 
 			Assert.Equal(new object[] { 72f }, list[0].responseAr.ToArray());
 			Directory.Delete(folder, true);
+		}
+
+		// Update Data From Files, a later page of intervals, then a choice of wavelengths: the list
+		// starts at the first interval again, and so do the band captions.
+		[Fact]
+		public void SelectDisplayedWaveLengths_OnALaterPage_ShowsTheFirstIntervalsAgain()
+		{
+			string folder = NewFolder("AutoExportTests_paging");
+			MainForm mainForm = new MainForm(new string[0]);
+			Auto_Intervaled_Export_Form form = new Auto_Intervaled_Export_Form();
+			System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer();
+			answerer.Interval = 100;
+			answerer.Tick += delegate
+			{
+				foreach (System.Windows.Forms.Form dialog in System.Windows.Forms.Application.OpenForms)
+				{
+					if (dialog is GenericListForMultiSelectionForm)
+					{
+						form.intervaledResponseList_AllSelected[0].Selected = true;
+						((GenericListForMultiSelectionForm)dialog).simpleButton_OK.PerformClick();
+						return;
+					}
+				}
+			};
+			try
+			{
+				mainForm.Show();
+				mainForm.application.Name = folder;
+				for (int n = 0; n < 8; n++)
+					mainForm.application.Auto_Export(n);
+				form.mainForm = mainForm;
+				form.Show();
+				Assert.Equal(new string[] { "Common", "1", "2", "3", "4", "5", "6" }, Captions(form));
+
+				System.Windows.Forms.HScrollBar scrollBar = (System.Windows.Forms.HScrollBar)TestHelpers.Field(form, "hScrollBar_Auto_Intervaled_Export");
+				scrollBar.Value = 6;
+				typeof(Auto_Intervaled_Export_Form).GetMethod("hScrollBar_Auto_Intervaled_Export_Scroll", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(form, new object[] { null, null });
+				Assert.Equal(new string[] { "Common", "7", "8" }, Captions(form));
+
+				answerer.Start();
+				typeof(Auto_Intervaled_Export_Form).GetMethod("barButtonItem_SelectDisplayedWaveLengths_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(form, new object[] { null, null });
+				Assert.Equal(new string[] { "Common", "1", "2", "3", "4", "5", "6" }, Captions(form));
+				Assert.Equal(1, form.intervaledResponseList.Count);
+			}
+			finally
+			{
+				answerer.Dispose();
+				form.Close();
+				mainForm.Close();
+				mainForm.Dispose();
+				Directory.Delete(folder, true);
+			}
+		}
+
+		static string[] Captions(Auto_Intervaled_Export_Form form)
+		{
+			System.Collections.Generic.List<string> captions = new System.Collections.Generic.List<string>();
+			foreach (DevExpress.XtraGrid.Views.BandedGrid.GridBand band in ((DevExpress.XtraGrid.Views.BandedGrid.BandedGridView)TestHelpers.Field(form, "bandedGridView_Auto_Intervaled_Export")).Bands)
+				captions.Add(band.Caption);
+			return captions.ToArray();
 		}
 
 		// The text export of what is displayed: intervals and wavelengths left out by the
