@@ -182,21 +182,6 @@ namespace GalmeLio.Tests
 			mainForm.detectorCurve_UserControl.pictureBox_DetectorCurve_Tag.haveToReArrangeLayOut.Set();
 		}
 
-		[Serializable]
-		class OtherProgramsObject : System.Runtime.Serialization.ISerializable
-		{
-			public static bool made;
-
-			public OtherProgramsObject() { }
-
-			OtherProgramsObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
-			{
-				made = true;
-			}
-
-			public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
-		}
-
 		// Started on a spectrum file with a calibration: the file's responses at the given wavelengths.
 		[Fact]
 		public void CommandLineStart_ShowsTheSpectrumWithTheGivenCalibration()
@@ -221,13 +206,17 @@ namespace GalmeLio.Tests
 				Assert.Equal(302.5f, points[4].WaveLength, 2);
 				Assert.Equal(550f, points[499].WaveLength, 2);
 
-				// A file that names a type no spectrum file holds is refused before such an object is made.
+				// A file that names a type no spectrum file holds, opened by File > Open or named on
+				// the command line, is refused before such an object is made.
 				using (FileStream fs = new FileStream(path, FileMode.Create))
-					new BinaryFormatter().Serialize(fs, new OtherProgramsObject());
+					new BinaryFormatter().Serialize(fs, new TestHelpers.OtherProgramsObject());
+				using (new TestHelpers.DialogAnswerer(path))
+					Record.Exception(() => typeof(MainForm).GetMethod("barButtonItem_Open_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(started, new object[] { null, null }));
+				Assert.False(TestHelpers.OtherProgramsObject.made);
 				MainForm refused = new MainForm(new string[] { "Run1", "Spectrum_FilePathName:" + path });
-				Record.Exception(() => refused.Show());
+				Record.Exception(() => typeof(MainForm).GetMethod("MainForm_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(refused, new object[] { null, EventArgs.Empty }));
 				refused.Dispose();
-				Assert.False(OtherProgramsObject.made);
+				Assert.False(TestHelpers.OtherProgramsObject.made);
 			}
 			finally
 			{

@@ -26,6 +26,65 @@ namespace GalmeLio.Tests
 			return closer;
 		}
 
+		// Answers each modal dialog as a user would: Yes to a question, Path in the file name box
+		// of a Save or Open dialog; any other dialog is closed. Dialogs counts them.
+		public class DialogAnswerer : IDisposable
+		{
+			public string Path;
+			public int Dialogs;
+			Timer timer = new Timer();
+
+			public DialogAnswerer(string path)
+			{
+				Path = path;
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form form in System.Windows.Forms.Application.OpenForms)
+					{
+						if (!form.Modal) continue;
+						Dialogs++;
+						Button answer = null;
+						foreach (Control control in form.Controls)
+						{
+							if (control is Button && (control.Text == "Yes" || control.Text == "Save" || control.Text == "Open"))
+								answer = (Button)control;
+							else if (control.GetType() == typeof(ComboBox) && !control.Text.Contains("*"))
+								control.Text = Path; // the file name box
+						}
+						// Clicked once this tick is over, so that a dialog the click opens is answered too.
+						if (answer != null)
+							form.BeginInvoke(new MethodInvoker(answer.PerformClick));
+						else
+							form.Close();
+						return;
+					}
+				};
+				timer.Start();
+			}
+
+			public void Dispose()
+			{
+				timer.Dispose();
+			}
+		}
+
+		// An object of another program's, in a file given to this one: it notes whether it was made.
+		[Serializable]
+		public class OtherProgramsObject : System.Runtime.Serialization.ISerializable
+		{
+			public static bool made;
+
+			public OtherProgramsObject() { }
+
+			OtherProgramsObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			{
+				made = true;
+			}
+
+			public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
+		}
+
 		// A field of o, public or not, declared on its type or a base type.
 		public static object Field(object o, string name)
 		{

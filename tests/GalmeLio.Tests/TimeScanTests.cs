@@ -126,37 +126,13 @@ namespace GalmeLio.Tests
 		}
 
 		// Open on a changed run that has no file yet, answered Yes to saving: the file name is asked
-		// for, and the run is saved and then known under it.
+		// for, and the run is saved and then known under it; a file from elsewhere is refused.
 		[Fact]
 		public void OpenFile_SavingAChangedRunWithoutAName_AsksForTheName()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "TimeScanTests_saved.sru");
 			File.Delete(path);
-			int dialogs = 0;
-			Timer answerer = new Timer();
-			answerer.Interval = 200;
-			answerer.Tick += delegate
-			{
-				foreach (Form form in System.Windows.Forms.Application.OpenForms)
-				{
-					if (!form.Modal) continue;
-					dialogs++;
-					Button answer = null;
-					foreach (Control control in form.Controls)
-					{
-						if (control is Button && (control.Text == "Yes" || control.Text == "Save"))
-							answer = (Button)control;
-						else if (control.GetType() == typeof(ComboBox) && !control.Text.Contains("*"))
-							control.Text = path; // the file name box
-					}
-					if (answer != null)
-						answer.PerformClick();
-					else
-						form.Close();
-					return;
-				}
-			};
-			answerer.Start();
+			TestHelpers.DialogAnswerer answerer = new TestHelpers.DialogAnswerer(path);
 			MainForm mainForm = new MainForm(new string[0]);
 			try
 			{
@@ -164,13 +140,19 @@ namespace GalmeLio.Tests
 				Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
 				SampleRunForm sampleRunForm = mainForm.sampleRunForm;
 				WaitFor(() => sampleRunForm.loaded.WaitOne(0), 5);
-				dialogs = 0;
+				answerer.Dialogs = 0;
 				sampleRunForm.sampleRun.MemberModified = true;
 				Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick");
-				Assert.Equal(3, dialogs); // the question, Save As, Open
+				Assert.Equal(3, answerer.Dialogs); // the question, Save As, Open (of the saved run)
 				Assert.Equal(path, sampleRunForm.sampleRun.fileName);
 				Assert.True(File.Exists(path));
 				Assert.EndsWith(path, sampleRunForm.Text);
+
+				// A run file that names a type no run file holds is refused before such an object is made.
+				using (FileStream fs = new FileStream(path, FileMode.Create))
+					new BinaryFormatter().Serialize(fs, new TestHelpers.OtherProgramsObject());
+				Record.Exception(() => Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick"));
+				Assert.False(TestHelpers.OtherProgramsObject.made);
 				sampleRunForm.Close();
 			}
 			finally
