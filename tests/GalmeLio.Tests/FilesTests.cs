@@ -210,6 +210,7 @@ namespace GalmeLio.Tests
 				// the command line, is refused before such an object is made.
 				using (FileStream fs = new FileStream(path, FileMode.Create))
 					new BinaryFormatter().Serialize(fs, new TestHelpers.OtherProgramsObject());
+				Directory.CreateDirectory(Path.Combine(started.systemDirectory, "Examples")); // where Open starts
 				using (new TestHelpers.DialogAnswerer(path))
 					Record.Exception(() => typeof(MainForm).GetMethod("barButtonItem_Open_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(started, new object[] { null, null }));
 				Assert.False(TestHelpers.OtherProgramsObject.made);

@@ -26,13 +26,14 @@ namespace GalmeLio.Tests
 			return closer;
 		}
 
-		// Answers each modal dialog as a user would: Yes to a question, Path in the file name box
-		// of a Save or Open dialog; any other dialog is closed. Dialogs counts them.
+		// Answers the topmost modal dialog as a user would: Yes to a question, Path in the file name
+		// box of a Save or Open dialog; any other dialog is closed. Dialogs counts them.
 		public class DialogAnswerer : IDisposable
 		{
 			public string Path;
 			public int Dialogs;
 			Timer timer = new Timer();
+			System.Collections.Generic.List<Form> answered = new System.Collections.Generic.List<Form>();
 
 			public DialogAnswerer(string path)
 			{
@@ -40,9 +41,18 @@ namespace GalmeLio.Tests
 				timer.Interval = 200;
 				timer.Tick += delegate
 				{
-					foreach (Form form in System.Windows.Forms.Application.OpenForms)
+					for (int i = System.Windows.Forms.Application.OpenForms.Count - 1; i >= 0; i--)
 					{
+						Form form = System.Windows.Forms.Application.OpenForms[i];
 						if (!form.Modal) continue;
+						// A dialog that is still open after its answer (a file dialog that refused
+						// the name) is closed, so that the test fails instead of waiting.
+						if (answered.Contains(form))
+						{
+							form.Close();
+							return;
+						}
+						answered.Add(form);
 						Dialogs++;
 						Button answer = null;
 						foreach (Control control in form.Controls)
