@@ -546,15 +546,10 @@ namespace Practice
             {
                 DialogResult dr = DialogResult.None;
                 dr = MessageBox.Show(this, "檔案已變更, 是否儲存 ?", "儲存檔案", MessageBoxButtons.YesNoCancel);
-                if (dr == DialogResult.Yes && sampleRun.fileName == "")
+                if (dr == DialogResult.Yes)
                 {
-                    Do_SaveAs();
-                }
-                else if (dr == DialogResult.Yes)
-                {
-                    Stream stream = new FileStream(sampleRun.fileName, FileMode.Create, FileAccess.Write, FileShare.Read);
-                    Do_Save(stream);
-                    stream.Close();
+                    // Saves as File > Save does: to the run's file, or through Save As when it has none.
+                    SaveFile_ItemClick(null, null);
                 }
             }
 
