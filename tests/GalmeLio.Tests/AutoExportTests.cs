@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Runtime.Serialization;
 using Xunit;
 
@@ -136,13 +135,11 @@ namespace GalmeLio.Tests
 
 				System.Windows.Forms.HScrollBar scrollBar = (System.Windows.Forms.HScrollBar)TestHelpers.Field(form, "hScrollBar_Auto_Intervaled_Export");
 				scrollBar.Value = 6;
-				typeof(Auto_Intervaled_Export_Form).GetMethod("hScrollBar_Auto_Intervaled_Export_Scroll", BindingFlags.Instance | BindingFlags.NonPublic)
-					.Invoke(form, new object[] { null, null });
+				TestHelpers.Invoke(form, "hScrollBar_Auto_Intervaled_Export_Scroll");
 				Assert.Equal(new string[] { "Common", "7", "8" }, Captions(form));
 
 				answerer.Start();
-				typeof(Auto_Intervaled_Export_Form).GetMethod("barButtonItem_SelectDisplayedWaveLengths_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic)
-					.Invoke(form, new object[] { null, null });
+				TestHelpers.Invoke(form, "barButtonItem_SelectDisplayedWaveLengths_ItemClick");
 				Assert.Equal(new string[] { "Common", "1", "2", "3", "4", "5", "6" }, Captions(form));
 				Assert.Equal(1, form.intervaledResponseList.Count);
 			}

@@ -159,8 +159,7 @@ namespace GalmeLio.Tests
 				Assert.Equal(2.0, mainForm.power_Standard);
 				Assert.Equal(500.0, mainForm.lm_Standard);
 
-				typeof(CIE_UserControl).GetMethod("barButtonItem_MeasurePowerStandard_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic)
-					.Invoke(panel, new object[] { null, null });
+				TestHelpers.Invoke(panel, "barButtonItem_MeasurePowerStandard_ItemClick");
 
 				DetectorData detectorData = panel.detectorData;
 				Assert.Equal(Device.enum_Type.SMUSBSpecrometer, detectorData.device.type);
@@ -188,15 +187,13 @@ namespace GalmeLio.Tests
 
 				// A standard whose flux is left at 0, or a dark measurement, keeps the constants.
 				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(panel, "barEditItem_Lm_Standard_Value")).EditValue = "0";
-				typeof(CIE_UserControl).GetMethod("barButtonItem_MeasurePowerStandard_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic)
-					.Invoke(panel, new object[] { null, null });
+				TestHelpers.Invoke(panel, "barButtonItem_MeasurePowerStandard_ItemClick");
 				Assert.Equal(lm, mainForm.constant_power_Calibraion_Lm);
 				((DevExpress.XtraBars.BarEditItem)TestHelpers.Field(panel, "barEditItem_Lm_Standard_Value")).EditValue = "500";
 				using (StreamWriter writer = new StreamWriter(frame))
 					for (int i = 0; i <= 1000; i++)
 						writer.WriteLine((300 + i * 0.6).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " 0");
-				typeof(CIE_UserControl).GetMethod("barButtonItem_MeasurePowerStandard_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic)
-					.Invoke(panel, new object[] { null, null });
+				TestHelpers.Invoke(panel, "barButtonItem_MeasurePowerStandard_ItemClick");
 				Assert.Equal(0f, panel.detectorData.lx);
 				Assert.Equal(vis, mainForm.constant_power_Calibraion_Vis);
 				Assert.Equal(lm, mainForm.constant_power_Calibraion_Lm);

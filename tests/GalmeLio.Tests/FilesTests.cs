@@ -212,7 +212,7 @@ namespace GalmeLio.Tests
 					new BinaryFormatter().Serialize(fs, new TestHelpers.OtherProgramsObject());
 				Directory.CreateDirectory(Path.Combine(started.systemDirectory, "Examples")); // where Open starts
 				using (new TestHelpers.DialogAnswerer(path))
-					Record.Exception(() => typeof(MainForm).GetMethod("barButtonItem_Open_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(started, new object[] { null, null }));
+					Record.Exception(() => TestHelpers.Invoke(started, "barButtonItem_Open_ItemClick"));
 				Assert.False(TestHelpers.OtherProgramsObject.made);
 				MainForm refused = new MainForm(new string[] { "Run1", "Spectrum_FilePathName:" + path });
 				Record.Exception(() => typeof(MainForm).GetMethod("MainForm_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(refused, new object[] { null, EventArgs.Empty }));

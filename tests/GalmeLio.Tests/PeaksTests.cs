@@ -330,8 +330,7 @@ namespace GalmeLio.Tests
 			{
 				mainForm.Show();
 				DetectorPeak_UserControl panel = mainForm.detectorPeak_UserControl;
-				BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-				Assert.Throws<TargetInvocationException>(() => typeof(DetectorPeak_UserControl).GetMethod("barButtonItem_Export_PeakList_ItemClick", flags).Invoke(panel, new object[] { null, null }));
+				Assert.Throws<TargetInvocationException>(() => TestHelpers.Invoke(panel, "barButtonItem_Export_PeakList_ItemClick"));
 				bool taken = false;
 				System.Threading.Thread other = new System.Threading.Thread(delegate ()
 				{
@@ -346,7 +345,7 @@ namespace GalmeLio.Tests
 				DetectorData second = NewDetectorData();
 				((DetectorDataList)second.parent).Insert(0, NewDetectorData());
 				panel.detectorData = second;	// channel 2, while one device is available
-				typeof(DetectorPeak_UserControl).GetMethod("barButtonItem_AddSelectedPeaksAsCali_Stds_ItemClick", flags).Invoke(panel, new object[] { null, null });
+				TestHelpers.Invoke(panel, "barButtonItem_AddSelectedPeaksAsCali_Stds_ItemClick");
 			}
 			finally
 			{

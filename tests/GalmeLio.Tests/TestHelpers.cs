@@ -95,6 +95,13 @@ namespace GalmeLio.Tests
 			public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
 		}
 
+		// Calls target's event handler of that name, public or not, as a click without arguments.
+		public static void Invoke(object target, string handler)
+		{
+			target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Invoke(target, new object[] { null, null });
+		}
+
 		// A field of o, public or not, declared on its type or a base type.
 		public static object Field(object o, string name)
 		{

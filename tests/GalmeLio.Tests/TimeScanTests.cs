@@ -30,12 +30,6 @@ namespace GalmeLio.Tests
 			detectorData.detectorPointList.Add(new Practice.DetectorPoint(detectorData.detectorPointList, time, response));
 		}
 
-		static void Invoke(object target, string handler)
-		{
-			target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.Invoke(target, new object[] { null, null });
-		}
-
 		static void WaitFor(Func<bool> done, double seconds)
 		{
 			DateTime deadline = DateTime.Now.AddSeconds(seconds);
@@ -67,7 +61,7 @@ namespace GalmeLio.Tests
 			{
 				mainForm.Show();
 				System.Windows.Forms.Application.DoEvents();
-				Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
+				TestHelpers.Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
 				SampleRunForm sampleRunForm = mainForm.sampleRunForm;
 				WaitFor(() => sampleRunForm.loaded.WaitOne(0), 5);
 				SampleRun sampleRun = sampleRunForm.sampleRun;
@@ -78,7 +72,7 @@ namespace GalmeLio.Tests
 				sampleRun.runTime = 1 / 60f;
 				sampleRun.fileName = Path.Combine(folder, "run.sru");
 
-				Invoke(sampleRunForm, "barButtonItem_Run_ItemClick");
+				TestHelpers.Invoke(sampleRunForm, "barButtonItem_Run_ItemClick");
 				Assert.NotNull(sampleRun.detectorDataList.startToRun);
 				WaitFor(() => sampleRun.detectorDataList.startToRun == null, 15);
 				Assert.Null(sampleRun.detectorDataList.startToRun);
@@ -137,12 +131,12 @@ namespace GalmeLio.Tests
 			try
 			{
 				mainForm.Show();
-				Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
+				TestHelpers.Invoke(mainForm, "barButtonItem_TimScan_ItemClick");
 				SampleRunForm sampleRunForm = mainForm.sampleRunForm;
 				WaitFor(() => sampleRunForm.loaded.WaitOne(0), 5);
 				answerer.Dialogs = 0;
 				sampleRunForm.sampleRun.MemberModified = true;
-				Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick");
+				TestHelpers.Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick");
 				Assert.Equal(3, answerer.Dialogs); // the question, Save As, Open (of the saved run)
 				Assert.Equal(path, sampleRunForm.sampleRun.fileName);
 				Assert.True(File.Exists(path));
@@ -151,7 +145,7 @@ namespace GalmeLio.Tests
 				// A run file that names a type no run file holds is refused before such an object is made.
 				using (FileStream fs = new FileStream(path, FileMode.Create))
 					new BinaryFormatter().Serialize(fs, new TestHelpers.OtherProgramsObject());
-				Record.Exception(() => Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick"));
+				Record.Exception(() => TestHelpers.Invoke(sampleRunForm, "barButtonItem_OpenFile_ItemClick"));
 				Assert.False(TestHelpers.OtherProgramsObject.made);
 				sampleRunForm.Close();
 			}
