@@ -106,7 +106,7 @@ namespace GalmeLio
             pRCS_UserControl.Visible = false;
             noiseLevels_PRCS_UserControl.Visible = false;
             detectorPeak_UserControl.Visible = false;
-            if ((int)curApplication == (int)enum_Applications.Intensity_Blank)
+            if (curApplication == enum_Applications.Intensity_Blank)
             {
                 cIE_UserControl.Visible = true;
             }
@@ -164,7 +164,7 @@ namespace GalmeLio
             noiseLevels_PRCS_UserControl.Visible = false;
             detectorPeak_UserControl.Visible = false;
 
-            if ((int)curApplication == (int)enum_Applications.Intensity_Blank)
+            if (curApplication == enum_Applications.Intensity_Blank)
             {
                 cIE_UserControl.Visible = true;
             }
@@ -362,7 +362,7 @@ namespace GalmeLio
             if (integrationTime != -1)
             {
                 // curChannel is 1-based, so availableDevices is indexed with curChannel - 1.
-                availableDevices[curChannel - 1].acquisitionParameters.IntegrationTime = (float)integrationTime;
+                availableDevices[curChannel - 1].acquisitionParameters.IntegrationTime = integrationTime;
                 // While a run thread exists, the new value is also pushed into the running list at
                 // this device's IndexInList, so acquisition picks it up without a restart.
                 if (CurDetectorDataList.startToRun != null)

@@ -45,8 +45,8 @@ namespace GalmeLio
 
             //Set the Thread execution state to prevent the Hibernation operation
             //Reference:https://learn.microsoft.com/en-us/windows/win32/api/winbase/nf-winbase-setthreadexecutionstate
-            uint ES_CONTINUOUS = (uint)0x80000000;
-            uint ES_SYSTEM_REQUIRED = (uint)0x00000001;
+            uint ES_CONTINUOUS = 0x80000000;
+            uint ES_SYSTEM_REQUIRED = 0x00000001;
             uint ES_CONTINUOUS_SYSTEM_REQUIRED = ES_CONTINUOUS | ES_SYSTEM_REQUIRED;
             SetThreadExecutionState(ES_CONTINUOUS_SYSTEM_REQUIRED);
 

@@ -81,7 +81,7 @@ namespace GalmeLio
 		/// </summary>
 		public bool UpdateProgressingControls(float currentIndex)
 		{
-			float progressPercent=(float)currentIndex/(float)totalCount*100;
+			float progressPercent=currentIndex/totalCount*100;
 			// Below 10% nothing is drawn.
 			if(progressPercent<10)
 				return false;
