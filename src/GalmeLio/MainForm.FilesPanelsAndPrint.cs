@@ -435,10 +435,9 @@ namespace GalmeLio
 				return;
 			}
 			
-			PrintDialog printDialog1=PrintDialog ;
 			PrintDocument printDocument1=new PrintDocument ();
 
-			printDocument1.PrinterSettings =printDialog1.PrinterSettings ;
+			printDocument1.PrinterSettings =PrintDialog.PrinterSettings ;
 			printDocument1.PrinterSettings .MinimumPage =1;
 			printDocument1.PrinterSettings .MaximumPage =1;
 			printDocument1.PrinterSettings .FromPage =printDocument1.PrinterSettings .MinimumPage ;

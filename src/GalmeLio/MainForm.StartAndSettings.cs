@@ -108,11 +108,9 @@ namespace GalmeLio
 				DateTime dt = (DateTime)formatter.Deserialize(fs);
 				int pixelCountCurved = (int)formatter.Deserialize(fs);
 				
-				float value = -1;
 				for (int i = 0; i < pixelCountCurved && i < CurDetectorData.detectorPointList.Count; i ++)
 				{
-					value = (float)formatter.Deserialize(fs);
-					CurDetectorData.detectorPointList[i].response = value;
+					CurDetectorData.detectorPointList[i].response = (float)formatter.Deserialize(fs);
 				}
 
 				fs.Close();
@@ -463,13 +461,6 @@ namespace GalmeLio
         public void LoadAvailableDevices()
         {
             availableDevices = new DetectorDataList(this, DetectorDataList.enum_Usage.AvailableDevices);
-
-            string filePathName_AvailableDevices = systemDirectory + "\\availableDevices.bin";
-
-
-            BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-
-
 
             availableDevices.LoadAvailableDevices();
             SaveSystemSettings();

@@ -184,8 +184,7 @@ namespace GalmeLio
 		{
 			try
 			{
-				System.Drawing.Image loadImage = System.Drawing.Image.FromFile(fileName.Replace('\\', Path.DirectorySeparatorChar));
-				return loadImage;
+				return System.Drawing.Image.FromFile(fileName.Replace('\\', Path.DirectorySeparatorChar));
 			}
 			catch(System.Exception ex)
 			{
