@@ -1062,9 +1062,9 @@ namespace GalmeLio
 					// Pixel indices are written 1-based. The wavelength is rounded to 0.1 nm and
 					// the intensity to whole counts.
 					outFile.WriteLine("{0}, {1}, {2}",  
-						StringHelper.GetLeftPadddedString(this.detectorPointList[i].IndexInList_1_Based.ToString(), 6),  
-						StringHelper.GetLeftPadddedString(Convert.ToString(Math.Round(this.detectorPointList[i].WaveLength, 1)), 10),  
-						StringHelper.GetLeftPadddedString(Convert.ToString(Math.Round(this.detectorPointList[i].Response, 0)), 10));
+						StringHelper.GetLeftPaddedString(this.detectorPointList[i].IndexInList_1_Based.ToString(), 6),  
+						StringHelper.GetLeftPaddedString(Convert.ToString(Math.Round(this.detectorPointList[i].WaveLength, 1)), 10),  
+						StringHelper.GetLeftPaddedString(Convert.ToString(Math.Round(this.detectorPointList[i].Response, 0)), 10));
 				}
 
 				outFile.WriteLine("{0}", "--------------------------------------");
@@ -1104,8 +1104,8 @@ namespace GalmeLio
 					for(int i = 0; i <  this.detectorPointList.Count; i++)
 					{
 						outFile.WriteLine("{0}, {1}", 
-							StringHelper.GetLeftPadddedString(Convert.ToString(Math.Round(this.detectorPointList[i].WaveLength, 1)), 10),  
-							StringHelper.GetLeftPadddedString(Convert.ToString(Math.Round(this.detectorPointList[i].Response, 0)), 10));
+							StringHelper.GetLeftPaddedString(Convert.ToString(Math.Round(this.detectorPointList[i].WaveLength, 1)), 10),  
+							StringHelper.GetLeftPaddedString(Convert.ToString(Math.Round(this.detectorPointList[i].Response, 0)), 10));
 					}
 				}
 				catch(Exception)

@@ -38,7 +38,7 @@ namespace GalmeLio
 		/// Pads the text with leading spaces to at least the given column width; a longer text is
 		/// returned whole.
 		/// </summary>
-		public static string GetLeftPadddedString(string text, int width)
+		public static string GetLeftPaddedString(string text, int width)
 		{
 			int length = STRING.GetLength_UnicodeCategory(text);
 			if (length >= width)
