@@ -563,15 +563,15 @@ namespace GalmeLio
 
 			SizeF sizeF_MaximumRemarkSingleLine =new SizeF (0.0f,0.0f);
 			int fontSize=72;
-			Font font3=null ;
+			Font measuringFont=null ;
 			while(true)
 			{
-				font3 = new Font(font. FontFamily ,fontSize, font.Style);
+				measuringFont = new Font(font. FontFamily ,fontSize, font.Style);
 				if (fontSize ==1)
 					break;
 				else
 				{
-					sizeF_MaximumRemarkSingleLine=gf .MeasureString (maxLengthRemark,font3);
+					sizeF_MaximumRemarkSingleLine=gf .MeasureString (maxLengthRemark,measuringFont);
 					if (remarks.Count >0 && (sizeF_MaximumRemarkSingleLine .Width  <drawedRectangleF .Width  && sizeF_MaximumRemarkSingleLine.Height <drawedRectangleF.Height /remarks .Count ))
 					{
 						break;
@@ -584,7 +584,7 @@ namespace GalmeLio
 				fontSize-- ;
 			}
 
-			Font font4 =new Font (font.FontFamily  ,fontSize,font.Style );
+			Font drawingFont =new Font (font.FontFamily  ,fontSize,font.Style );
 			if (remarks .Count >0)
 			{
 				int rowHeight=(int )(drawedRectangleF.Height /remarks .Count );
@@ -592,12 +592,12 @@ namespace GalmeLio
 				{
 					RectangleF currentRemarkPlace=new RectangleF (drawedRectangleF .Left ,drawedRectangleF .Top+rowHeight*i,drawedRectangleF .Width ,rowHeight);
 					if (!haveToCenterAligned)
-						gf .DrawString ((string )remarks[i],font4,new SolidBrush (color),currentRemarkPlace);
+						gf .DrawString ((string )remarks[i],drawingFont,new SolidBrush (color),currentRemarkPlace);
 					else
 					{
-						SizeF currentRemarkSizeF =gf .MeasureString ((string )remarks[i],font3);
+						SizeF currentRemarkSizeF =gf .MeasureString ((string )remarks[i],measuringFont);
 						currentRemarkPlace=new RectangleF (drawedRectangleF .Left+(drawedRectangleF.Width -currentRemarkSizeF.Width )/2.0f,drawedRectangleF .Top+rowHeight*i ,currentRemarkSizeF .Width ,rowHeight);
-						gf .DrawString ((string )remarks[i],font4,new SolidBrush (color),currentRemarkPlace);
+						gf .DrawString ((string )remarks[i],drawingFont,new SolidBrush (color),currentRemarkPlace);
 					}
 				}
                         
@@ -609,7 +609,7 @@ namespace GalmeLio
 			}
 			else
 			{
-				gf .DrawString (maxLengthRemark,font4 ,new SolidBrush (Color.Red),drawedRectangleF );
+				gf .DrawString (maxLengthRemark,drawingFont ,new SolidBrush (Color.Red),drawedRectangleF );
 				Pen pen=new Pen (new SolidBrush(Color.Red),1);
 				gf.DrawRectangle (pen,drawedRectangleF .Left ,drawedRectangleF .Top ,drawedRectangleF .Width ,drawedRectangleF .Height );
 			}

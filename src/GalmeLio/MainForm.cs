@@ -430,7 +430,7 @@ namespace GalmeLio
 		
 		public MainForm(string[] args)
 		{
-			string temp = "";			
+			string joinedArguments = "";			
 			int i;
 			for(i = 0;i< args.Length;i++)
 			{
@@ -451,7 +451,7 @@ namespace GalmeLio
 					break;
 				}
 
-				temp = temp + " " + args[i];
+				joinedArguments = joinedArguments + " " + args[i];
 			}
 
 
@@ -459,15 +459,15 @@ namespace GalmeLio
 			// arguments were rejoined with spaces. For example, "Run1",
 			// "Spectrum_FilePathName:data\a", "b.spc" gives the path "data\a b.spc" and the title
 			// text " Run1 ".
-			string spectrumFilePathName_Temp = "Spectrum_FilePathName:";
-			int spectrumFilePathNameIndex_Begin = temp.IndexOf(spectrumFilePathName_Temp);
+			string spectrumFilePathName_Marker = "Spectrum_FilePathName:";
+			int spectrumFilePathNameIndex_Begin = joinedArguments.IndexOf(spectrumFilePathName_Marker);
 
 
 			if(spectrumFilePathNameIndex_Begin > -1)
 			{
-				this.spectrum_FilePathName_ChromManager = temp.Substring(spectrumFilePathNameIndex_Begin + spectrumFilePathName_Temp.Length);
+				this.spectrum_FilePathName_ChromManager = joinedArguments.Substring(spectrumFilePathNameIndex_Begin + spectrumFilePathName_Marker.Length);
 
-				this.Text = this.product_Company + " : " + temp.Substring(0,spectrumFilePathNameIndex_Begin);
+				this.Text = this.product_Company + " : " + joinedArguments.Substring(0,spectrumFilePathNameIndex_Begin);
 			}
 
 			// The order below matters. The current directory is captured before anything can
