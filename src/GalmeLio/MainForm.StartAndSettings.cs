@@ -14,7 +14,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 
 using DevExpress.XtraEditors.Repository;
-using PRCS_UserControl = GalmeLio.NoiseLevels_PRCS_UserControl;
 
 
 namespace GalmeLio
@@ -225,7 +224,7 @@ namespace GalmeLio
 
 
 			//3.阀值设置界面
-			pRCS_UserControl = new PRCS_UserControl();
+			pRCS_UserControl = new NoiseLevels_PRCS_UserControl();
 			noiseLevels_PRCS_UserControl = pRCS_UserControl;
 			this.pRCS_UserControl.Location = new System.Drawing.Point(0, 0);
 			this.pRCS_UserControl.Size = new System.Drawing.Size(dockPanel_PRCS.ClientSize.Width, dockPanel_PRCS.ClientSize.Height);

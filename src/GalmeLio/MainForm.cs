@@ -13,7 +13,6 @@ using System.Threading;
 
 using DevExpress.XtraBars.Docking;
 using Microsoft.DirectX.AudioVideoPlayback;
-using PRCS_UserControl = GalmeLio.NoiseLevels_PRCS_UserControl;
 
 
 namespace GalmeLio
@@ -508,7 +507,7 @@ namespace GalmeLio
 
 		public DetectorCurve_UserControl detectorCurve_UserControl = null;
 		public RawData_UserControl rawData_UserControl = null;
-		public PRCS_UserControl pRCS_UserControl = null;
+		public NoiseLevels_PRCS_UserControl pRCS_UserControl = null;
 		public NoiseLevels_PRCS_UserControl noiseLevels_PRCS_UserControl = null;
 
 		
