@@ -239,11 +239,11 @@ namespace GalmeLio
 		{
 			try
 			{
-                int temp = Convert.ToInt32(this.comboBoxEdit_WaveLengthStart.EditValue);
+                int newValue = Convert.ToInt32(this.comboBoxEdit_WaveLengthStart.EditValue);
                 if(!Device.isCorrectFeaturesSetting( this.detectorData.device,
                                                     this.pixelStart,
                                                     this.pixelEnd,
-                                                    temp,
+                                                    newValue,
                                                     this.waveLengthEnd))
                 {
                     MessageBox.Show("Invalid value)");
@@ -279,12 +279,12 @@ namespace GalmeLio
 		{
 			try
 			{
-				int temp = Convert.ToInt32(this.comboBoxEdit_WaveLengthEnd.EditValue);
+				int newValue = Convert.ToInt32(this.comboBoxEdit_WaveLengthEnd.EditValue);
                 if(!Device.isCorrectFeaturesSetting( this.detectorData.device,
                                                     this.pixelStart,
                                                     this.pixelEnd,
                                                     this.waveLengthStart,
-                                                    temp))
+                                                    newValue))
                 {
 					MessageBox.Show("Invalid value)");
 					e.Cancel = true;
