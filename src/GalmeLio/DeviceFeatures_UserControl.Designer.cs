@@ -29,7 +29,7 @@ namespace GalmeLio
         private void InitializeComponent()
         {
             this.comboBoxEdit_PixelEnd = new DevExpress.XtraEditors.ComboBoxEdit();
-            this.label_NoiseAmplititude = new System.Windows.Forms.Label();
+            this.label_PixelEnd = new System.Windows.Forms.Label();
             this.comboBoxEdit_PixelStart = new DevExpress.XtraEditors.ComboBoxEdit();
             this.label_PixelStart = new System.Windows.Forms.Label();
             this.comboBoxEdit_WaveLengthStart = new DevExpress.XtraEditors.ComboBoxEdit();
@@ -70,13 +70,13 @@ namespace GalmeLio
             this.comboBoxEdit_PixelEnd.SelectedValueChanged += new System.EventHandler(this.comboBoxEdit_PixelEnd_SelectedValueChanged);
             this.comboBoxEdit_PixelEnd.KeyUp += new System.Windows.Forms.KeyEventHandler(this.comboBoxEdit_PixelEnd_KeyUp);
             // 
-            // label_NoiseAmplititude
+            // label_PixelEnd
             // 
-            this.label_NoiseAmplititude.Location = new System.Drawing.Point(16, 128);
-            this.label_NoiseAmplititude.Name = "label_NoiseAmplititude";
-            this.label_NoiseAmplititude.Size = new System.Drawing.Size(176, 23);
-            this.label_NoiseAmplititude.TabIndex = 37;
-            this.label_NoiseAmplititude.Text = "Pixel End";
+            this.label_PixelEnd.Location = new System.Drawing.Point(16, 128);
+            this.label_PixelEnd.Name = "label_PixelEnd";
+            this.label_PixelEnd.Size = new System.Drawing.Size(176, 23);
+            this.label_PixelEnd.TabIndex = 37;
+            this.label_PixelEnd.Text = "Pixel End";
             // 
             // comboBoxEdit_PixelStart
             // 
@@ -254,7 +254,7 @@ namespace GalmeLio
             this.Controls.Add(this.comboBoxEdit_PixelStart);
             this.Controls.Add(this.label_PixelStart);
             this.Controls.Add(this.comboBoxEdit_PixelEnd);
-            this.Controls.Add(this.label_NoiseAmplititude);
+            this.Controls.Add(this.label_PixelEnd);
             this.Name = "DeviceFeatures_UserControl";
             this.Size = new System.Drawing.Size(592, 360);
             this.Load += new System.EventHandler(this.DeviceFeatures_UserControl_Load);
@@ -273,7 +273,7 @@ namespace GalmeLio
 
         #endregion
 
-        private System.Windows.Forms.Label label_NoiseAmplititude;
+        private System.Windows.Forms.Label label_PixelEnd;
         private DevExpress.XtraEditors.ComboBoxEdit comboBoxEdit_PixelEnd;
         private DevExpress.XtraEditors.ComboBoxEdit comboBoxEdit_PixelStart;
         private System.Windows.Forms.Label label_PixelStart;
