@@ -290,19 +290,19 @@ namespace GalmeLio
                     }
                     if (!ok)
                     {
-                        String suportedValue = "";
+                        String supportedValues = "";
                         for (int i = 2; i <= 24; i++)
                         {
                             if (i == 2)
                             {
-                                suportedValue = suportedValue + (i * 1000).ToString();
+                                supportedValues = supportedValues + (i * 1000).ToString();
                             }
                             else
                             {
-                                suportedValue = suportedValue + ", " + (i * 1000).ToString();
+                                supportedValues = supportedValues + ", " + (i * 1000).ToString();
                             }
                         }
-                        System.Windows.Forms.MessageBox.Show("The Integration Time is not supported(" + suportedValue + " is valid)");
+                        System.Windows.Forms.MessageBox.Show("The Integration Time is not supported(" + supportedValues + " is valid)");
                         e.Cancel = true;
                     }
                 }

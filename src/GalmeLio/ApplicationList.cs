@@ -47,8 +47,8 @@ namespace GalmeLio
 
 		protected override void OnInsertComplete(int index, object value) {
             base.OnInsertComplete(index, value);
-            Application appliation = value as Application;
-            if (appliation != null) appliation.OwnerList = this;
+            Application application = value as Application;
+            if (application != null) application.OwnerList = this;
             OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 		}
 		protected override void OnRemoveComplete(int index, object value) {

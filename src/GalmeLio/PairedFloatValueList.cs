@@ -178,15 +178,15 @@ namespace GalmeLio
 		public void ImportRawData(string filePathName)
 		{
 			FileStream inputStream = new FileStream(filePathName, FileMode.Open, FileAccess.Read, FileShare.Read);
-			StreamReader stremReader = new StreamReader(inputStream);
+			StreamReader streamReader = new StreamReader(inputStream);
 			string fileContent;
 			bool A_valueFound = false;
 			float xValue = 0;
 
-			fileContent = stremReader.ReadToEnd();
+			fileContent = streamReader.ReadToEnd();
 
 			int charIndex = 0;
-			enum_RawDataTextParsingStatus paringStatus = enum_RawDataTextParsingStatus.None;
+			enum_RawDataTextParsingStatus parsingStatus = enum_RawDataTextParsingStatus.None;
 			string chString = "";
 			char _ch;
 			string floatString="";
@@ -210,13 +210,13 @@ namespace GalmeLio
 
 				if (chString == "+" || chString == "-")
 				{
-					if (paringStatus == enum_RawDataTextParsingStatus.None)
+					if (parsingStatus == enum_RawDataTextParsingStatus.None)
 					{
-						paringStatus = enum_RawDataTextParsingStatus.MainPart;
+						parsingStatus = enum_RawDataTextParsingStatus.MainPart;
 						floatString += chString;
 						mainPartHasSymbol = true;
 					}
-					else if (paringStatus == enum_RawDataTextParsingStatus.MainPart)
+					else if (parsingStatus == enum_RawDataTextParsingStatus.MainPart)
 					{
 						if (mainPartHasSymbol == false && mainPartHasDot ==false && floatString == "")
 						{
@@ -232,7 +232,7 @@ namespace GalmeLio
 								valueStr = floatString;
 								valueStrReady = true;
 							}
-							paringStatus = enum_RawDataTextParsingStatus.None;
+							parsingStatus = enum_RawDataTextParsingStatus.None;
 							floatString = "";
 							mainPartHasSymbol = false;
 							mainPartHasDot = false;
@@ -254,7 +254,7 @@ namespace GalmeLio
 								valueStr = floatString+expStr ;
 								valueStrReady = true;
 							}
-							paringStatus = enum_RawDataTextParsingStatus.None;
+							parsingStatus = enum_RawDataTextParsingStatus.None;
 							floatString = "";
 							mainPartHasSymbol = false;
 							mainPartHasDot = false;
@@ -264,13 +264,13 @@ namespace GalmeLio
 				}
 				else if (chString == ".")
 				{
-					if (paringStatus == enum_RawDataTextParsingStatus.None)
+					if (parsingStatus == enum_RawDataTextParsingStatus.None)
 					{
-						paringStatus = enum_RawDataTextParsingStatus.MainPart;
+						parsingStatus = enum_RawDataTextParsingStatus.MainPart;
 						floatString += chString;
 						mainPartHasDot = true;
 					}
-					else if (paringStatus == enum_RawDataTextParsingStatus.MainPart)
+					else if (parsingStatus == enum_RawDataTextParsingStatus.MainPart)
 					{
 						if (mainPartHasDot == false)
 						{
@@ -284,7 +284,7 @@ namespace GalmeLio
 								valueStr = floatString;
 								valueStrReady = true;
 							}
-							paringStatus = enum_RawDataTextParsingStatus.None;
+							parsingStatus = enum_RawDataTextParsingStatus.None;
 							floatString = "";
 							mainPartHasSymbol = false;
 							mainPartHasDot = false;
@@ -304,7 +304,7 @@ namespace GalmeLio
 								valueStr = floatString+expStr;
 								valueStrReady = true;
 							}
-							paringStatus = enum_RawDataTextParsingStatus.None;
+							parsingStatus = enum_RawDataTextParsingStatus.None;
 							floatString = "";
 							mainPartHasSymbol = false;
 							mainPartHasDot = false;
@@ -313,35 +313,35 @@ namespace GalmeLio
 				}
 				else if (chString == "E" || chString == "e")
 				{
-					if (paringStatus == enum_RawDataTextParsingStatus.None)
+					if (parsingStatus == enum_RawDataTextParsingStatus.None)
 					{
 						// An 'e' with no number before it is skipped, so words in a header do not
 						// start a value.
-						paringStatus = enum_RawDataTextParsingStatus.None;
+						parsingStatus = enum_RawDataTextParsingStatus.None;
 						floatString = "";
 						mainPartHasSymbol = false;
 						mainPartHasDot = false;
 					}
-					else if (paringStatus == enum_RawDataTextParsingStatus.MainPart)
+					else if (parsingStatus == enum_RawDataTextParsingStatus.MainPart)
 					{
 						// An 'e' after only a sign or dot abandons that fragment instead of
 						// starting an exponent.
 						if (floatString != "." && floatString != "+"&& floatString != "-")
 						{
-							paringStatus = enum_RawDataTextParsingStatus.ExpPart;
+							parsingStatus = enum_RawDataTextParsingStatus.ExpPart;
 							expStr = chString;
 							expPartHasSymbol = false;
 							expPartHasDot =false;
 						}
 						else
 						{
-							paringStatus = enum_RawDataTextParsingStatus.None;
+							parsingStatus = enum_RawDataTextParsingStatus.None;
 							floatString = "";
 							mainPartHasSymbol = false;
 							mainPartHasDot = false;
 						}
 					}
-					else  //paringStatus == folatParsingStatus.ExpPart
+					else  //parsingStatus == enum_RawDataTextParsingStatus.ExpPart
 					{
 						// A second 'e' ends the number; the text before it becomes the value.
 						if (expStr.Substring(1) != "" && expStr.Substring(1) != "." && expStr.Substring(1) != "+" && expStr.Substring(1) != "-")
@@ -349,7 +349,7 @@ namespace GalmeLio
 							valueStr = floatString+expStr;
 							valueStrReady = true;
 						}
-						paringStatus = enum_RawDataTextParsingStatus.None;
+						parsingStatus = enum_RawDataTextParsingStatus.None;
 						floatString = "";
 						mainPartHasSymbol = false;
 						mainPartHasDot = false;
@@ -357,30 +357,30 @@ namespace GalmeLio
 				}
 				else if (char.IsDigit(_ch))
 				{
-					if (paringStatus == enum_RawDataTextParsingStatus.None)
+					if (parsingStatus == enum_RawDataTextParsingStatus.None)
 					{
-						paringStatus = enum_RawDataTextParsingStatus.MainPart;
+						parsingStatus = enum_RawDataTextParsingStatus.MainPart;
 						floatString += chString;
 					}
-					else if (paringStatus == enum_RawDataTextParsingStatus.MainPart)
+					else if (parsingStatus == enum_RawDataTextParsingStatus.MainPart)
 					{
 						floatString += chString;
 					}
-					else  //paringStatus == folatParsingStatus.ExpPart
+					else  //parsingStatus == enum_RawDataTextParsingStatus.ExpPart
 					{
 						expStr += chString;
 					}
 				}
 				else	//other chars
 				{
-					if (paringStatus == enum_RawDataTextParsingStatus.None)
+					if (parsingStatus == enum_RawDataTextParsingStatus.None)
 					{
-						paringStatus = enum_RawDataTextParsingStatus.None;
+						parsingStatus = enum_RawDataTextParsingStatus.None;
 						floatString = "";
 						mainPartHasSymbol = false;
 						mainPartHasDot = false;
 					}
-					else if (paringStatus == enum_RawDataTextParsingStatus.MainPart)
+					else if (parsingStatus == enum_RawDataTextParsingStatus.MainPart)
 					{
 						// Any other character, such as a space, tab, comma or newline, is a
 						// delimiter and ends the current number.
@@ -389,19 +389,19 @@ namespace GalmeLio
 							valueStr = floatString;
 							valueStrReady = true;
 						}
-						paringStatus = enum_RawDataTextParsingStatus.None;
+						parsingStatus = enum_RawDataTextParsingStatus.None;
 						floatString = "";
 						mainPartHasSymbol = false;
 						mainPartHasDot = false;
 					}
-					else  //paringStatus == folatParsingStatus.ExpPart
+					else  //parsingStatus == enum_RawDataTextParsingStatus.ExpPart
 					{
 						if (expStr.Substring(1) != "" && expStr.Substring(1) != "." && expStr.Substring(1) != "+" && expStr.Substring(1) != "-")
 						{
 							valueStr = floatString+expStr;
 							valueStrReady = true;
 						}
-						paringStatus = enum_RawDataTextParsingStatus.None;
+						parsingStatus = enum_RawDataTextParsingStatus.None;
 						floatString = "";
 						mainPartHasSymbol = false;
 						mainPartHasDot = false;
@@ -443,7 +443,7 @@ namespace GalmeLio
 				charIndex ++;
 			}
 
-			stremReader.Close();			
+			streamReader.Close();			
 			inputStream.Close();	
 		}
 
