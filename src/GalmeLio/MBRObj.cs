@@ -167,14 +167,14 @@ namespace GalmeLio
             return true;
         }
 
-        public static int GetBitRangeToValue(int paramInt, int beginBitIdx, int endBitIdx)
+        public static int GetBitRangeToValue(int value, int beginBitIdx, int endBitIdx)
         {
             int one = 1;
             int result = 0;
             for (int bit = beginBitIdx; bit <= endBitIdx; bit++)
             {
                 int mask = one << bit;
-                if ((paramInt & mask) == mask)
+                if ((value & mask) == mask)
                     result = result + (one << (bit - beginBitIdx));
             }
             return result;

@@ -147,21 +147,21 @@ namespace GalmeLio
 		{
 			if (ListChangedEvent != null) ListChangedEvent(this, e);
 		}
-		public int Add(ModiLog ModiLog)
+		public int Add(ModiLog modiLog)
 		{
-			return List.Add(ModiLog);
+			return List.Add(modiLog);
 		}
-		public bool Contains(ModiLog ModiLog)
+		public bool Contains(ModiLog modiLog)
 		{
-			return List.Contains(ModiLog);
+			return List.Contains(modiLog);
 		}
-		public void Remove(ModiLog ModiLog)
+		public void Remove(ModiLog modiLog)
 		{
-			List.Remove(ModiLog);
+			List.Remove(modiLog);
 		}
-		public void Insert (int index ,ModiLog ModiLog)	
+		public void Insert (int index ,ModiLog modiLog)	
 		{
-			List.Insert(index,ModiLog);
+			List.Insert(index,modiLog);
 		}	
 		public int IndexOf (object  value )                
 		{

@@ -66,9 +66,9 @@ namespace GalmeLio
 		protected override void OnInsertComplete(int index, object value)
 		{
 			base.OnInsertComplete (index, value);
-			PairedFloatValue PairedFloatValue = value as PairedFloatValue;
-			if (PairedFloatValue != null)
-				PairedFloatValue.OwnerList = this;
+			PairedFloatValue pairedFloatValue = value as PairedFloatValue;
+			if (pairedFloatValue != null)
+				pairedFloatValue.OwnerList = this;
 			OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 			MemberModified = true;
 		}
@@ -188,7 +188,7 @@ namespace GalmeLio
 			int charIndex = 0;
 			enum_RawDataTextParsingStatus parsingStatus = enum_RawDataTextParsingStatus.None;
 			string chString = "";
-			char _ch;
+			char ch;
 			string floatString="";
 			// A sign or dot that cannot extend the current number ends it; the text built so far
 			// becomes a value unless it is only ".", "+" or "-".
@@ -200,13 +200,13 @@ namespace GalmeLio
 			bool valueStrReady = false;
 			string valueStr = "";
 
-			int _percent = 0;
+			int percent = 0;
 			int lastMessagePercent = 0;
 
 			while(charIndex < fileContent.Length)
 			{
-				_ch = (char)fileContent[charIndex];
-				chString = _ch.ToString();
+				ch = (char)fileContent[charIndex];
+				chString = ch.ToString();
 
 				if (chString == "+" || chString == "-")
 				{
@@ -355,7 +355,7 @@ namespace GalmeLio
 						mainPartHasDot = false;
 					}
 				}
-				else if (char.IsDigit(_ch))
+				else if (char.IsDigit(ch))
 				{
 					if (parsingStatus == enum_RawDataTextParsingStatus.None)
 					{
@@ -426,12 +426,12 @@ namespace GalmeLio
 						A_valueFound = false;
 
 						//report percent
-						_percent = (int)Math.Round(((float)charIndex/(float)fileContent.Length)*100);
+						percent = (int)Math.Round(((float)charIndex/(float)fileContent.Length)*100);
 						// Takes percent at 10% steps only, and only once per step.
-						if (lastMessagePercent != _percent && _percent >= 10 && _percent/10*10 == _percent)
+						if (lastMessagePercent != percent && percent >= 10 && percent/10*10 == percent)
 						{
-							string percentRemain = "Percent Remained: "+(100-_percent).ToString();
-							lastMessagePercent = _percent;
+							string percentRemain = "Percent Remained: "+(100-percent).ToString();
+							lastMessagePercent = percent;
 						}
 
 					}
