@@ -127,7 +127,7 @@ namespace GalmeLio
 		{
 			base.OnInsertComplete (index, value);
 			ModiLog modiLog=value as ModiLog;
-			if (modiLog != null) modiLog.OwnerList=this as ModiLogList;
+			if (modiLog != null) modiLog.OwnerList=this;
 				
 			OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 		}

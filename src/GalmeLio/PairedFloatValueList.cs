@@ -205,7 +205,7 @@ namespace GalmeLio
 
 			while(charIndex < fileContent.Length)
 			{
-				ch = (char)fileContent[charIndex];
+				ch = fileContent[charIndex];
 				chString = ch.ToString();
 
 				if (chString == "+" || chString == "-")

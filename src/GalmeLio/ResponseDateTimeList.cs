@@ -42,7 +42,7 @@ namespace GalmeLio
 			{
 				base.OnInsertComplete (index, value);
 				ResponseDateTime responseDateTime=value as ResponseDateTime;
-				if (responseDateTime != null)responseDateTime.OwnerList=this as ResponseDateTimeList;
+				if (responseDateTime != null)responseDateTime.OwnerList=this;
 				
 				OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 				MemberModified =true;
@@ -106,7 +106,7 @@ namespace GalmeLio
 			{
 				int index= IndexOf(responseDateTime);
 				if (index>=0&&index<Count-1)
-					return this[index+1] as ResponseDateTime;
+					return this[index+1];
 				else
 					return null;
 			}
@@ -114,7 +114,7 @@ namespace GalmeLio
 			{
 				int index= IndexOf(responseDateTime);
 				if (index-1>=0)
-					return this[index-1] as ResponseDateTime;
+					return this[index-1];
 				else
 					return null;
 			}
