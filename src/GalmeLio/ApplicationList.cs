@@ -60,8 +60,7 @@ namespace GalmeLio
 		}
         public int Add(Application application)
         {
-            int index = List.Add(application);
-            return index;
+            return List.Add(application);
         }
         public System.Collections.ArrayList InnerList_Ext
         {

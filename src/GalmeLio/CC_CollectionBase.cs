@@ -64,9 +64,7 @@ namespace GalmeLio
                 {
 
 
-                    Object obj;
-                    obj = (Object)type.InvokeMember("Get_ParentObject", BindingFlags.InvokeMethod, null, this.parent, new object[] { className });
-                    return obj;
+                    return type.InvokeMember("Get_ParentObject", BindingFlags.InvokeMethod, null, this.parent, new object[] { className });
                 }
                 else
                 {

@@ -169,13 +169,12 @@ namespace GalmeLio
 
         public static int GetBitRangeToValue(int value, int beginBitIdx, int endBitIdx)
         {
-            int one = 1;
             int result = 0;
             for (int bit = beginBitIdx; bit <= endBitIdx; bit++)
             {
-                int mask = one << bit;
+                int mask = 1 << bit;
                 if ((value & mask) == mask)
-                    result = result + (one << (bit - beginBitIdx));
+                    result = result + (1 << (bit - beginBitIdx));
             }
             return result;
         }
