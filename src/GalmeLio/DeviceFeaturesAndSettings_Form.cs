@@ -358,11 +358,11 @@ namespace GalmeLio
             #region set sizes for panels
             // The shared tab container is the panel that gets sized to the form. The SizeChanged
             // handler keeps it matched afterwards.
-            DockPanel dockPanel_firm = this.dockPanel_DeviceFeatures.ParentPanel;
-            dockPanel_firm.Size = new System.Drawing.Size(ClientSize.Width, ClientSize.Height);
-            dockPanel_firm.Options.ShowAutoHideButton = false;
-            dockPanel_firm.Options.AllowFloating = false;
-            dockPanel_firm.Options.ShowCloseButton = false;
+            DockPanel dockPanel_TabContainer = this.dockPanel_DeviceFeatures.ParentPanel;
+            dockPanel_TabContainer.Size = new System.Drawing.Size(ClientSize.Width, ClientSize.Height);
+            dockPanel_TabContainer.Options.ShowAutoHideButton = false;
+            dockPanel_TabContainer.Options.AllowFloating = false;
+            dockPanel_TabContainer.Options.ShowCloseButton = false;
 
             this.deviceFeatures_UserControl = new DeviceFeatures_UserControl();
             this.deviceFeatures_UserControl.Location = new System.Drawing.Point(0, 0);

@@ -296,7 +296,7 @@ namespace GalmeLio
 
 		private void barButtonItem_Remove_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
 		{
-			bool editted = false;
+			bool removed = false;
 			for(int i = 0; i < this.peakList_WLCali.Count; i++)
 			{
                 Peak peak = this.peakList_WLCali[i];
@@ -307,10 +307,10 @@ namespace GalmeLio
 					// be skipped.
 					this.peakList_WLCali.Remove(peak);
 					i--;
-					editted = true;
+					removed = true;
 				}
 			}
-			if(editted == true)
+			if(removed == true)
 			{
                 this.gridControl_WLCali.RefreshDataSource();
 			}
