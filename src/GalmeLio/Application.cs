@@ -194,13 +194,13 @@ namespace GalmeLio
         public void Auto_Export(int count_Auto_Export)
         {
 
-            BinaryFormatter bf1 = new BinaryFormatter();
+            BinaryFormatter formatter = new BinaryFormatter();
             string FullFileName = this.Name + "\\" + "IntervaledApplication" + "_" + (count_Auto_Export+1).ToString() + ".spe";
             Stream dstream = new FileStream(FullFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
 
             System.DateTime dateTimeRun_Backup = this.dateTimeRun;
             this.dateTimeRun = System.DateTime.Now; 
-            this.Serialize(dstream, bf1);
+            this.Serialize(dstream, formatter);
             this.dateTimeRun = dateTimeRun_Backup;  // 記得改回程式原來的.
 
             dstream.Close();

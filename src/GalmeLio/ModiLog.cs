@@ -52,12 +52,12 @@ namespace GalmeLio
 		{
 			if (parent==null) return null;
 			
-			Type type=parent.GetType();
-			if (type .Name ==className)
+			Type parentType=parent.GetType();
+			if (parentType .Name ==className)
 				return parent;
 			else
 			{
-				return type .InvokeMember("Get_ParentObject",BindingFlags.InvokeMethod ,null , parent ,new object[] {className});
+				return parentType .InvokeMember("Get_ParentObject",BindingFlags.InvokeMethod ,null , parent ,new object[] {className});
 			}
 		}
 		public bool MemberModified
@@ -71,8 +71,8 @@ namespace GalmeLio
 				memberModified=value;
 				if(memberModified &&parent !=null)
 				{
-					Type type=parent.GetType();
-					type .InvokeMember("MemberModified",BindingFlags.SetProperty ,null , parent ,new object[] {true});
+					Type parentType=parent.GetType();
+					parentType .InvokeMember("MemberModified",BindingFlags.SetProperty ,null , parent ,new object[] {true});
 				}
 			}
 		}
@@ -84,8 +84,8 @@ namespace GalmeLio
 				if (saveToNewFolder) return saveToNewFolder;   
 				if (parent !=null)
 				{
-					Type type=parent.GetType();
-					return ((bool)(type .InvokeMember("SaveToNewFolder",BindingFlags.GetProperty ,null , parent  ,null  )));
+					Type parentType=parent.GetType();
+					return ((bool)(parentType .InvokeMember("SaveToNewFolder",BindingFlags.GetProperty ,null , parent  ,null  )));
 				}
 				else return false;
 			}
@@ -104,8 +104,8 @@ namespace GalmeLio
 				if (newFolderToSaveTo!="" ) return newFolderToSaveTo;   
 				if (parent !=null)
 				{
-					Type type=parent.GetType();
-					return ((string)(type .InvokeMember("NewFolderToSaveTo",BindingFlags.GetProperty ,null , parent  ,null  )));
+					Type parentType=parent.GetType();
+					return ((string)(parentType .InvokeMember("NewFolderToSaveTo",BindingFlags.GetProperty ,null , parent  ,null  )));
 				}
 				else return "";
 			}
