@@ -167,15 +167,14 @@ namespace GalmeLio
             return true;
         }
 
-        public static int GetBitRangeToValue(int paramInt, int beginBitIdx, int endBitIdx)
+        public static int GetBitRangeToValue(int value, int beginBitIdx, int endBitIdx)
         {
-            int one = 1;
             int result = 0;
             for (int bit = beginBitIdx; bit <= endBitIdx; bit++)
             {
-                int mask = one << bit;
-                if ((paramInt & mask) == mask)
-                    result = result + (one << (bit - beginBitIdx));
+                int mask = 1 << bit;
+                if ((value & mask) == mask)
+                    result = result + (1 << (bit - beginBitIdx));
             }
             return result;
         }
