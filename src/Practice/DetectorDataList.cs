@@ -238,7 +238,7 @@ namespace Practice
             int k = this.IndexOf(detectorData);
             if (k >= 0 && k + 1 < this.Count)
             {
-                return (DetectorData)this[k + 1];
+                return this[k + 1];
             }
 
             return null;
@@ -249,7 +249,7 @@ namespace Practice
             int k = this.IndexOf(detectorData);
             if (k - 1 >= 0)
             {
-                return (DetectorData)this[k - 1];
+                return this[k - 1];
             }
 
             return null;
@@ -344,7 +344,7 @@ namespace Practice
                     if (ts2.TotalSeconds > 2)
                     {
                         sampleRunForm.detectorCurve_UC.detectorCurve_DPB.BeginInvoke(sampleRunForm.detectorCurve_UC.detectorCurve_DPB.update_DPB_Delegate, nDataToStartToUpdateDPB, this[0].detectorPointList.Count - 1);
-                        nDataToStartToUpdateDPB = (int)(this[0].detectorPointList.Count - 1);
+                        nDataToStartToUpdateDPB = this[0].detectorPointList.Count - 1;
                         dtLastTime = DateTime.Now;
                     }
 

@@ -775,7 +775,7 @@ namespace Practice
 		#region this
 		public DetectorPoint this[int index] 
 		{
-			get {return (DetectorPoint)(base.List[(int)(index)]);}
+			get {return (DetectorPoint)(base.List[index]);}
 			set {base.List[index] = value;}
 		}
 		#endregion    

@@ -790,7 +790,7 @@ namespace Practice
 
 
 
-            DetectorData singleCurve = (DetectorData)sampleRun.DetectorDataList[focusedRowHandle];
+            DetectorData singleCurve = sampleRun.DetectorDataList[focusedRowHandle];
 
             SaveFileDialog saveFileDialog_forExportTxtFile = new SaveFileDialog();
             saveFileDialog_forExportTxtFile.DefaultExt = "txt";
