@@ -299,7 +299,6 @@ namespace Practice
 			if(this.detectorDataList.startToRun==null)
 			{
 				{
-					TimeSpan timeSpan=System.DateTime.Now-this.latestTime_Display_PositionTips;
 					{
                     GraphicRelateds.Display_PositionTips(detectorData, new Point(e.X, e.Y), true, 
 						displayedCurveList_or_displayedTimeAxis);

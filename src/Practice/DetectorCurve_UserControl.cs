@@ -96,7 +96,6 @@ namespace Practice
 			this.detectorCurve_DPB=new DetectorCurvePictureBox(detectorData);
 			detectorCurve_DPB.detectorCurve_UC=this;
 
-			detectorCurve_DPB=detectorCurve_DPB;
 			this.Controls.Add(this.detectorCurve_DPB);
 			this.detectorData.displayedCurveList.displayedTimeAxis.detectorCurvePictureBox=this.detectorCurve_DPB;
 			this.updateDisplayedDataRanges_Delegate=new UpdateDisplayedDataRanges_Delegate(this.SetDisplayedDataRanges);
@@ -171,8 +170,6 @@ namespace Practice
 				this.printDocument1.Print();
 
 			}
-
-			SampleRun sampleRun=(SampleRun)this.detectorData.Get_ParentObject("SampleRun");
 
 		}
 		

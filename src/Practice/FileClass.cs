@@ -265,8 +265,6 @@ namespace Practice
         return;
       }
 
-      SampleRun parentSampleRun = (SampleRun)Get_ParentObject("SampleRun");
-
       // Time axis
       displayedCurveList_ToBeUsed.displayedTimeAxis.displayedBegin = displayedCurveList_ToBeUsed.displayedTimeAxis.minimum;
       displayedCurveList_ToBeUsed.displayedTimeAxis.displayedEnd   = GetMaximumTime_In_displayedCurveList_detectorPointList(displayedCurveList_ToBeUsed, true);
@@ -785,7 +783,6 @@ namespace Practice
       if(base.Count == 0)
         return 0;
 
-      DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
       return 0;
     }
     #endregion
@@ -796,7 +793,6 @@ namespace Practice
       if(base.Count == 0)
         return 0;
 
-      DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
       return this[base.Count -1].Time;
     }
     #endregion

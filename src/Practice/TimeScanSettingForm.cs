@@ -307,8 +307,6 @@ namespace Practice
 
         private void gridView_TimeScanSetting_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e)
         {
-            GridView gridView = (GridView)sender;
-
             if (e.Column.FieldName == "WaveLengthInTimeScan")
             {
                 
