@@ -730,8 +730,7 @@ namespace Practice
     #region Add
     public int Add(DetectorPoint detectorPoint) 
 		{
-			int retValue = base.List.Add(detectorPoint);
-			return retValue;
+			return base.List.Add(detectorPoint);
 		}
 		#endregion
     #region InnerList_Ext

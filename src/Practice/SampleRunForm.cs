@@ -841,7 +841,7 @@ namespace Practice
         {
             try
             {
-                IntPtr hdc = new IntPtr(); hdc = g.GetHdc();
+                IntPtr hdc = g.GetHdc();
 
                 SetROP2_Win32PInvoke(hdc, "R2_NOTXORPEN");
 
