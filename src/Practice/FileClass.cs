@@ -671,7 +671,7 @@ namespace Practice
 	public class DetectorPointList : CC_CollectionBase, DevExpress.Data.IXtraListNotify
 	{
 		#region public variables
-    private System.ComponentModel.ListChangedEventHandler s;
+    private System.ComponentModel.ListChangedEventHandler listChangedHandlers;
 		#endregion
 
 		#region Constructions
@@ -723,8 +723,8 @@ namespace Practice
     #region OnRecordChanged
     protected internal void OnRecordChanged(System.ComponentModel.ListChangedEventArgs e)
     {
-      if (s != null)
-        s(this, e);
+      if (listChangedHandlers != null)
+        listChangedHandlers(this, e);
     }
     #endregion
     #region Add
@@ -873,9 +873,9 @@ namespace Practice
     public event System.ComponentModel.ListChangedEventHandler ListChanged
     {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-      add { s += value; }
+      add { listChangedHandlers += value; }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-      remove { s -= value; }
+      remove { listChangedHandlers -= value; }
     }
     #endregion
 	}
