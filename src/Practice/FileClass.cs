@@ -825,47 +825,47 @@ namespace Practice
     #region GetNerestIndexInMatrix_Response(int indexInMatrix_Begin, int indexInMatrix_End, float response_Referenced)
     public int GetNerestIndexInMatrix_Response(int indexInMatrix_Begin, int indexInMatrix_End, float response_Referenced)
     {
-      float minumumAccumulated = -1;
-      int minumumAccumulated_Index = -1;
-      float accumulated = -1;
+      float nearestDistance = -1;
+      int nearestIndex = -1;
+      float distance = -1;
 
       for(int i = indexInMatrix_Begin; i <= indexInMatrix_End; i ++)
       {
-        accumulated = Math.Abs(response_Referenced - this[i].Response);         
-        if(minumumAccumulated_Index == -1)
+        distance = Math.Abs(response_Referenced - this[i].Response);         
+        if(nearestIndex == -1)
         {
-          minumumAccumulated_Index = i;
-          minumumAccumulated = accumulated;
+          nearestIndex = i;
+          nearestDistance = distance;
         }
         else
-          if(minumumAccumulated > accumulated)
+          if(nearestDistance > distance)
         {
-          minumumAccumulated_Index = i;
-          minumumAccumulated = accumulated;
+          nearestIndex = i;
+          nearestDistance = distance;
         }
       }
-      return minumumAccumulated_Index;
+      return nearestIndex;
     }
     #endregion
 
     #region GetNerestIndexInMatrix_Time(float pointedValue_X)
     public int GetNerestIndexInMatrix_Time(float pointedValue_X)
     {
-      float earliest = Math.Abs(this[0].Time - pointedValue_X);
-      int earliestIndex = 0;
+      float nearestDistance = Math.Abs(this[0].Time - pointedValue_X);
+      int nearestIndex = 0;
 
-      float variableOne = 0;
+      float distance = 0;
 
       for(int i = 1; i < base.Count; i ++)
       {
-        variableOne = Math.Abs(this[i].Time - pointedValue_X);
-        if(variableOne < earliest)
+        distance = Math.Abs(this[i].Time - pointedValue_X);
+        if(distance < nearestDistance)
         {
-          earliest = variableOne;
-          earliestIndex = i;
+          nearestDistance = distance;
+          nearestIndex = i;
         }
       }
-      return earliestIndex;
+      return nearestIndex;
     }
     #endregion
 
