@@ -281,7 +281,7 @@ namespace Practice
             this.tobeExclusivelyUsed.ReleaseMutex();
 
             DateTime dtLastTime = DateTime.Now;
-            DateTime dtLastTimePictureUpdate = DateTime.Now;
+            DateTime dtRunStart = DateTime.Now;
 
             this.runTimeTimer = new System.Timers.Timer(this.sampleRun.RunTime * 1000.0f * 60.0f); // in units of ms
             this.runTimeTimer.Elapsed += new System.Timers.ElapsedEventHandler(runTimeTimer_Elapsed);
@@ -306,7 +306,7 @@ namespace Practice
                         nDataToStartToUpdateDPB = 0;
                         dateTimeRun = DateTime.Now;
                         dtLastTime = this.dateTimeRun;
-                        dtLastTimePictureUpdate = this.dateTimeRun;
+                        dtRunStart = this.dateTimeRun;
                     }
 
                     this.tobeExclusivelyUsed.ReleaseMutex();
@@ -328,20 +328,20 @@ namespace Practice
                     this.tobeExclusivelyUsed.WaitOne();
                     detectorDataList_Device.tobeExclusivelyUsed.WaitOne();
 
-                    TimeSpan ts = DateTime.Now - dtLastTimePictureUpdate;
+                    TimeSpan sinceRunStart = DateTime.Now - dtRunStart;
                     for (int i = 0; i < this.Count; ++i)
                     {
                         DetectorData detectorData = this[i];
 
                         response = this.detectorData_Device.detectorPointList[detectorData.centralPixelInTimeScan].response;
-                        detectorData.detectorPointList.Add(new DetectorPoint(detectorData.detectorPointList, (float)ts.TotalMinutes, response));
+                        detectorData.detectorPointList.Add(new DetectorPoint(detectorData.detectorPointList, (float)sinceRunStart.TotalMinutes, response));
                     }
 
                     detectorDataList_Device.tobeExclusivelyUsed.ReleaseMutex();
                     this.tobeExclusivelyUsed.ReleaseMutex();
 
-                    TimeSpan ts2 = DateTime.Now - dtLastTime;
-                    if (ts2.TotalSeconds > 2)
+                    TimeSpan sinceLastUpdate = DateTime.Now - dtLastTime;
+                    if (sinceLastUpdate.TotalSeconds > 2)
                     {
                         sampleRunForm.detectorCurve_UC.detectorCurve_DPB.BeginInvoke(sampleRunForm.detectorCurve_UC.detectorCurve_DPB.update_DPB_Delegate, nDataToStartToUpdateDPB, this[0].detectorPointList.Count - 1);
                         nDataToStartToUpdateDPB = this[0].detectorPointList.Count - 1;
