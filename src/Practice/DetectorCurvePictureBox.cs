@@ -363,17 +363,17 @@ namespace Practice
 			}
 			inMouseProcessing.Set();
 			// Scrolling up gives 0.5 and down gives 2 for the vertical range expansion.
-			float rolee=0.7f;
+			float factor=0.7f;
 			if(e.Delta>0)
 			{
-				rolee=0.5f;
+				factor=0.5f;
 			}
 			else
 			{
-				rolee=2;
+				factor=2;
 			}
 			this.detectorDataList.useDynamicRangesWhenCollectingData.Reset();
-			GraphicRelateds.ExpandDisplayedDataRanges_Vertically(this, rolee);
+			GraphicRelateds.ExpandDisplayedDataRanges_Vertically(this, factor);
 			this.detectorData.displayedCurveList.SetAll_haveToFillGraphPathOfPeaks();
 			this.haveToReArrangeLayOut.Set();
 			this.Refresh();

@@ -149,10 +149,10 @@ namespace Practice
         protected override void OnInsertComplete(int index, object value)
         {
             base.OnInsertComplete(index, value);
-            DetectorData td = value as DetectorData;
-            if (td != null)
+            DetectorData detectorData = value as DetectorData;
+            if (detectorData != null)
             {
-                td.OwnerList = this;
+                detectorData.OwnerList = this;
             }
             OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
             this.MemberModified = true;
@@ -698,15 +698,15 @@ namespace Practice
 
 		public static int GetBitRangeToValue(int paramInt, int beginBitIdx, int endBitIdx)
 		{
-			int flag = 1;
-			int tempInt;
+			int one = 1;
+			int mask;
 			int ret = 0;
 			for (int i = beginBitIdx; i <= endBitIdx; ++i)
 			{
-				tempInt = flag << i;
-				if ((tempInt & paramInt) == tempInt)
+				mask = one << i;
+				if ((mask & paramInt) == mask)
 				{
-					ret = ret + (flag << (i - beginBitIdx));
+					ret = ret + (one << (i - beginBitIdx));
 				}
 			}
 
