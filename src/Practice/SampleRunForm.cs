@@ -58,7 +58,7 @@ namespace Practice
         public DetectorData curDetectorData = null;
 
 
-        private string ongralText = null;
+        private string originalText = null;
 
 
         private System.ComponentModel.Container components = null;
@@ -115,11 +115,11 @@ namespace Practice
                 memberModified = value;
                 if (memberModified == true)
                 {
-                    this.Text = ongralText + "*";
+                    this.Text = originalText + "*";
                 }
                 else
                 {
-                    this.Text = ongralText;
+                    this.Text = originalText;
                 }
             }
         }
@@ -485,7 +485,7 @@ namespace Practice
 
 
             this.Text = "時間掃描: " + sampleRun.fileName;
-            ongralText = this.Text;
+            originalText = this.Text;
 
 
             if (sampleRun.parent != null)
