@@ -458,14 +458,14 @@ namespace Practice
 
 			float left=0.0f;
 			float right=0.0f;
-			float translateX_yOffset=0.0f;
+			float translateOffsetX=0.0f;
 
 			try
 			{
-				translateX_yOffset=detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix.OffsetX;
-				left=translateX_yOffset+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
+				translateOffsetX=detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix.OffsetX;
+				left=translateOffsetX+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
 					detectorDataList[0].detectorPointList[beginvalue].time);
-				right=translateX_yOffset+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
+				right=translateOffsetX+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
 					detectorDataList[0].detectorPointList[endvalue].time);
 			}
 			catch(Exception err)
@@ -485,7 +485,7 @@ namespace Practice
 			if(this.have_beginvalue_Latest)
 			{
 				  beginvalue=this.beginvalue_Latest;
-				  left=translateX_yOffset+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
+				  left=translateOffsetX+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
 					detectorDataList[0].detectorPointList[beginvalue].time);
 				  theRectangle=new Rectangle((int)(left), 0, (int)(right)- (int)(left), this.Height );
                          
