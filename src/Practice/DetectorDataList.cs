@@ -497,7 +497,7 @@ namespace Practice
                 {
                     System.Type pt = this.parent.GetType();
                     System.Reflection.MemberInfo[] mbInfoArr = pt.GetMember("MemberModified");
-                    if (mbInfoArr.Length > 0) // "MemberMondified" does exist as Field, Event, Method, Property, Type of MemberInfo.
+                    if (mbInfoArr.Length > 0) // "MemberModified" does exist as Field, Event, Method, Property, Type of MemberInfo.
                     {
                         pt.InvokeMember("MemberModified",
                                   System.Reflection.BindingFlags.SetProperty,
