@@ -299,7 +299,6 @@ namespace Practice
 			if(this.detectorDataList.startToRun==null)
 			{
 				{
-					TimeSpan timeSpan=System.DateTime.Now-this.latestTime_Display_PositionTips;
 					{
                     GraphicRelateds.Display_PositionTips(detectorData, new Point(e.X, e.Y), true, 
 						displayedCurveList_or_displayedTimeAxis);
@@ -364,17 +363,17 @@ namespace Practice
 			}
 			inMouseProcessing.Set();
 			// Scrolling up gives 0.5 and down gives 2 for the vertical range expansion.
-			float rolee=0.7f;
+			float factor=0.7f;
 			if(e.Delta>0)
 			{
-				rolee=0.5f;
+				factor=0.5f;
 			}
 			else
 			{
-				rolee=2;
+				factor=2;
 			}
 			this.detectorDataList.useDynamicRangesWhenCollectingData.Reset();
-			GraphicRelateds.ExpandDisplayedDataRanges_Vertically(this, rolee);
+			GraphicRelateds.ExpandDisplayedDataRanges_Vertically(this, factor);
 			this.detectorData.displayedCurveList.SetAll_haveToFillGraphPathOfPeaks();
 			this.haveToReArrangeLayOut.Set();
 			this.Refresh();
@@ -459,14 +458,14 @@ namespace Practice
 
 			float left=0.0f;
 			float right=0.0f;
-			float translateX_yOffset=0.0f;
+			float translateOffsetX=0.0f;
 
 			try
 			{
-				translateX_yOffset=detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix.OffsetX;
-				left=translateX_yOffset+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
+				translateOffsetX=detectorDataList[0].displayedCurveList.displayedTimeAxis.translateMatrix.OffsetX;
+				left=translateOffsetX+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
 					detectorDataList[0].detectorPointList[beginvalue].time);
-				right=translateX_yOffset+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
+				right=translateOffsetX+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
 					detectorDataList[0].detectorPointList[endvalue].time);
 			}
 			catch(Exception err)
@@ -486,7 +485,7 @@ namespace Practice
 			if(this.have_beginvalue_Latest)
 			{
 				  beginvalue=this.beginvalue_Latest;
-				  left=translateX_yOffset+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
+				  left=translateOffsetX+detectorDataList[0].displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(
 					detectorDataList[0].detectorPointList[beginvalue].time);
 				  theRectangle=new Rectangle((int)(left), 0, (int)(right)- (int)(left), this.Height );
                          

@@ -149,10 +149,10 @@ namespace Practice
         protected override void OnInsertComplete(int index, object value)
         {
             base.OnInsertComplete(index, value);
-            DetectorData td = value as DetectorData;
-            if (td != null)
+            DetectorData detectorData = value as DetectorData;
+            if (detectorData != null)
             {
-                td.OwnerList = this;
+                detectorData.OwnerList = this;
             }
             OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
             this.MemberModified = true;
@@ -238,7 +238,7 @@ namespace Practice
             int k = this.IndexOf(detectorData);
             if (k >= 0 && k + 1 < this.Count)
             {
-                return (DetectorData)this[k + 1];
+                return this[k + 1];
             }
 
             return null;
@@ -249,7 +249,7 @@ namespace Practice
             int k = this.IndexOf(detectorData);
             if (k - 1 >= 0)
             {
-                return (DetectorData)this[k - 1];
+                return this[k - 1];
             }
 
             return null;
@@ -281,7 +281,7 @@ namespace Practice
             this.tobeExclusivelyUsed.ReleaseMutex();
 
             DateTime dtLastTime = DateTime.Now;
-            DateTime dtLastTimePictureUpdate = DateTime.Now;
+            DateTime dtRunStart = DateTime.Now;
 
             this.runTimeTimer = new System.Timers.Timer(this.sampleRun.RunTime * 1000.0f * 60.0f); // in units of ms
             this.runTimeTimer.Elapsed += new System.Timers.ElapsedEventHandler(runTimeTimer_Elapsed);
@@ -306,7 +306,7 @@ namespace Practice
                         nDataToStartToUpdateDPB = 0;
                         dateTimeRun = DateTime.Now;
                         dtLastTime = this.dateTimeRun;
-                        dtLastTimePictureUpdate = this.dateTimeRun;
+                        dtRunStart = this.dateTimeRun;
                     }
 
                     this.tobeExclusivelyUsed.ReleaseMutex();
@@ -328,23 +328,23 @@ namespace Practice
                     this.tobeExclusivelyUsed.WaitOne();
                     detectorDataList_Device.tobeExclusivelyUsed.WaitOne();
 
-                    TimeSpan ts = DateTime.Now - dtLastTimePictureUpdate;
+                    TimeSpan sinceRunStart = DateTime.Now - dtRunStart;
                     for (int i = 0; i < this.Count; ++i)
                     {
                         DetectorData detectorData = this[i];
 
                         response = this.detectorData_Device.detectorPointList[detectorData.centralPixelInTimeScan].response;
-                        detectorData.detectorPointList.Add(new DetectorPoint(detectorData.detectorPointList, (float)ts.TotalMinutes, response));
+                        detectorData.detectorPointList.Add(new DetectorPoint(detectorData.detectorPointList, (float)sinceRunStart.TotalMinutes, response));
                     }
 
                     detectorDataList_Device.tobeExclusivelyUsed.ReleaseMutex();
                     this.tobeExclusivelyUsed.ReleaseMutex();
 
-                    TimeSpan ts2 = DateTime.Now - dtLastTime;
-                    if (ts2.TotalSeconds > 2)
+                    TimeSpan sinceLastUpdate = DateTime.Now - dtLastTime;
+                    if (sinceLastUpdate.TotalSeconds > 2)
                     {
                         sampleRunForm.detectorCurve_UC.detectorCurve_DPB.BeginInvoke(sampleRunForm.detectorCurve_UC.detectorCurve_DPB.update_DPB_Delegate, nDataToStartToUpdateDPB, this[0].detectorPointList.Count - 1);
-                        nDataToStartToUpdateDPB = (int)(this[0].detectorPointList.Count - 1);
+                        nDataToStartToUpdateDPB = this[0].detectorPointList.Count - 1;
                         dtLastTime = DateTime.Now;
                     }
 
@@ -497,7 +497,7 @@ namespace Practice
                 {
                     System.Type pt = this.parent.GetType();
                     System.Reflection.MemberInfo[] mbInfoArr = pt.GetMember("MemberModified");
-                    if (mbInfoArr.Length > 0) // "MemberMondified" does exist as Field, Event, Method, Property, Type of MemberInfo.
+                    if (mbInfoArr.Length > 0) // "MemberModified" does exist as Field, Event, Method, Property, Type of MemberInfo.
                     {
                         pt.InvokeMember("MemberModified",
                                   System.Reflection.BindingFlags.SetProperty,
@@ -698,15 +698,15 @@ namespace Practice
 
 		public static int GetBitRangeToValue(int paramInt, int beginBitIdx, int endBitIdx)
 		{
-			int flag = 1;
-			int tempInt;
+			int one = 1;
+			int mask;
 			int ret = 0;
 			for (int i = beginBitIdx; i <= endBitIdx; ++i)
 			{
-				tempInt = flag << i;
-				if ((tempInt & paramInt) == tempInt)
+				mask = one << i;
+				if ((mask & paramInt) == mask)
 				{
-					ret = ret + (flag << (i - beginBitIdx));
+					ret = ret + (one << (i - beginBitIdx));
 				}
 			}
 

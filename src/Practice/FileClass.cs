@@ -265,8 +265,6 @@ namespace Practice
         return;
       }
 
-      SampleRun parentSampleRun = (SampleRun)Get_ParentObject("SampleRun");
-
       // Time axis
       displayedCurveList_ToBeUsed.displayedTimeAxis.displayedBegin = displayedCurveList_ToBeUsed.displayedTimeAxis.minimum;
       displayedCurveList_ToBeUsed.displayedTimeAxis.displayedEnd   = GetMaximumTime_In_displayedCurveList_detectorPointList(displayedCurveList_ToBeUsed, true);
@@ -673,7 +671,7 @@ namespace Practice
 	public class DetectorPointList : CC_CollectionBase, DevExpress.Data.IXtraListNotify
 	{
 		#region public variables
-    private System.ComponentModel.ListChangedEventHandler s;
+    private System.ComponentModel.ListChangedEventHandler listChangedHandlers;
 		#endregion
 
 		#region Constructions
@@ -725,15 +723,14 @@ namespace Practice
     #region OnRecordChanged
     protected internal void OnRecordChanged(System.ComponentModel.ListChangedEventArgs e)
     {
-      if (s != null)
-        s(this, e);
+      if (listChangedHandlers != null)
+        listChangedHandlers(this, e);
     }
     #endregion
     #region Add
     public int Add(DetectorPoint detectorPoint) 
 		{
-			int retValue = base.List.Add(detectorPoint);
-			return retValue;
+			return base.List.Add(detectorPoint);
 		}
 		#endregion
     #region InnerList_Ext
@@ -775,7 +772,7 @@ namespace Practice
 		#region this
 		public DetectorPoint this[int index] 
 		{
-			get {return (DetectorPoint)(base.List[(int)(index)]);}
+			get {return (DetectorPoint)(base.List[index]);}
 			set {base.List[index] = value;}
 		}
 		#endregion    
@@ -785,7 +782,6 @@ namespace Practice
       if(base.Count == 0)
         return 0;
 
-      DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
       return 0;
     }
     #endregion
@@ -796,7 +792,6 @@ namespace Practice
       if(base.Count == 0)
         return 0;
 
-      DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
       return this[base.Count -1].Time;
     }
     #endregion
@@ -830,47 +825,47 @@ namespace Practice
     #region GetNerestIndexInMatrix_Response(int indexInMatrix_Begin, int indexInMatrix_End, float response_Referenced)
     public int GetNerestIndexInMatrix_Response(int indexInMatrix_Begin, int indexInMatrix_End, float response_Referenced)
     {
-      float minumumAccumulated = -1;
-      int minumumAccumulated_Index = -1;
-      float accumulated = -1;
+      float nearestDistance = -1;
+      int nearestIndex = -1;
+      float distance = -1;
 
       for(int i = indexInMatrix_Begin; i <= indexInMatrix_End; i ++)
       {
-        accumulated = Math.Abs(response_Referenced - this[i].Response);         
-        if(minumumAccumulated_Index == -1)
+        distance = Math.Abs(response_Referenced - this[i].Response);         
+        if(nearestIndex == -1)
         {
-          minumumAccumulated_Index = i;
-          minumumAccumulated = accumulated;
+          nearestIndex = i;
+          nearestDistance = distance;
         }
         else
-          if(minumumAccumulated > accumulated)
+          if(nearestDistance > distance)
         {
-          minumumAccumulated_Index = i;
-          minumumAccumulated = accumulated;
+          nearestIndex = i;
+          nearestDistance = distance;
         }
       }
-      return minumumAccumulated_Index;
+      return nearestIndex;
     }
     #endregion
 
     #region GetNerestIndexInMatrix_Time(float pointedValue_X)
     public int GetNerestIndexInMatrix_Time(float pointedValue_X)
     {
-      float earliest = Math.Abs(this[0].Time - pointedValue_X);
-      int earliestIndex = 0;
+      float nearestDistance = Math.Abs(this[0].Time - pointedValue_X);
+      int nearestIndex = 0;
 
-      float variableOne = 0;
+      float distance = 0;
 
       for(int i = 1; i < base.Count; i ++)
       {
-        variableOne = Math.Abs(this[i].Time - pointedValue_X);
-        if(variableOne < earliest)
+        distance = Math.Abs(this[i].Time - pointedValue_X);
+        if(distance < nearestDistance)
         {
-          earliest = variableOne;
-          earliestIndex = i;
+          nearestDistance = distance;
+          nearestIndex = i;
         }
       }
-      return earliestIndex;
+      return nearestIndex;
     }
     #endregion
 
@@ -878,9 +873,9 @@ namespace Practice
     public event System.ComponentModel.ListChangedEventHandler ListChanged
     {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-      add { s += value; }
+      add { listChangedHandlers += value; }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-      remove { s -= value; }
+      remove { listChangedHandlers -= value; }
     }
     #endregion
 	}

@@ -58,7 +58,7 @@ namespace Practice
         public DetectorData curDetectorData = null;
 
 
-        private string ongralText = null;
+        private string originalText = null;
 
 
         private System.ComponentModel.Container components = null;
@@ -115,11 +115,11 @@ namespace Practice
                 memberModified = value;
                 if (memberModified == true)
                 {
-                    this.Text = ongralText + "*";
+                    this.Text = originalText + "*";
                 }
                 else
                 {
-                    this.Text = ongralText;
+                    this.Text = originalText;
                 }
             }
         }
@@ -485,7 +485,7 @@ namespace Practice
 
 
             this.Text = "時間掃描: " + sampleRun.fileName;
-            ongralText = this.Text;
+            originalText = this.Text;
 
 
             if (sampleRun.parent != null)
@@ -790,7 +790,7 @@ namespace Practice
 
 
 
-            DetectorData singleCurve = (DetectorData)sampleRun.DetectorDataList[focusedRowHandle];
+            DetectorData singleCurve = sampleRun.DetectorDataList[focusedRowHandle];
 
             SaveFileDialog saveFileDialog_forExportTxtFile = new SaveFileDialog();
             saveFileDialog_forExportTxtFile.DefaultExt = "txt";
@@ -841,7 +841,7 @@ namespace Practice
         {
             try
             {
-                IntPtr hdc = new IntPtr(); hdc = g.GetHdc();
+                IntPtr hdc = g.GetHdc();
 
                 SetROP2_Win32PInvoke(hdc, "R2_NOTXORPEN");
 
