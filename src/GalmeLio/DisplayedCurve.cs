@@ -1630,7 +1630,7 @@ namespace GalmeLio
             return;
         }
 
-        public bool BackToPreviuosDisplayedDataRanges()
+        public bool BackToPreviousDisplayedDataRanges()
         {
             // The newest entry is the range now shown, so it is dropped first and the new last
             // entry is restored. This fails if no paint has yet created the lists.

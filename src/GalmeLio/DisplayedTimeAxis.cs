@@ -738,7 +738,7 @@ namespace GalmeLio
 		/// The top entry is the range currently shown, so it is dropped, and the entry below it is
 		/// applied. Returns false when nothing is left to go back to.
 		/// </summary>
-		public bool BackToPreviuosDisplayedDataRanges()
+		public bool BackToPreviousDisplayedDataRanges()
 		{
 			if (displayedBegin_RecentList.Count > 0)
 			{

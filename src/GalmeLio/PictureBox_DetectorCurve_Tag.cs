@@ -151,7 +151,7 @@ namespace GalmeLio
 		public float    Y_down =0;
 
 		private RectangleF previouslyRectangle = new Rectangle(0, 0, 0, 0);
-		private bool haveDrawde_previouslyRectangle = false;
+		private bool haveDrawn_previouslyRectangle = false;
 
 		public void On_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{		
