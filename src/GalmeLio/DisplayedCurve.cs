@@ -1230,9 +1230,9 @@ namespace GalmeLio
                                 {
                                     PairedFloatValue pairedFromStd_2_1931 = mainForm.cIE.cIE1931_GAMUT[i + 1];
                                     PointF p3 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(pairedFromStd_2_1931.floatValue_1), GetMappedDisplayedValue(pairedFromStd_2_1931.floatValue_2));
-                                    double division = Math.Atan2((double)(p3.Y - p1.Y),
+                                    double radians = Math.Atan2((double)(p3.Y - p1.Y),
                                       (double)(p3.X - p1.X));
-                                    float rotDegree = (float)(division * 180 / Math.PI);
+                                    float rotDegree = (float)(radians * 180 / Math.PI);
                                     System.Drawing.Drawing2D.Matrix matrix_1 = displayedCurveList.translateMatrix.Clone();
                                     // The tick mark is rotated to lie perpendicular to the local
                                     // direction of the spectral locus, which is the chord from the
@@ -1328,18 +1328,18 @@ namespace GalmeLio
                                         float cIEx = value_X / value_Y;
                                         float cIEy = 0.9f;
                                         float cIEz = (1 - value_X - value_Y) / value_Y;
-                                        float mAtrix = 1.0f;
+                                        float scale = 1.0f;
                                         // Each colour is scaled so that its largest component
-                                        // becomes 255. When two components tie for largest, mAtrix
+                                        // becomes 255. When two components tie for largest, scale
                                         // stays 1.
                                         if (cIEx > cIEy && cIEx > cIEz)
-                                            mAtrix = (255 / cIEx);
+                                            scale = (255 / cIEx);
                                         else if (cIEy > cIEx && cIEy > cIEz)
-                                            mAtrix = (255 / cIEy);
+                                            scale = (255 / cIEy);
                                         else if (cIEz > cIEx && cIEz > cIEy)
-                                            mAtrix = (255 / cIEz);
+                                            scale = (255 / cIEz);
 
-                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(cIEx * mAtrix)), Math.Max(0, (int)(cIEy * mAtrix)), Math.Max(0, (int)(cIEz * mAtrix)));
+                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(cIEx * scale)), Math.Max(0, (int)(cIEy * scale)), Math.Max(0, (int)(cIEz * scale)));
                                         bm_cIE1931_GAMUT.SetPixel(px, py, new_c);
                                     }
                                 }
@@ -1389,9 +1389,9 @@ namespace GalmeLio
                                 {
                                     PairedFloatValue pairedFromStd_2_1976 = mainForm.cIE.cIE1976_GAMUT[i + 1];
                                     PointF p3 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(pairedFromStd_2_1976.floatValue_1), GetMappedDisplayedValue(pairedFromStd_2_1976.floatValue_2));
-                                    double division = Math.Atan2((double)(p3.Y - p1.Y),
+                                    double radians = Math.Atan2((double)(p3.Y - p1.Y),
                                       (double)(p3.X - p1.X));
-                                    float rotDegree = (float)(division * 180 / Math.PI);
+                                    float rotDegree = (float)(radians * 180 / Math.PI);
                                     System.Drawing.Drawing2D.Matrix matrix_1 = displayedCurveList.translateMatrix.Clone();
                                     matrix_1.RotateAt(rotDegree + 180, p2);
                                     gf.Transform = matrix_1;
@@ -1470,17 +1470,17 @@ namespace GalmeLio
                                         float v = CIE.Calculate_cIEy_1931(value_X_, value_Y_);
                                         float r = u / v;
                                         float g = 1f;
-                                        float r1 = (1 - u - v) / v;
-                                        float mAtrix = 1.0f;
-                                        if (r > g && r > r1)
-                                            mAtrix = (255 / r);
-                                        else if (g > r && g > r1)
-                                            mAtrix = (255 / g);
-                                        else if (r1 > r && r1 > g)
-                                            mAtrix = (255 / r1);
+                                        float b = (1 - u - v) / v;
+                                        float scale = 1.0f;
+                                        if (r > g && r > b)
+                                            scale = (255 / r);
+                                        else if (g > r && g > b)
+                                            scale = (255 / g);
+                                        else if (b > r && b > g)
+                                            scale = (255 / b);
 
                                         // Pixels on the locus's edge may round to a component just below zero.
-                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(r * mAtrix)), Math.Max(0, (int)(g * mAtrix)), Math.Max(0, (int)(r1 * mAtrix)));
+                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(r * scale)), Math.Max(0, (int)(g * scale)), Math.Max(0, (int)(b * scale)));
                                         bm_cIE1976_GAMUT.SetPixel(px, py, new_c);
                                     }
                                 }
