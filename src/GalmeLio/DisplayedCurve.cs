@@ -579,11 +579,11 @@ namespace GalmeLio
         public bool DisplayAxis(Graphics gf,
         DetectorData detectorData)
         {
-            DetectorDataList m_detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
+            DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
-            if (m_detectorDataList[IndexInList].purposes == DetectorData.enum_Purposes.Generic)
+            if (detectorDataList[IndexInList].purposes == DetectorData.enum_Purposes.Generic)
             {
-                AxisColor = m_detectorDataList[IndexInList].device.curveColor;
+                AxisColor = detectorDataList[IndexInList].device.curveColor;
             }
 
             DisplayedCurveList displayedCurveList = (DisplayedCurveList)Get_ParentObject("DisplayedCurveList");
@@ -713,7 +713,7 @@ namespace GalmeLio
             myRegion1.MakeEmpty();
             int displayedCount = 0;
             float decimalTimes = 0.0f;
-            bool decimalbooled = false;
+            bool decimalPassesStarted = false;
             int power_10_Decimal = 1;
             int displayed_Decimal = 0;
             string strSaved = "";
@@ -846,13 +846,13 @@ namespace GalmeLio
                 // This caps how many tick labels are drawn before the refinement passes stop. The
                 // CIE diagrams use lower caps.
                 int _maxFrequency = 61;
-                if (m_detectorDataList != null)
+                if (detectorDataList != null)
                 {
-                    if (m_detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") 
+                    if (detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") 
                     {
                         _maxFrequency = 16;
                     }
-                    else if (m_detectorDataList.name == "cIE_CIELUV_DetectorDataList")
+                    else if (detectorDataList.name == "cIE_CIELUV_DetectorDataList")
                     {
                         _maxFrequency = 9;
                     }
@@ -861,11 +861,11 @@ namespace GalmeLio
                 // After the first pass over integral ticks, each later pass shifts the ticks by a
                 // further tenth (decimalTimes 0.1, 0.2, ...) to fill gaps between labels. The
                 // passes stop when the cap is reached or all ten offsets have been tried.
-                if (!decimalbooled)
+                if (!decimalPassesStarted)
                 {
                     power_10_Decimal *= 10;
                     displayed_Decimal = 0;
-                    decimalbooled = true;
+                    decimalPassesStarted = true;
                 }
                 else
                 {
@@ -898,12 +898,12 @@ namespace GalmeLio
 
         public void Display_PositionTip(Point point)
         {
-            DetectorDataList m_detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
+            DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
 
             // The readout box is hidden while a collection thread is running, and only the status
             // bar is updated.
-            bool collectingData = m_detectorDataList.startToRun != null && m_detectorDataList.startToRun.IsAlive;
+            bool collectingData = detectorDataList.startToRun != null && detectorDataList.startToRun.IsAlive;
             try
             {
                 if (pictureBox_DetectorCurve_Tag == null && cIE_PictureBox == null)
@@ -945,8 +945,8 @@ namespace GalmeLio
                 int power10 = 0;
                 // The rounding digits depend on the application: 2 for the CIE diagrams, 1 for
                 // transmittance and 3 for absorbance. Anything else rounds to whole numbers.
-                if(m_detectorDataList.name == "cIE_CIEXYZ_DetectorDataList" ||
-              m_detectorDataList.name == "cIE_CIELUV_DetectorDataList")
+                if(detectorDataList.name == "cIE_CIEXYZ_DetectorDataList" ||
+              detectorDataList.name == "cIE_CIELUV_DetectorDataList")
                 {
                     power10 = 2;
                 } 
@@ -985,8 +985,8 @@ namespace GalmeLio
                     power10 += 2;
                 }
 
-                if (m_detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "y Value: " + pointedSensorValue.ToString();
-                else if (m_detectorDataList.name == "cIE_CIELUV_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "v Value: " + pointedSensorValue.ToString();
+                if (detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "y Value: " + pointedSensorValue.ToString();
+                else if (detectorDataList.name == "cIE_CIELUV_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "v Value: " + pointedSensorValue.ToString();
                 else mainForm.barStaticItem_SensorValue.Caption = "Sensor Value: " + lv_pointedValue1.ToString();
             }
             catch (Exception ex)
