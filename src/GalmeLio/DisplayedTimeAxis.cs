@@ -286,7 +286,7 @@ namespace GalmeLio
 			
 			// The font size is stepped down from 72 pt until the text height fits the band. It
 			// stops at 1 pt, even if the text still does not fit.
-			int i = 72;
+			int fontSize = 72;
 			Font nameFont = null;
 			string drawName = "";  
 
@@ -312,11 +312,11 @@ namespace GalmeLio
 			while(true)
 			{
 				nameFont = new Font("Arial",
-					i, 
+					fontSize, 
 					FontStyle.Regular,
 					GraphicsUnit.Point,
 					((System.Byte)(136)));
-				if (i == 1)
+				if (fontSize == 1)
 					break;
 
 				nameSize = gf.MeasureString(drawName, nameFont);
@@ -325,21 +325,21 @@ namespace GalmeLio
 				{
 					break;
 				}
-				i--;
+				fontSize--;
 			}
 
-			i = 72;
+			fontSize = 72;
 			int axis_divide_low_y2 = realRectangle.Height - realRectangle.Height / 2 * 9/10;
 			Font numberFont = null;
 			string drawNumber = "";
 			while (true)
 			{
 				numberFont = new Font("Arial",
-					i, 
+					fontSize, 
 					FontStyle.Regular,
 					GraphicsUnit.Point,
 					((System.Byte)(136)));
-				if (i == 1)
+				if (fontSize == 1)
 					break;
 
 				nameSize = gf.MeasureString(drawName, numberFont);
@@ -348,7 +348,7 @@ namespace GalmeLio
 				{
 					break;
 				}
-				i--;
+				fontSize--;
 			}
 
 			SolidBrush sysBrush = new SolidBrush(Color.Black);
@@ -372,28 +372,28 @@ namespace GalmeLio
 			// is, so the factor is 100.
 			if (displayedRange > 1)
 			{
-				double i1=1;
+				double power_10=1;
 				while (true)
 				{
-					if ((int)displayedRange/(int)Math.Pow(10,i1) == 0 )
+					if ((int)displayedRange/(int)Math.Pow(10,power_10) == 0 )
 					{
-						displayedMultiFactor  = ((float)1)/((float)Math.Pow(10, i1-1));
+						displayedMultiFactor  = ((float)1)/((float)Math.Pow(10, power_10-1));
 						break;
 					}
-					i1++;
+					power_10++;
 				}
 			}
 			else
 			{
-				double j = 1;
+				double power_10 = 1;
 				while ( true )
 				{
-					if ( displayedRange * Math.Pow(10, j) > 1 )
+					if ( displayedRange * Math.Pow(10, power_10) > 1 )
 					{
-						displayedMultiFactor = (float)Math.Pow(10, j);
+						displayedMultiFactor = (float)Math.Pow(10, power_10);
 						break;
 					}
-					j++;
+					power_10++;
 				}
 			}
 				
