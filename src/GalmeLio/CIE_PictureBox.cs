@@ -208,7 +208,7 @@ namespace GalmeLio
 
                 haveToReArrangeLayOut.Reset();
             }
-            Rectangle existent = this.ClientRectangle;
+            Rectangle clip_Rect_PictureBox = this.ClientRectangle;
             if ((beginTime_detectorPoint != -1) && (endTime_detectorPoint != -1))
             {
                 int aPixel_beginTime_detectorPoint = (int)detectorData.displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(beginTime_detectorPoint)
@@ -225,9 +225,9 @@ namespace GalmeLio
                     detectorData.displayedCurveList.displayedTimeAxis.displayedEnd = beginTime_detectorPoint + lastDisplayedRange;
                     this.haveToReArrangeLayOut.Set();
                     this.Refresh();
-                    existent = this.ClientRectangle;
+                    clip_Rect_PictureBox = this.ClientRectangle;
                 }
-                else existent = new Rectangle(aPixel_beginTime_detectorPoint, detectorData.displayedCurveList.locatedRectangle.Top, aPixel_endTime_detectorPoint - aPixel_beginTime_detectorPoint, detectorData.displayedCurveList.locatedRectangle.Height);
+                else clip_Rect_PictureBox = new Rectangle(aPixel_beginTime_detectorPoint, detectorData.displayedCurveList.locatedRectangle.Top, aPixel_endTime_detectorPoint - aPixel_beginTime_detectorPoint, detectorData.displayedCurveList.locatedRectangle.Height);
                 latest_endTime_detectorPoint = endTime_detectorPoint;
             }
             else
@@ -235,12 +235,12 @@ namespace GalmeLio
                 this.Refresh();
                 detectorData.displayedCurveList.displayedTimeAxis.displayedBegin = detectorData.displayedCurveList.displayedTimeAxis.minimum;
                 detectorData.displayedCurveList.displayedTimeAxis.displayedEnd = detectorData.displayedCurveList.displayedTimeAxis.maximum;
-                existent = this.ClientRectangle;
+                clip_Rect_PictureBox = this.ClientRectangle;
             }
             // The invalidated area is widened by 15 px on each side so that line joins at the
             // strip edges are repainted too.
-            Rectangle newExistent = new Rectangle(existent.Left - 15, existent.Top, existent.Width + 30, existent.Height);
-            this.Invalidate(newExistent);
+            Rectangle updateRect = new Rectangle(clip_Rect_PictureBox.Left - 15, clip_Rect_PictureBox.Top, clip_Rect_PictureBox.Width + 30, clip_Rect_PictureBox.Height);
+            this.Invalidate(updateRect);
             this.Update();
         }
         public void On_MouseMove(object sender, MouseEventArgs e)

@@ -31,8 +31,8 @@ namespace GalmeLio
 		{
 			base.DeSerialize(stream, formatter);
 			Clear();
-			int verChannelCount = (int)formatter.Deserialize(stream);
-			for ( int  i = 0; i < verChannelCount; i++)
+			int count = (int)formatter.Deserialize(stream);
+			for ( int  i = 0; i < count; i++)
 			{
 				// The axis must be in the list before its own DeSerialize runs, so that it can
 				// reach its parent while reading.

@@ -168,8 +168,8 @@ namespace GalmeLio
 
 			if(cursor_Move == null)
 			{
-				MainForm    tmpMainForm = (MainForm)detectorData.Get_ParentObject("MainForm");
-				cursor_Move = new Cursor(tmpMainForm.systemDirectory  + "\\Icons\\" + "lmove.cur");
+				MainForm    mainForm = (MainForm)detectorData.Get_ParentObject("MainForm");
+				cursor_Move = new Cursor(mainForm.systemDirectory  + "\\Icons\\" + "lmove.cur");
 			}
 			try//Add 2004.10.12
 			{
