@@ -1070,12 +1070,10 @@ namespace GalmeLio
 
         public float GetMappedDisplayedValue(float rawValue)
         {
-            float mappedValue = 0.0f;
             // This is the linear map from a data value to a Y pixel inside the curve area.
             // UpdateMappingData must run after the range or the height changes, or the result is
             // stale.
-            mappedValue = mappingFactor * rawValue + mappingDisplace;
-            return mappedValue;
+            return mappingFactor * rawValue + mappingDisplace;
         }
 
         public float GetPointedValue(float pointed_Y)
@@ -1085,8 +1083,7 @@ namespace GalmeLio
                 // This is the inverse of GetMappedDisplayedValue. With factor -2 and displace 200,
                 // Y 50 gives (50 - 200) / -2 = 75. When the factor is zero no inverse exists, so 0
                 // is returned.
-                float pointedValue = (pointed_Y - mappingDisplace) / mappingFactor;
-                return pointedValue;
+                return (pointed_Y - mappingDisplace) / mappingFactor;
             }
             else
             {
@@ -1248,13 +1245,12 @@ namespace GalmeLio
                                     {
                                         PointF[] points = new PointF[1];
                                         points[0] = new PointF(p2.X, p2.Y + 20);
-                                        PointF[] points1 = points;
-                                        matrix_1.TransformPoints(points1);
+                                        matrix_1.TransformPoints(points);
                                         // The transform is reset here because the label position
                                         // has already been transformed. The label text is then
                                         // drawn upright.
                                         gf.Transform = new System.Drawing.Drawing2D.Matrix();
-                                        RectangleF rectangleF_Display_CIE = new RectangleF(points1[0].X - 10, points1[0].Y, 25, 20);
+                                        RectangleF rectangleF_Display_CIE = new RectangleF(points[0].X - 10, points[0].Y, 25, 20);
                                         string str = ((int)(mainForm.cIE.cIE1931Observer_X2[i].floatValue_1)).ToString();
                                         gf.DrawString(str, font_1, blueBrush, rectangleF_Display_CIE, new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap));
                                     }
@@ -1402,10 +1398,9 @@ namespace GalmeLio
                                     {
                                         PointF[] points = new PointF[1];
                                         points[0] = new PointF(p2.X, p2.Y + 20);
-                                        PointF[] points1 = points;
-                                        matrix_1.TransformPoints(points1);
+                                        matrix_1.TransformPoints(points);
                                         gf.Transform = new System.Drawing.Drawing2D.Matrix();
-                                        RectangleF rectangleF_Display_CIE = new RectangleF(points1[0].X - 10, points1[0].Y, 25, 20);
+                                        RectangleF rectangleF_Display_CIE = new RectangleF(points[0].X - 10, points[0].Y, 25, 20);
                                         string str = ((int)(mainForm.cIE.cIE1931Observer_X2[i].floatValue_1)).ToString();
                                         gf.DrawString(str, font_1, blueBrush, rectangleF_Display_CIE, new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap));
                                     }

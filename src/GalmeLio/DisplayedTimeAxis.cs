@@ -927,7 +927,6 @@ namespace GalmeLio
 		{
 			if ( mappingFactor != 0)
 			{
-				float test = (pointed_X - mappingDisplace ) / mappingFactor; 
 				return (pointed_X - mappingDisplace ) / mappingFactor ;
 			}
 			else

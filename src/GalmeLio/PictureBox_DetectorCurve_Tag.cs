@@ -408,9 +408,6 @@ namespace GalmeLio
 			}
 			gf.Dispose();
 
-			//Check if this mouse action is moving.
-			System.TimeSpan   diff = System.DateTime.Now - latestTime_Display_PositionTips;			
-
 				//point is in detectorCurve_UserControl.coordinate
 
 				GraphicRelateds.Display_PositionTips(detectorData,new System.Drawing.Point(e.X,e.Y),true,displayedCurveList_or_displayedTimeAxis);
