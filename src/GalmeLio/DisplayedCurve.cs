@@ -1169,7 +1169,7 @@ namespace GalmeLio
 
 
             DetectorData detectorData = detectorDataList[IndexInList];
-            sourceObject = (object)detectorData; // Here is the quick pass. This is a back-door for the displayed curve until "mainDetectorData" is passed to this function
+            sourceObject = detectorData; // Here is the quick pass. This is a back-door for the displayed curve until "mainDetectorData" is passed to this function
             detectorData.tobeExclusivelyUsed.WaitOne();
             try
             {

@@ -1006,7 +1006,7 @@ namespace GalmeLio
 			}
 			catch
 			{
-				float testd = (float)displayedBegin;
+				float testd = displayedBegin;
 				System.Windows.Forms.MessageBox.Show("AAA");
 			}
 			this.hScrollBar.Value = (int)this.displayedBegin;
