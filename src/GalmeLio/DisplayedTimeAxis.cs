@@ -785,7 +785,7 @@ namespace GalmeLio
 				return;
 			}
 			Graphics gf =null;
-			Rectangle ClientRectangle = new Rectangle(0,0,0,0);
+			Rectangle rect = new Rectangle(0,0,0,0);
 			SolidBrush sysBrush = null;
 			Pen sysPen = null;
 			if (realTimeRenewing==false)
@@ -797,27 +797,27 @@ namespace GalmeLio
 				pictureBox_Slider.Refresh();
 			
 				gf = this.pictureBox_Slider.CreateGraphics();
-				ClientRectangle = new Rectangle(0,
+				rect = new Rectangle(0,
 					0,
 					pictureBox_Slider.ClientRectangle.Width - 1,
 					pictureBox_Slider.ClientRectangle.Height - 1  );
 				sysBrush = new SolidBrush( Color.Black );
 				sysPen = new Pen(sysBrush, 1);
-				gf.DrawRectangle(sysPen, ClientRectangle);
+				gf.DrawRectangle(sysPen, rect);
 			}
 				float axisTimeValue = GetPointedValue(point.X - locatedRectangle.Left);
-			int offsetIndex = 2;
+			int roundDigits = 2;
 			float value = axisTimeValue;
 			while(axisTimeValue!=0)
 			{
-				value = (float)(Math.Round(axisTimeValue,offsetIndex ));
+				value = (float)(Math.Round(axisTimeValue,roundDigits ));
 				if (value != 0)
 					break;
-				offsetIndex = offsetIndex + 2 ;
+				roundDigits = roundDigits + 2 ;
 			}
 			if (realTimeRenewing==false )
 			{
-				gf.DrawString(value.ToString(), pictureBox_Slider_Font, sysBrush, ClientRectangle);
+				gf.DrawString(value.ToString(), pictureBox_Slider_Font, sysBrush, rect);
 			}
 			
 			if (detectorDataList.name == "cIE_CIEXYZ_DetectorDataList")
