@@ -281,7 +281,7 @@ namespace GalmeLio
 			int tick2_divide_low_y1 =   axis_y1 + tick1_divide_low_height ;
 			int tick2_divide_low_y2 =   tick2_divide_low_y1 + tick2_divide_low_height ;
 
-			int tick_divide_heigh_height = realRectangle.Height / 2 * 8 / 10;
+			int tick_divide_high_height = realRectangle.Height / 2 * 8 / 10;
 			SizeF nameSize;
 			
 			// The font size is stepped down from 72 pt until the text height fits the band. It
@@ -321,7 +321,7 @@ namespace GalmeLio
 
 				nameSize = gf.MeasureString(drawName, nameFont);
 
-				if (nameSize.Height < tick_divide_heigh_height)
+				if (nameSize.Height < tick_divide_high_height)
 				{
 					break;
 				}
