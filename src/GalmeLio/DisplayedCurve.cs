@@ -727,21 +727,21 @@ namespace GalmeLio
                     if (valueToBeDisplayed >= displayedBegin && valueToBeDisplayed <= displayedEnd)
                     {
                         float valueMapped = GetMappedDisplayedValue(valueToBeDisplayed);
-                        float temp = valueToBeDisplayed;
+                        float roundedValue = valueToBeDisplayed;
                         int posPower_10 = 3;
                         // This rounds to 3 decimals, adding two more each time the value rounds to
                         // zero, so that tiny non-zero values keep a significant digit. A value of
                         // exactly zero skips the loop and prints as 0.
                         while (valueToBeDisplayed != 0.0f)
                         {
-                            temp = (float)(System.Math.Round(valueToBeDisplayed, posPower_10));// Eliminate those very small decimal, if that has no meanings.
-                            if (temp != 0.0f)
+                            roundedValue = (float)(System.Math.Round(valueToBeDisplayed, posPower_10));// Eliminate those very small decimal, if that has no meanings.
+                            if (roundedValue != 0.0f)
                             {
                                 break;
                             }
                             posPower_10 += 2;
                         }
-                        str = temp.ToString();
+                        str = roundedValue.ToString();
                         sizef = gf.MeasureString(str, validFont2);
 
                         RectangleF strRectangle;
