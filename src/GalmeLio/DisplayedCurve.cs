@@ -579,11 +579,11 @@ namespace GalmeLio
         public bool DisplayAxis(Graphics gf,
         DetectorData detectorData)
         {
-            DetectorDataList m_detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
+            DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
-            if (m_detectorDataList[IndexInList].purposes == DetectorData.enum_Purposes.Generic)
+            if (detectorDataList[IndexInList].purposes == DetectorData.enum_Purposes.Generic)
             {
-                AxisColor = m_detectorDataList[IndexInList].device.curveColor;
+                AxisColor = detectorDataList[IndexInList].device.curveColor;
             }
 
             DisplayedCurveList displayedCurveList = (DisplayedCurveList)Get_ParentObject("DisplayedCurveList");
@@ -713,7 +713,7 @@ namespace GalmeLio
             myRegion1.MakeEmpty();
             int displayedCount = 0;
             float decimalTimes = 0.0f;
-            bool decimalbooled = false;
+            bool decimalPassesStarted = false;
             int power_10_Decimal = 1;
             int displayed_Decimal = 0;
             string strSaved = "";
@@ -727,21 +727,21 @@ namespace GalmeLio
                     if (valueToBeDisplayed >= displayedBegin && valueToBeDisplayed <= displayedEnd)
                     {
                         float valueMapped = GetMappedDisplayedValue(valueToBeDisplayed);
-                        float temp = valueToBeDisplayed;
+                        float roundedValue = valueToBeDisplayed;
                         int posPower_10 = 3;
                         // This rounds to 3 decimals, adding two more each time the value rounds to
                         // zero, so that tiny non-zero values keep a significant digit. A value of
                         // exactly zero skips the loop and prints as 0.
                         while (valueToBeDisplayed != 0.0f)
                         {
-                            temp = (float)(System.Math.Round(valueToBeDisplayed, posPower_10));// Eliminate those very small decimal, if that has no meanings.
-                            if (temp != 0.0f)
+                            roundedValue = (float)(System.Math.Round(valueToBeDisplayed, posPower_10));// Eliminate those very small decimal, if that has no meanings.
+                            if (roundedValue != 0.0f)
                             {
                                 break;
                             }
                             posPower_10 += 2;
                         }
-                        str = temp.ToString();
+                        str = roundedValue.ToString();
                         sizef = gf.MeasureString(str, validFont2);
 
                         RectangleF strRectangle;
@@ -846,13 +846,13 @@ namespace GalmeLio
                 // This caps how many tick labels are drawn before the refinement passes stop. The
                 // CIE diagrams use lower caps.
                 int _maxFrequency = 61;
-                if (m_detectorDataList != null)
+                if (detectorDataList != null)
                 {
-                    if (m_detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") 
+                    if (detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") 
                     {
                         _maxFrequency = 16;
                     }
-                    else if (m_detectorDataList.name == "cIE_CIELUV_DetectorDataList")
+                    else if (detectorDataList.name == "cIE_CIELUV_DetectorDataList")
                     {
                         _maxFrequency = 9;
                     }
@@ -861,11 +861,11 @@ namespace GalmeLio
                 // After the first pass over integral ticks, each later pass shifts the ticks by a
                 // further tenth (decimalTimes 0.1, 0.2, ...) to fill gaps between labels. The
                 // passes stop when the cap is reached or all ten offsets have been tried.
-                if (!decimalbooled)
+                if (!decimalPassesStarted)
                 {
                     power_10_Decimal *= 10;
                     displayed_Decimal = 0;
-                    decimalbooled = true;
+                    decimalPassesStarted = true;
                 }
                 else
                 {
@@ -898,12 +898,12 @@ namespace GalmeLio
 
         public void Display_PositionTip(Point point)
         {
-            DetectorDataList m_detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
+            DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
 
             // The readout box is hidden while a collection thread is running, and only the status
             // bar is updated.
-            bool collectingData = m_detectorDataList.startToRun != null && m_detectorDataList.startToRun.IsAlive;
+            bool collectingData = detectorDataList.startToRun != null && detectorDataList.startToRun.IsAlive;
             try
             {
                 if (pictureBox_DetectorCurve_Tag == null && cIE_PictureBox == null)
@@ -945,8 +945,8 @@ namespace GalmeLio
                 int power10 = 0;
                 // The rounding digits depend on the application: 2 for the CIE diagrams, 1 for
                 // transmittance and 3 for absorbance. Anything else rounds to whole numbers.
-                if(m_detectorDataList.name == "cIE_CIEXYZ_DetectorDataList" ||
-              m_detectorDataList.name == "cIE_CIELUV_DetectorDataList")
+                if(detectorDataList.name == "cIE_CIEXYZ_DetectorDataList" ||
+              detectorDataList.name == "cIE_CIELUV_DetectorDataList")
                 {
                     power10 = 2;
                 } 
@@ -985,8 +985,8 @@ namespace GalmeLio
                     power10 += 2;
                 }
 
-                if (m_detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "y Value: " + pointedSensorValue.ToString();
-                else if (m_detectorDataList.name == "cIE_CIELUV_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "v Value: " + pointedSensorValue.ToString();
+                if (detectorDataList.name == "cIE_CIEXYZ_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "y Value: " + pointedSensorValue.ToString();
+                else if (detectorDataList.name == "cIE_CIELUV_DetectorDataList") mainForm.barStaticItem_SensorValue.Caption = "v Value: " + pointedSensorValue.ToString();
                 else mainForm.barStaticItem_SensorValue.Caption = "Sensor Value: " + lv_pointedValue1.ToString();
             }
             catch (Exception ex)
@@ -1070,12 +1070,10 @@ namespace GalmeLio
 
         public float GetMappedDisplayedValue(float rawValue)
         {
-            float mappedValue = 0.0f;
             // This is the linear map from a data value to a Y pixel inside the curve area.
             // UpdateMappingData must run after the range or the height changes, or the result is
             // stale.
-            mappedValue = mappingFactor * rawValue + mappingDisplace;
-            return mappedValue;
+            return mappingFactor * rawValue + mappingDisplace;
         }
 
         public float GetPointedValue(float pointed_Y)
@@ -1085,8 +1083,7 @@ namespace GalmeLio
                 // This is the inverse of GetMappedDisplayedValue. With factor -2 and displace 200,
                 // Y 50 gives (50 - 200) / -2 = 75. When the factor is zero no inverse exists, so 0
                 // is returned.
-                float pointedValue = (pointed_Y - mappingDisplace) / mappingFactor;
-                return pointedValue;
+                return (pointed_Y - mappingDisplace) / mappingFactor;
             }
             else
             {
@@ -1172,7 +1169,7 @@ namespace GalmeLio
 
 
             DetectorData detectorData = detectorDataList[IndexInList];
-            sourceObject = (object)detectorData; // Here is the quick pass. This is a back-door for the displayed curve until "mainDetectorData" is passed to this function
+            sourceObject = detectorData; // Here is the quick pass. This is a back-door for the displayed curve until "mainDetectorData" is passed to this function
             detectorData.tobeExclusivelyUsed.WaitOne();
             try
             {
@@ -1230,9 +1227,9 @@ namespace GalmeLio
                                 {
                                     PairedFloatValue pairedFromStd_2_1931 = mainForm.cIE.cIE1931_GAMUT[i + 1];
                                     PointF p3 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(pairedFromStd_2_1931.floatValue_1), GetMappedDisplayedValue(pairedFromStd_2_1931.floatValue_2));
-                                    double division = Math.Atan2((double)(p3.Y - p1.Y),
+                                    double radians = Math.Atan2((double)(p3.Y - p1.Y),
                                       (double)(p3.X - p1.X));
-                                    float rotDegree = (float)(division * 180 / Math.PI);
+                                    float rotDegree = (float)(radians * 180 / Math.PI);
                                     System.Drawing.Drawing2D.Matrix matrix_1 = displayedCurveList.translateMatrix.Clone();
                                     // The tick mark is rotated to lie perpendicular to the local
                                     // direction of the spectral locus, which is the chord from the
@@ -1248,13 +1245,12 @@ namespace GalmeLio
                                     {
                                         PointF[] points = new PointF[1];
                                         points[0] = new PointF(p2.X, p2.Y + 20);
-                                        PointF[] points1 = points;
-                                        matrix_1.TransformPoints(points1);
+                                        matrix_1.TransformPoints(points);
                                         // The transform is reset here because the label position
                                         // has already been transformed. The label text is then
                                         // drawn upright.
                                         gf.Transform = new System.Drawing.Drawing2D.Matrix();
-                                        RectangleF rectangleF_Display_CIE = new RectangleF(points1[0].X - 10, points1[0].Y, 25, 20);
+                                        RectangleF rectangleF_Display_CIE = new RectangleF(points[0].X - 10, points[0].Y, 25, 20);
                                         string str = ((int)(mainForm.cIE.cIE1931Observer_X2[i].floatValue_1)).ToString();
                                         gf.DrawString(str, font_1, blueBrush, rectangleF_Display_CIE, new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap));
                                     }
@@ -1328,18 +1324,18 @@ namespace GalmeLio
                                         float cIEx = value_X / value_Y;
                                         float cIEy = 0.9f;
                                         float cIEz = (1 - value_X - value_Y) / value_Y;
-                                        float mAtrix = 1.0f;
+                                        float scale = 1.0f;
                                         // Each colour is scaled so that its largest component
-                                        // becomes 255. When two components tie for largest, mAtrix
+                                        // becomes 255. When two components tie for largest, scale
                                         // stays 1.
                                         if (cIEx > cIEy && cIEx > cIEz)
-                                            mAtrix = (255 / cIEx);
+                                            scale = (255 / cIEx);
                                         else if (cIEy > cIEx && cIEy > cIEz)
-                                            mAtrix = (255 / cIEy);
+                                            scale = (255 / cIEy);
                                         else if (cIEz > cIEx && cIEz > cIEy)
-                                            mAtrix = (255 / cIEz);
+                                            scale = (255 / cIEz);
 
-                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(cIEx * mAtrix)), Math.Max(0, (int)(cIEy * mAtrix)), Math.Max(0, (int)(cIEz * mAtrix)));
+                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(cIEx * scale)), Math.Max(0, (int)(cIEy * scale)), Math.Max(0, (int)(cIEz * scale)));
                                         bm_cIE1931_GAMUT.SetPixel(px, py, new_c);
                                     }
                                 }
@@ -1389,9 +1385,9 @@ namespace GalmeLio
                                 {
                                     PairedFloatValue pairedFromStd_2_1976 = mainForm.cIE.cIE1976_GAMUT[i + 1];
                                     PointF p3 = new PointF(displayedCurveList.displayedTimeAxis.GetMappedDisplayedValue(pairedFromStd_2_1976.floatValue_1), GetMappedDisplayedValue(pairedFromStd_2_1976.floatValue_2));
-                                    double division = Math.Atan2((double)(p3.Y - p1.Y),
+                                    double radians = Math.Atan2((double)(p3.Y - p1.Y),
                                       (double)(p3.X - p1.X));
-                                    float rotDegree = (float)(division * 180 / Math.PI);
+                                    float rotDegree = (float)(radians * 180 / Math.PI);
                                     System.Drawing.Drawing2D.Matrix matrix_1 = displayedCurveList.translateMatrix.Clone();
                                     matrix_1.RotateAt(rotDegree + 180, p2);
                                     gf.Transform = matrix_1;
@@ -1402,10 +1398,9 @@ namespace GalmeLio
                                     {
                                         PointF[] points = new PointF[1];
                                         points[0] = new PointF(p2.X, p2.Y + 20);
-                                        PointF[] points1 = points;
-                                        matrix_1.TransformPoints(points1);
+                                        matrix_1.TransformPoints(points);
                                         gf.Transform = new System.Drawing.Drawing2D.Matrix();
-                                        RectangleF rectangleF_Display_CIE = new RectangleF(points1[0].X - 10, points1[0].Y, 25, 20);
+                                        RectangleF rectangleF_Display_CIE = new RectangleF(points[0].X - 10, points[0].Y, 25, 20);
                                         string str = ((int)(mainForm.cIE.cIE1931Observer_X2[i].floatValue_1)).ToString();
                                         gf.DrawString(str, font_1, blueBrush, rectangleF_Display_CIE, new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap));
                                     }
@@ -1470,17 +1465,17 @@ namespace GalmeLio
                                         float v = CIE.Calculate_cIEy_1931(value_X_, value_Y_);
                                         float r = u / v;
                                         float g = 1f;
-                                        float r1 = (1 - u - v) / v;
-                                        float mAtrix = 1.0f;
-                                        if (r > g && r > r1)
-                                            mAtrix = (255 / r);
-                                        else if (g > r && g > r1)
-                                            mAtrix = (255 / g);
-                                        else if (r1 > r && r1 > g)
-                                            mAtrix = (255 / r1);
+                                        float b = (1 - u - v) / v;
+                                        float scale = 1.0f;
+                                        if (r > g && r > b)
+                                            scale = (255 / r);
+                                        else if (g > r && g > b)
+                                            scale = (255 / g);
+                                        else if (b > r && b > g)
+                                            scale = (255 / b);
 
                                         // Pixels on the locus's edge may round to a component just below zero.
-                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(r * mAtrix)), Math.Max(0, (int)(g * mAtrix)), Math.Max(0, (int)(r1 * mAtrix)));
+                                        System.Drawing.Color new_c = System.Drawing.Color.FromArgb(Math.Max(0, (int)(r * scale)), Math.Max(0, (int)(g * scale)), Math.Max(0, (int)(b * scale)));
                                         bm_cIE1976_GAMUT.SetPixel(px, py, new_c);
                                     }
                                 }
@@ -1630,7 +1625,7 @@ namespace GalmeLio
             return;
         }
 
-        public bool BackToPreviuosDisplayedDataRanges()
+        public bool BackToPreviousDisplayedDataRanges()
         {
             // The newest entry is the range now shown, so it is dropped first and the new last
             // entry is restored. This fails if no paint has yet created the lists.

@@ -281,12 +281,12 @@ namespace GalmeLio
 			int tick2_divide_low_y1 =   axis_y1 + tick1_divide_low_height ;
 			int tick2_divide_low_y2 =   tick2_divide_low_y1 + tick2_divide_low_height ;
 
-			int tick_divide_heigh_height = realRectangle.Height / 2 * 8 / 10;
+			int tick_divide_high_height = realRectangle.Height / 2 * 8 / 10;
 			SizeF nameSize;
 			
 			// The font size is stepped down from 72 pt until the text height fits the band. It
 			// stops at 1 pt, even if the text still does not fit.
-			int i = 72;
+			int fontSize = 72;
 			Font nameFont = null;
 			string drawName = "";  
 
@@ -312,34 +312,34 @@ namespace GalmeLio
 			while(true)
 			{
 				nameFont = new Font("Arial",
-					i, 
+					fontSize, 
 					FontStyle.Regular,
 					GraphicsUnit.Point,
 					((System.Byte)(136)));
-				if (i == 1)
+				if (fontSize == 1)
 					break;
 
 				nameSize = gf.MeasureString(drawName, nameFont);
 
-				if (nameSize.Height < tick_divide_heigh_height)
+				if (nameSize.Height < tick_divide_high_height)
 				{
 					break;
 				}
-				i--;
+				fontSize--;
 			}
 
-			i = 72;
+			fontSize = 72;
 			int axis_divide_low_y2 = realRectangle.Height - realRectangle.Height / 2 * 9/10;
 			Font numberFont = null;
 			string drawNumber = "";
 			while (true)
 			{
 				numberFont = new Font("Arial",
-					i, 
+					fontSize, 
 					FontStyle.Regular,
 					GraphicsUnit.Point,
 					((System.Byte)(136)));
-				if (i == 1)
+				if (fontSize == 1)
 					break;
 
 				nameSize = gf.MeasureString(drawName, numberFont);
@@ -348,7 +348,7 @@ namespace GalmeLio
 				{
 					break;
 				}
-				i--;
+				fontSize--;
 			}
 
 			SolidBrush sysBrush = new SolidBrush(Color.Black);
@@ -372,28 +372,28 @@ namespace GalmeLio
 			// is, so the factor is 100.
 			if (displayedRange > 1)
 			{
-				double i1=1;
+				double power_10=1;
 				while (true)
 				{
-					if ((int)displayedRange/(int)Math.Pow(10,i1) == 0 )
+					if ((int)displayedRange/(int)Math.Pow(10,power_10) == 0 )
 					{
-						displayedMultiFactor  = ((float)1)/((float)Math.Pow(10, i1-1));
+						displayedMultiFactor  = ((float)1)/((float)Math.Pow(10, power_10-1));
 						break;
 					}
-					i1++;
+					power_10++;
 				}
 			}
 			else
 			{
-				double j = 1;
+				double power_10 = 1;
 				while ( true )
 				{
-					if ( displayedRange * Math.Pow(10, j) > 1 )
+					if ( displayedRange * Math.Pow(10, power_10) > 1 )
 					{
-						displayedMultiFactor = (float)Math.Pow(10, j);
+						displayedMultiFactor = (float)Math.Pow(10, power_10);
 						break;
 					}
-					j++;
+					power_10++;
 				}
 			}
 				
@@ -738,7 +738,7 @@ namespace GalmeLio
 		/// The top entry is the range currently shown, so it is dropped, and the entry below it is
 		/// applied. Returns false when nothing is left to go back to.
 		/// </summary>
-		public bool BackToPreviuosDisplayedDataRanges()
+		public bool BackToPreviousDisplayedDataRanges()
 		{
 			if (displayedBegin_RecentList.Count > 0)
 			{
@@ -785,7 +785,7 @@ namespace GalmeLio
 				return;
 			}
 			Graphics gf =null;
-			Rectangle ClientRectangle = new Rectangle(0,0,0,0);
+			Rectangle rect = new Rectangle(0,0,0,0);
 			SolidBrush sysBrush = null;
 			Pen sysPen = null;
 			if (realTimeRenewing==false)
@@ -797,27 +797,27 @@ namespace GalmeLio
 				pictureBox_Slider.Refresh();
 			
 				gf = this.pictureBox_Slider.CreateGraphics();
-				ClientRectangle = new Rectangle(0,
+				rect = new Rectangle(0,
 					0,
 					pictureBox_Slider.ClientRectangle.Width - 1,
 					pictureBox_Slider.ClientRectangle.Height - 1  );
 				sysBrush = new SolidBrush( Color.Black );
 				sysPen = new Pen(sysBrush, 1);
-				gf.DrawRectangle(sysPen, ClientRectangle);
+				gf.DrawRectangle(sysPen, rect);
 			}
 				float axisTimeValue = GetPointedValue(point.X - locatedRectangle.Left);
-			int offsetIndex = 2;
+			int roundDigits = 2;
 			float value = axisTimeValue;
 			while(axisTimeValue!=0)
 			{
-				value = (float)(Math.Round(axisTimeValue,offsetIndex ));
+				value = (float)(Math.Round(axisTimeValue,roundDigits ));
 				if (value != 0)
 					break;
-				offsetIndex = offsetIndex + 2 ;
+				roundDigits = roundDigits + 2 ;
 			}
 			if (realTimeRenewing==false )
 			{
-				gf.DrawString(value.ToString(), pictureBox_Slider_Font, sysBrush, ClientRectangle);
+				gf.DrawString(value.ToString(), pictureBox_Slider_Font, sysBrush, rect);
 			}
 			
 			if (detectorDataList.name == "cIE_CIEXYZ_DetectorDataList")
@@ -927,7 +927,6 @@ namespace GalmeLio
 		{
 			if ( mappingFactor != 0)
 			{
-				float test = (pointed_X - mappingDisplace ) / mappingFactor; 
 				return (pointed_X - mappingDisplace ) / mappingFactor ;
 			}
 			else
@@ -1007,7 +1006,7 @@ namespace GalmeLio
 			}
 			catch
 			{
-				float testd = (float)displayedBegin;
+				float testd = displayedBegin;
 				System.Windows.Forms.MessageBox.Show("AAA");
 			}
 			this.hScrollBar.Value = (int)this.displayedBegin;

@@ -151,7 +151,7 @@ namespace GalmeLio
 		public float    Y_down =0;
 
 		private RectangleF previouslyRectangle = new Rectangle(0, 0, 0, 0);
-		private bool haveDrawde_previouslyRectangle = false;
+		private bool haveDrawn_previouslyRectangle = false;
 
 		public void On_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{		
@@ -168,8 +168,8 @@ namespace GalmeLio
 
 			if(cursor_Move == null)
 			{
-				MainForm    tmpMainForm = (MainForm)detectorData.Get_ParentObject("MainForm");
-				cursor_Move = new Cursor(tmpMainForm.systemDirectory  + "\\Icons\\" + "lmove.cur");
+				MainForm    mainForm = (MainForm)detectorData.Get_ParentObject("MainForm");
+				cursor_Move = new Cursor(mainForm.systemDirectory  + "\\Icons\\" + "lmove.cur");
 			}
 			try//Add 2004.10.12
 			{
@@ -407,9 +407,6 @@ namespace GalmeLio
 				}
 			}
 			gf.Dispose();
-
-			//Check if this mouse action is moving.
-			System.TimeSpan   diff = System.DateTime.Now - latestTime_Display_PositionTips;			
 
 				//point is in detectorCurve_UserControl.coordinate
 
