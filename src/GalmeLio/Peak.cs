@@ -555,16 +555,16 @@ namespace GalmeLio
 			}
 
 			//When calc the area of peak , this baseline need to use
-			float    intercept;//截距
 			float    slope;//斜率
-			// Despite the names, "intercept" holds the baseline slope per unit of Time and "slope"
-			// holds the offset, so the baseline value at time t is intercept * t + slope. If Begin
-			// and End have the same Time the divisor is zero and both turn into infinity or NaN.
-			intercept = (baseLineEndResponse - baseLineBeginResponse)/(detectorPointList[indexInMatrix_End].Time - detectorPointList[indexInMatrix_Begin ].Time);
+			float    intercept;//截距
+			// The baseline value at time t is slope * t + intercept, the slope being per unit of
+			// Time. If Begin and End have the same Time the divisor is zero and both turn into
+			// infinity or NaN.
+			slope = (baseLineEndResponse - baseLineBeginResponse)/(detectorPointList[indexInMatrix_End].Time - detectorPointList[indexInMatrix_Begin ].Time);
 
-			// Example: begin (t=1, 10), end (t=3, 14) gives intercept = 2 and slope = 14 - 2*3 =
+			// Example: begin (t=1, 10), end (t=3, 14) gives slope = 2 and intercept = 14 - 2*3 =
 			// 8, so at t=2 the baseline is 12.
-			slope = baseLineEndResponse - intercept * detectorPointList[indexInMatrix_End ].Time;
+			intercept = baseLineEndResponse - slope * detectorPointList[indexInMatrix_End ].Time;
 
 
 			float     peakArea = 0;
@@ -578,7 +578,7 @@ namespace GalmeLio
 				{
 					DetectorPoint     detectorPoint = detectorPointList[i];
 
-					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
+					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
 					if(firsttime)
 					{						
 						// Example: response 20, baseline 12, time step 0.5 gives (20-12)*0.5*60 =
@@ -610,7 +610,7 @@ namespace GalmeLio
 				{
 					DetectorPoint     detectorPoint = detectorPointList[i];
 
-					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
+					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
 					if(firsttime)
 					{						
 						lastArea   = (detectorPoint.response- currentBaseLinePoint.Y)*(detectorPoint.Time - lastBaseLinePoint.X)*60;
@@ -640,7 +640,7 @@ namespace GalmeLio
 			//Height
 			{
 				DetectorPoint     detectorPoint = detectorPointList[indexInMatrix_Max];
-				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
+				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
 				height = detectorPoint.response - currentBaseLinePoint.Y;
 			}
 			//Width
@@ -652,7 +652,7 @@ namespace GalmeLio
 
 			{
 				DetectorPoint     detectorPoint = detectorPointList[indexInMatrix_Max];
-				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
+				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
 
 				// Half height is measured from the baseline under the maximum, searching left of
 				// the maximum and then right of it; this uses height, so height must be computed
