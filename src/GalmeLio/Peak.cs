@@ -573,13 +573,13 @@ namespace GalmeLio
 				// The first point only seeds lastBaseLinePoint; each later point adds one
 				// rectangle of (response - baseline) times the time step, times 60. Points below
 				// the baseline subtract area.
-				bool   firsttime = false;
+				bool   pastFirstPoint = false;
 				for(int i=indexInMatrix_Begin;i<=indexInMatrix_End;i++)
 				{
 					DetectorPoint     detectorPoint = detectorPointList[i];
 
 					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
-					if(firsttime)
+					if(pastFirstPoint)
 					{						
 						// Example: response 20, baseline 12, time step 0.5 gives (20-12)*0.5*60 =
 						// 240.
@@ -587,7 +587,7 @@ namespace GalmeLio
 					}
 					else
 					{
-						firsttime = true;
+						pastFirstPoint = true;
 					}
 					lastBaseLinePoint = currentBaseLinePoint;
 				}
@@ -604,14 +604,14 @@ namespace GalmeLio
 				float    lastArea=0;
 				float    areaSum=0;
 				int      centralIndexInMatrix=-1;
-				bool   firsttime = false;
+				bool   pastFirstPoint = false;
 				PointF lastBaseLinePoint = new PointF(0, 0);
 				for(int i=indexInMatrix_Begin;i<=indexInMatrix_End;i++)
 				{
 					DetectorPoint     detectorPoint = detectorPointList[i];
 
 					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
-					if(firsttime)
+					if(pastFirstPoint)
 					{						
 						lastArea   = (detectorPoint.response- currentBaseLinePoint.Y)*(detectorPoint.Time - lastBaseLinePoint.X)*60;
 						areaSum   +=  (detectorPoint.response- currentBaseLinePoint.Y)*(detectorPoint.Time - lastBaseLinePoint.X)*60;
@@ -627,7 +627,7 @@ namespace GalmeLio
 					}
 					else
 					{
-						firsttime = true;
+						pastFirstPoint = true;
 					}
 					lastBaseLinePoint = currentBaseLinePoint;
 				}
