@@ -634,7 +634,7 @@ namespace GalmeLio
 				// n held the sum up to and including the crossing step; subtracting it from the
 				// total leaves the area after that step.
 				n = areaSum - n;
-				centralPixel = centralIndexInMatrix+(float)(m/(m+n));
+				centralPixel = centralIndexInMatrix+m/(m+n);
 			}
 
 			//Height
