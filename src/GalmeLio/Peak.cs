@@ -666,7 +666,6 @@ namespace GalmeLio
 			}
 			//SNR
 			{
-				PeakList   peakList = (PeakList)Get_ParentObject("PeakList");
 				DetectorData    detectorData = (DetectorData)Get_ParentObject("DetectorData");
 				// SNR is height divided by the noise amplitude; a zero amplitude gives infinity or
 				// NaN.
