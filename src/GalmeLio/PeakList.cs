@@ -53,8 +53,8 @@ namespace GalmeLio
             // Cleared before reading so repeated deserialization does not append. Each peak is
             // added before it reads its own data, which gives it this list as owner.
             this.Clear();
-            Int32 temp = (Int32)formatter.Deserialize(stream);
-            for (int i = 0; i < temp; i++)
+            Int32 count = (Int32)formatter.Deserialize(stream);
+            for (int i = 0; i < count; i++)
             {
                 this.Add(new Peak(this));
                 this[i].DeSerialize(stream, formatter);
@@ -69,10 +69,10 @@ namespace GalmeLio
         protected override void OnInsertComplete(int index, object value)
         {
             base.OnInsertComplete(index, value);
-            Peak temp = value as Peak;
-            if (temp != null)
+            Peak peak = value as Peak;
+            if (peak != null)
             {
-                temp.OwnerList = this;
+                peak.OwnerList = this;
             }
             OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
         }
