@@ -374,7 +374,7 @@ namespace GalmeLio
             // The insert position is just before the first peak whose end lies beyond the new
             // peak's begin. For example, with ends 100 and 300 and a new begin of 150, the insert
             // index is 1. If no peak precedes it, the new peak goes first.
-            int droppedPeakIndex = -1;
+            int precedingPeakIndex = -1;
             i = 0;
             for (i = 0; i < this.Count; i++)
             {
@@ -383,9 +383,9 @@ namespace GalmeLio
                 {
                     break;
                 }
-                droppedPeakIndex = i;
+                precedingPeakIndex = i;
             }
-            if (droppedPeakIndex != -1)
+            if (precedingPeakIndex != -1)
             {
                 this.Insert(i, newPeak);
             }
