@@ -754,8 +754,7 @@ namespace GalmeLio
 			//
 			int	startingTopBar_Y = 0 ;
 			//
-			System.Drawing.Size	barDockControlTop_Size = barDockControlTop.Size ;
-			startingTopBar_Y = barDockControlTop_Size.Height ;
+			startingTopBar_Y = barDockControlTop.Size.Height ;
 			//
 
 			gridControl__Auto_Intervaled_Export.Location = new Point( 0, startingTopBar_Y ) ;

@@ -180,8 +180,7 @@ namespace GalmeLio
 		}
 		public int Add(IntervaledResponse intervaledResponse)
 		{
-			int i=List.Add(intervaledResponse);
-			return i;
+			return List.Add(intervaledResponse);
 		}
 		public ArrayList InnerList_Ext
 		{

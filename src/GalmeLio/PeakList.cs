@@ -118,8 +118,7 @@ namespace GalmeLio
         /// </summary>
         public int Add_Internal(Peak peak)
         {
-            int result = this.List.Add(peak);
-            return result;
+            return this.List.Add(peak);
         }
         public bool Contains(Peak peak)
         {
