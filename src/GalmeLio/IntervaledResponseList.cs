@@ -162,7 +162,7 @@ namespace GalmeLio
 		{
 			base.OnInsertComplete (index, value);
 			IntervaledResponse intervaledResponse=value as IntervaledResponse;
-			if (intervaledResponse != null)intervaledResponse.OwnerList=this as IntervaledResponseList;
+			if (intervaledResponse != null)intervaledResponse.OwnerList=this;
 				
 			OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 		}

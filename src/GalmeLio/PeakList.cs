@@ -353,8 +353,8 @@ namespace GalmeLio
             Peak newPeak = new Peak(this);
             newPeak.indexInMatrix_Begin = (int)indexInMatrix_Begin_Selected;
             newPeak.indexInMatrix_End = (int)indexInMatrix_End_Selected;
-            newPeak.baseLineBeginResponse = detectorData.detectorPointList[(int)newPeak.indexInMatrix_Begin].Response;
-            newPeak.baseLineEndResponse = detectorData.detectorPointList[(int)newPeak.indexInMatrix_End].Response;
+            newPeak.baseLineBeginResponse = detectorData.detectorPointList[newPeak.indexInMatrix_Begin].Response;
+            newPeak.baseLineEndResponse = detectorData.detectorPointList[newPeak.indexInMatrix_End].Response;
             newPeak.CalcBasicPeakData(detectorData.detectorPointList, true);
             int i = 0;
             i = 0;
