@@ -357,7 +357,6 @@ namespace GalmeLio
             newPeak.baseLineEndResponse = detectorData.detectorPointList[newPeak.indexInMatrix_End].Response;
             newPeak.CalcBasicPeakData(detectorData.detectorPointList, true);
             int i = 0;
-            i = 0;
             // Existing peaks whose pixel range overlaps the new one are removed. The i-- offsets
             // the i++ so the element shifted into slot i is also checked.
             while (i < this.Count)
@@ -374,7 +373,6 @@ namespace GalmeLio
             // peak's begin. For example, with ends 100 and 300 and a new begin of 150, the insert
             // index is 1. If no peak precedes it, the new peak goes first.
             int precedingPeakIndex = -1;
-            i = 0;
             for (i = 0; i < this.Count; i++)
             {
                 Peak peak = this[i];
