@@ -169,16 +169,16 @@ namespace GalmeLio
 		private void DetectorPeak_UserControl_Load(object sender, System.EventArgs e)
 		{
 
-			int newImageInfoHeight;
+			int topBarHeight;
 			// The loaded flag lets the layout and the binding run only once per instance, however
 			// many times Load is raised.
 			if(loaded) return;
 			loaded = true;
 			// The grid sits just below the top bar dock and fills the rest of the client area. For
 			// example, with a 24 px bar the grid starts at y = 25 and is ClientHeight - 24 tall.
-			newImageInfoHeight= this.barDockControlTop.Size.Height;
-			this.gridControl_DetectorPeak.Location = new System.Drawing.Point(0,newImageInfoHeight+1);
-			this.gridControl_DetectorPeak.Size = new System.Drawing.Size(this.ClientRectangle.Width,this.ClientRectangle.Height-newImageInfoHeight);
+			topBarHeight= this.barDockControlTop.Size.Height;
+			this.gridControl_DetectorPeak.Location = new System.Drawing.Point(0,topBarHeight+1);
+			this.gridControl_DetectorPeak.Size = new System.Drawing.Size(this.ClientRectangle.Width,this.ClientRectangle.Height-topBarHeight);
 
 			// detectorData must be assigned before Load fires, because both the parent lookup and
 			// the grid binding read it.
@@ -271,10 +271,10 @@ namespace GalmeLio
 		/// </summary>
 		private void DetectorPeak_UserControl_SizeChanged(object sender, System.EventArgs e)
 		{
-			int newImageInfoHeight;
-			newImageInfoHeight= this.barDockControlTop.Size.Height;
-			this.gridControl_DetectorPeak.Location = new System.Drawing.Point(0,newImageInfoHeight+1);
-			this.gridControl_DetectorPeak.Size = new System.Drawing.Size(this.ClientRectangle.Width,this.ClientRectangle.Height-newImageInfoHeight);
+			int topBarHeight;
+			topBarHeight= this.barDockControlTop.Size.Height;
+			this.gridControl_DetectorPeak.Location = new System.Drawing.Point(0,topBarHeight+1);
+			this.gridControl_DetectorPeak.Size = new System.Drawing.Size(this.ClientRectangle.Width,this.ClientRectangle.Height-topBarHeight);
 
 		}
 
