@@ -993,21 +993,21 @@ namespace GalmeLio
 		//
 		//
 		//
-		public static string GetASCIIChar( int startIndex )
+		public static string GetASCIIChar( int columnIndex )
 		{
 			//
 			string	charString = "ABCDEFGHIJKLMNOPQRSTUVWXYZ" ;
 
 			// Maps a 0-based column index to its column letters, 0 to "A", 25 to "Z", 26 to "AA"
 			// and 27 to "AB".
-			if( startIndex < charString.Length )
+			if( columnIndex < charString.Length )
 			{
 
-				return charString.Substring( startIndex, 1 ) ;
+				return charString.Substring( columnIndex, 1 ) ;
 
 			}
 
-			return GetASCIIChar( startIndex / charString.Length - 1 ) + charString.Substring( startIndex % charString.Length, 1 ) ;
+			return GetASCIIChar( columnIndex / charString.Length - 1 ) + charString.Substring( columnIndex % charString.Length, 1 ) ;
 			//
 		}
 		//
