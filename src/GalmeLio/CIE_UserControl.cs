@@ -86,8 +86,8 @@ namespace GalmeLio
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 			this.mainForm = mainForm;
-			// Bound once at construction. If CurDetectorData is null, line 94 fails before the
-			// Load handler's null check is ever reached.
+			// Bound once at construction. If CurDetectorData is null, reading its IndexInList below
+			// fails before the Load handler's null check is ever reached.
 			detectorData	= mainForm.CurDetectorData;
 
 
