@@ -561,10 +561,10 @@ namespace GalmeLio
 			//
 			if( Directory.Exists( application.Name ) == true )
 			{
-				intervaledResponseList_AllSelected.RetriveFromFiles( application ) ;
+				intervaledResponseList_AllSelected.RetrieveFromFiles( application ) ;
 			}
 			//
-			RetriveFrom_AllSelected() ;
+			RetrieveFrom_AllSelected() ;
 			//
 			DO_Load_gridControl__Auto_Intervaled_Export() ;
 			//
@@ -577,7 +577,7 @@ namespace GalmeLio
 		/// selections, and resets paging to the first interval. When the folder does not exist, the
 		/// grid keeps the previous list.
 		/// </summary>
-		private void RetriveFrom_AllSelected()
+		private void RetrieveFrom_AllSelected()
 		{
 			//
 			if( Directory.Exists( application.Name ) == true )
@@ -586,7 +586,7 @@ namespace GalmeLio
 				intervaledResponseList = new IntervaledResponseList( mainForm ) ;
 				// A fresh list is created each time, so its stored position starts over and is set
 				// again from the scroll bar just below.
-				intervaledResponseList.RetriveFrom_AllSelected( intervaledResponseList_AllSelected ) ;
+				intervaledResponseList.RetrieveFrom_AllSelected( intervaledResponseList_AllSelected ) ;
 				//
 				hScrollBar_Auto_Intervaled_Export.Minimum = 0 ;
 				// The maximum allows six positions past the last interval, matching the up to six
@@ -904,10 +904,10 @@ namespace GalmeLio
 			//
 			if( Directory.Exists( application.Name ) == true )
 			{
-				intervaledResponseList_AllSelected.RetriveFromFiles( application ) ;
+				intervaledResponseList_AllSelected.RetrieveFromFiles( application ) ;
 			}
 			//
-			RetriveFrom_AllSelected() ;
+			RetrieveFrom_AllSelected() ;
 			//
 			DO_Load_gridControl__Auto_Intervaled_Export() ;
 			//
@@ -936,7 +936,7 @@ namespace GalmeLio
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     //
-                    RetriveFrom_AllSelected();
+                    RetrieveFrom_AllSelected();
                     // The new list starts at the first interval again, so the band captions are
                     // rebuilt with it.
                     DO_Load_gridControl__Auto_Intervaled_Export();
@@ -972,7 +972,7 @@ namespace GalmeLio
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     //
-                    RetriveFrom_AllSelected();
+                    RetrieveFrom_AllSelected();
                     //
                     DO_Load_gridControl__Auto_Intervaled_Export();
                     //

@@ -41,7 +41,7 @@ namespace GalmeLio
 		}
 		
 			
-		public void RetriveFromFiles(Application application)   
+		public void RetrieveFromFiles(Application application)   
 		{
 			responseDateTimeList.Clear();
 			Clear();
@@ -125,7 +125,7 @@ namespace GalmeLio
 			progressingForm.Dispose ();
 
 		}
-		public void RetriveFrom_AllSelected (IntervaledResponseList intervaledResponseList)
+		public void RetrieveFrom_AllSelected (IntervaledResponseList intervaledResponseList)
 		{	
 			Clear();
 			responseDateTimeList.Clear();

@@ -7,7 +7,7 @@ namespace GalmeLio.Tests
 {
 	public class AutoExportTests
 	{
-		// RetriveFromFiles reads only the main form's current application and channel; the form
+		// RetrieveFromFiles reads only the main form's current application and channel; the form
 		// itself is not needed, so it is left unbuilt and never finalized.
 		static MainForm NewMainForm(MainForm.enum_Applications curApplication, int curChannel)
 		{
@@ -70,7 +70,7 @@ namespace GalmeLio.Tests
 			Assert.True(File.Exists(Path.Combine(folder, "IntervaledApplication_3.spe")));
 
 			IntervaledResponseList list = new IntervaledResponseList(NewMainForm(MainForm.enum_Applications.Intensity_Blank, 1));
-			list.RetriveFromFiles(application);
+			list.RetrieveFromFiles(application);
 
 			// pixels pixelStart..pixelEnd (1-based), one response a file, the files' own times
 			Assert.Equal(3, list.Count);
@@ -95,7 +95,7 @@ namespace GalmeLio.Tests
 			application.Auto_Export(0);
 
 			IntervaledResponseList list = new IntervaledResponseList(NewMainForm(MainForm.enum_Applications.Transmittion, 2));
-			list.RetriveFromFiles(application);
+			list.RetrieveFromFiles(application);
 
 			Assert.Equal(new object[] { 72f }, list[0].responseAr.ToArray());
 			Directory.Delete(folder, true);
@@ -177,7 +177,7 @@ namespace GalmeLio.Tests
 			}
 			MainForm mainForm = NewMainForm(MainForm.enum_Applications.Intensity_Blank, 1);
 			IntervaledResponseList allSelected = new IntervaledResponseList(mainForm);
-			allSelected.RetriveFromFiles(application);
+			allSelected.RetrieveFromFiles(application);
 			DateTime start = new DateTime(2024, 5, 6, 7, 8, 9);
 			allSelected.responseDateTimeList[0].DateTime_Response = start;
 			allSelected.responseDateTimeList[1].Selected = false;
@@ -187,7 +187,7 @@ namespace GalmeLio.Tests
 			Auto_Intervaled_Export_Form form = new Auto_Intervaled_Export_Form();
 			form.application = application;
 			form.intervaledResponseList = new IntervaledResponseList(mainForm);
-			form.intervaledResponseList.RetriveFrom_AllSelected(allSelected);
+			form.intervaledResponseList.RetrieveFrom_AllSelected(allSelected);
 			string path = Path.Combine(folder, "summary.txt");
 			form.ExportData(Auto_Intervaled_Export_Form.enum_FileFormats.ASCII, path);
 			form.Dispose();

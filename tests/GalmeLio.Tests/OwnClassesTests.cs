@@ -146,7 +146,7 @@ namespace GalmeLio.Tests
 			application.Name = folder;
 			try
 			{
-				Assert.ThrowsAny<Exception>(() => new IntervaledResponseList(null).RetriveFromFiles(application));
+				Assert.ThrowsAny<Exception>(() => new IntervaledResponseList(null).RetrieveFromFiles(application));
 				using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
 				{
 				}
