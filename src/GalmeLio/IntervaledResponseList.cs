@@ -41,7 +41,7 @@ namespace GalmeLio
 		}
 		
 			
-		public void RetriveFromFiles(Application application)   
+		public void RetrieveFromFiles(Application application)   
 		{
 			responseDateTimeList.Clear();
 			Clear();
@@ -125,7 +125,7 @@ namespace GalmeLio
 			progressingForm.Dispose ();
 
 		}
-		public void RetriveFrom_AllSelected (IntervaledResponseList intervaledResponseList)
+		public void RetrieveFrom_AllSelected (IntervaledResponseList intervaledResponseList)
 		{	
 			Clear();
 			responseDateTimeList.Clear();
@@ -162,7 +162,7 @@ namespace GalmeLio
 		{
 			base.OnInsertComplete (index, value);
 			IntervaledResponse intervaledResponse=value as IntervaledResponse;
-			if (intervaledResponse != null)intervaledResponse.OwnerList=this as IntervaledResponseList;
+			if (intervaledResponse != null)intervaledResponse.OwnerList=this;
 				
 			OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 		}
@@ -180,8 +180,7 @@ namespace GalmeLio
 		}
 		public int Add(IntervaledResponse intervaledResponse)
 		{
-			int i=List.Add(intervaledResponse);
-			return i;
+			return List.Add(intervaledResponse);
 		}
 		public ArrayList InnerList_Ext
 		{

@@ -555,16 +555,16 @@ namespace GalmeLio
 			}
 
 			//When calc the area of peak , this baseline need to use
-			float    intercept;//截距
 			float    slope;//斜率
-			// Despite the names, "intercept" holds the baseline slope per unit of Time and "slope"
-			// holds the offset, so the baseline value at time t is intercept * t + slope. If Begin
-			// and End have the same Time the divisor is zero and both turn into infinity or NaN.
-			intercept = (baseLineEndResponse - baseLineBeginResponse)/(detectorPointList[indexInMatrix_End].Time - detectorPointList[indexInMatrix_Begin ].Time);
+			float    intercept;//截距
+			// The baseline value at time t is slope * t + intercept, the slope being per unit of
+			// Time. If Begin and End have the same Time the divisor is zero and both turn into
+			// infinity or NaN.
+			slope = (baseLineEndResponse - baseLineBeginResponse)/(detectorPointList[indexInMatrix_End].Time - detectorPointList[indexInMatrix_Begin ].Time);
 
-			// Example: begin (t=1, 10), end (t=3, 14) gives intercept = 2 and slope = 14 - 2*3 =
+			// Example: begin (t=1, 10), end (t=3, 14) gives slope = 2 and intercept = 14 - 2*3 =
 			// 8, so at t=2 the baseline is 12.
-			slope = baseLineEndResponse - intercept * detectorPointList[indexInMatrix_End ].Time;
+			intercept = baseLineEndResponse - slope * detectorPointList[indexInMatrix_End ].Time;
 
 
 			float     peakArea = 0;
@@ -573,13 +573,13 @@ namespace GalmeLio
 				// The first point only seeds lastBaseLinePoint; each later point adds one
 				// rectangle of (response - baseline) times the time step, times 60. Points below
 				// the baseline subtract area.
-				bool   firsttime = false;
+				bool   pastFirstPoint = false;
 				for(int i=indexInMatrix_Begin;i<=indexInMatrix_End;i++)
 				{
 					DetectorPoint     detectorPoint = detectorPointList[i];
 
-					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
-					if(firsttime)
+					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
+					if(pastFirstPoint)
 					{						
 						// Example: response 20, baseline 12, time step 0.5 gives (20-12)*0.5*60 =
 						// 240.
@@ -587,7 +587,7 @@ namespace GalmeLio
 					}
 					else
 					{
-						firsttime = true;
+						pastFirstPoint = true;
 					}
 					lastBaseLinePoint = currentBaseLinePoint;
 				}
@@ -604,14 +604,14 @@ namespace GalmeLio
 				float    lastArea=0;
 				float    areaSum=0;
 				int      centralIndexInMatrix=-1;
-				bool   firsttime = false;
+				bool   pastFirstPoint = false;
 				PointF lastBaseLinePoint = new PointF(0, 0);
 				for(int i=indexInMatrix_Begin;i<=indexInMatrix_End;i++)
 				{
 					DetectorPoint     detectorPoint = detectorPointList[i];
 
-					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
-					if(firsttime)
+					PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
+					if(pastFirstPoint)
 					{						
 						lastArea   = (detectorPoint.response- currentBaseLinePoint.Y)*(detectorPoint.Time - lastBaseLinePoint.X)*60;
 						areaSum   +=  (detectorPoint.response- currentBaseLinePoint.Y)*(detectorPoint.Time - lastBaseLinePoint.X)*60;
@@ -627,20 +627,20 @@ namespace GalmeLio
 					}
 					else
 					{
-						firsttime = true;
+						pastFirstPoint = true;
 					}
 					lastBaseLinePoint = currentBaseLinePoint;
 				}
 				// n held the sum up to and including the crossing step; subtracting it from the
 				// total leaves the area after that step.
 				n = areaSum - n;
-				centralPixel = centralIndexInMatrix+(float)(m/(m+n));
+				centralPixel = centralIndexInMatrix+m/(m+n);
 			}
 
 			//Height
 			{
 				DetectorPoint     detectorPoint = detectorPointList[indexInMatrix_Max];
-				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
+				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
 				height = detectorPoint.response - currentBaseLinePoint.Y;
 			}
 			//Width
@@ -652,7 +652,7 @@ namespace GalmeLio
 
 			{
 				DetectorPoint     detectorPoint = detectorPointList[indexInMatrix_Max];
-				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  intercept * detectorPoint.Time +slope); //计算面积时以此点作为基线上的点,2004/09/18加入
+				PointF currentBaseLinePoint = new PointF( detectorPoint.Time,  slope * detectorPoint.Time +intercept); //计算面积时以此点作为基线上的点,2004/09/18加入
 
 				// Half height is measured from the baseline under the maximum, searching left of
 				// the maximum and then right of it; this uses height, so height must be computed
@@ -666,7 +666,6 @@ namespace GalmeLio
 			}
 			//SNR
 			{
-				PeakList   peakList = (PeakList)Get_ParentObject("PeakList");
 				DetectorData    detectorData = (DetectorData)Get_ParentObject("DetectorData");
 				// SNR is height divided by the noise amplitude; a zero amplitude gives infinity or
 				// NaN.

@@ -53,8 +53,8 @@ namespace GalmeLio
             // Cleared before reading so repeated deserialization does not append. Each peak is
             // added before it reads its own data, which gives it this list as owner.
             this.Clear();
-            Int32 temp = (Int32)formatter.Deserialize(stream);
-            for (int i = 0; i < temp; i++)
+            Int32 count = (Int32)formatter.Deserialize(stream);
+            for (int i = 0; i < count; i++)
             {
                 this.Add(new Peak(this));
                 this[i].DeSerialize(stream, formatter);
@@ -69,10 +69,10 @@ namespace GalmeLio
         protected override void OnInsertComplete(int index, object value)
         {
             base.OnInsertComplete(index, value);
-            Peak temp = value as Peak;
-            if (temp != null)
+            Peak peak = value as Peak;
+            if (peak != null)
             {
-                temp.OwnerList = this;
+                peak.OwnerList = this;
             }
             OnRecordChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
         }
@@ -118,8 +118,7 @@ namespace GalmeLio
         /// </summary>
         public int Add_Internal(Peak peak)
         {
-            int result = this.List.Add(peak);
-            return result;
+            return this.List.Add(peak);
         }
         public bool Contains(Peak peak)
         {
@@ -354,11 +353,10 @@ namespace GalmeLio
             Peak newPeak = new Peak(this);
             newPeak.indexInMatrix_Begin = (int)indexInMatrix_Begin_Selected;
             newPeak.indexInMatrix_End = (int)indexInMatrix_End_Selected;
-            newPeak.baseLineBeginResponse = detectorData.detectorPointList[(int)newPeak.indexInMatrix_Begin].Response;
-            newPeak.baseLineEndResponse = detectorData.detectorPointList[(int)newPeak.indexInMatrix_End].Response;
+            newPeak.baseLineBeginResponse = detectorData.detectorPointList[newPeak.indexInMatrix_Begin].Response;
+            newPeak.baseLineEndResponse = detectorData.detectorPointList[newPeak.indexInMatrix_End].Response;
             newPeak.CalcBasicPeakData(detectorData.detectorPointList, true);
             int i = 0;
-            i = 0;
             // Existing peaks whose pixel range overlaps the new one are removed. The i-- offsets
             // the i++ so the element shifted into slot i is also checked.
             while (i < this.Count)
@@ -374,8 +372,7 @@ namespace GalmeLio
             // The insert position is just before the first peak whose end lies beyond the new
             // peak's begin. For example, with ends 100 and 300 and a new begin of 150, the insert
             // index is 1. If no peak precedes it, the new peak goes first.
-            int droppedPeakIndex = -1;
-            i = 0;
+            int precedingPeakIndex = -1;
             for (i = 0; i < this.Count; i++)
             {
                 Peak peak = this[i];
@@ -383,9 +380,9 @@ namespace GalmeLio
                 {
                     break;
                 }
-                droppedPeakIndex = i;
+                precedingPeakIndex = i;
             }
-            if (droppedPeakIndex != -1)
+            if (precedingPeakIndex != -1)
             {
                 this.Insert(i, newPeak);
             }
