@@ -5,10 +5,6 @@ using System.Windows.Forms;
 using System.Text;
 
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices;
-using System.Runtime.InteropServices;
-using System.Runtime.InteropServices;
-using System.Runtime.InteropServices;
 
 namespace GalmeLio
 {
