@@ -1152,8 +1152,8 @@ namespace GalmeLio
 				for (i = 0; i < peakList.Count; i++)
 				{
 					st =	peakList[i].IndexInList.ToString() + ", " + 
-						((double)Math.Round(peakList[i].CentralWaveLength, 1)).ToString()  + ", " +   
-						((double)Math.Round(peakList[i].FWHM_WaveLength, 1)).ToString() ;
+						Math.Round(peakList[i].CentralWaveLength, 1).ToString()  + ", " +   
+						Math.Round(peakList[i].FWHM_WaveLength, 1).ToString() ;
 					
 					outFile.WriteLine("{0}",  st);
 				}
@@ -2502,14 +2502,14 @@ namespace GalmeLio
 			{
 				for(int i = 0; i < device.spectrumFrame.Length; i++)
 				{
-					detectorPointList[i].response = (float)device.spectrumFrame[i];
+					detectorPointList[i].response = device.spectrumFrame[i];
 				}
 			}
 			else
 			{
 				for(int i = 0; i < device.spectrumFrame.Length; i++)
 				{
-					detectorPointList[i].response = (float)(device.spectrumFrame[i] - mainForm.availableDevices[IndexInList].detectorPointList_BackGround[i].response);
+					detectorPointList[i].response = device.spectrumFrame[i] - mainForm.availableDevices[IndexInList].detectorPointList_BackGround[i].response;
 				}
 			}
 

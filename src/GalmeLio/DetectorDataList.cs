@@ -778,7 +778,7 @@ namespace GalmeLio
 		{	
 			for (int index = 0; index < this.Count; index++)
 			{
-				DetectorData detectorData = (DetectorData) this[index];
+				DetectorData detectorData = this[index];
 				if (detectorData.device.type == Device.enum_Type.MP9403)
 				{
 					MP9403 mP9403 =   (MP9403) detectorData.device;

@@ -145,7 +145,7 @@ namespace GalmeLio
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
             if (detectorDataList.axisUnit == 0)
             {
-                int idx = (int)detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthStart);
+                int idx = detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthStart);
                 if ((idx - 50) >= 0)
                     idx -= 50;
                 if (idx >= 0 && idx < Count)
@@ -172,7 +172,7 @@ namespace GalmeLio
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
             if (detectorDataList.axisUnit == 0)
             {
-                int idx = (int)detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthEnd);
+                int idx = detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthEnd);
                 if ((idx + 50) < Count)
                     idx += 50;
                 if (idx >= 0 && idx < Count)

@@ -90,10 +90,9 @@ namespace GalmeLio
             // a side effect of saving.
             if (type == enum_Type.SMUSBSpecrometer)
             {
-                // The cast through object only succeeds when this instance really is an
-                // SMUSBSpecrometer; a plain Device whose type is set to SMUSBSpecrometer throws
-                // here.
-                SMUSBSpecrometer smUSBSpecrometer = (SMUSBSpecrometer)(object)this;
+                // The cast only succeeds when this instance really is an SMUSBSpecrometer; a
+                // plain Device whose type is set to SMUSBSpecrometer throws here.
+                SMUSBSpecrometer smUSBSpecrometer = (SMUSBSpecrometer)this;
                 for (int i = 0; i < pixelForOneFrame; i++)
                     formatter.Serialize(stream, smUSBSpecrometer.pWLs[i]);
                 pixelStart = 1;
@@ -123,7 +122,7 @@ namespace GalmeLio
             spectrumFrame = new float[pixelForOneFrame];
             if (type == enum_Type.SMUSBSpecrometer)
             {
-                SMUSBSpecrometer smUSBSpecrometer = (SMUSBSpecrometer)(object)this;
+                SMUSBSpecrometer smUSBSpecrometer = (SMUSBSpecrometer)this;
                 // Each stored wavelength is unboxed as double, so the table must have been written
                 // as double values.
                 for (int i = 0; i < pixelForOneFrame; i++)
@@ -137,7 +136,7 @@ namespace GalmeLio
             // had set that range from them, so the values round-trip, truncated to int.
             if (type == enum_Type.SMUSBSpecrometer)
             {
-                SMUSBSpecrometer smUSBSpecrometer = (SMUSBSpecrometer)(object)this;
+                SMUSBSpecrometer smUSBSpecrometer = (SMUSBSpecrometer)this;
                 smUSBSpecrometer.pMinWave = waveLengthStart;
                 smUSBSpecrometer.pMaxWave = waveLengthEnd;
             }
