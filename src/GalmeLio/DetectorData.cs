@@ -710,8 +710,7 @@ namespace GalmeLio
 		{
 			this.detectorPointList.Clear();
 
-			string fileFullName_ImportedTo = this.importRawData_FilaPathName;
-			System.IO.FileStream fsin = new System.IO.FileStream(fileFullName_ImportedTo, System.IO.FileMode.Open, 
+			System.IO.FileStream fsin = new System.IO.FileStream(this.importRawData_FilaPathName, System.IO.FileMode.Open, 
                                                                  System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
 			StreamReader inStream = new StreamReader(fsin);
 			string text = inStream.ReadToEnd();
@@ -1576,21 +1575,14 @@ namespace GalmeLio
 		/// </summary>
 		public void InitialDisplayedRanges_displayedTimeAxis(DisplayedCurveList displayedCurveList)
 		{
-			DisplayedCurveList displayedCurveList1 = displayedCurveList;
-
-			DetectorData detectorData_parent = null;
-
-
-			detectorData_parent = this;
-
-			if( detectorData_parent.detectorPointList.Count == 0)
+			if( this.detectorPointList.Count == 0)
 			{
 				return;
 			}
 
-			displayedCurveList1.displayedTimeAxis.displayedBegin = displayedCurveList1.displayedTimeAxis.minimum;
-			displayedCurveList1.displayedTimeAxis.displayedEnd = detectorPointList.GetMaximumTime();
-			displayedCurveList1.displayedTimeAxis.maximum = displayedCurveList1.displayedTimeAxis.displayedEnd;
+			displayedCurveList.displayedTimeAxis.displayedBegin = displayedCurveList.displayedTimeAxis.minimum;
+			displayedCurveList.displayedTimeAxis.displayedEnd = detectorPointList.GetMaximumTime();
+			displayedCurveList.displayedTimeAxis.maximum = displayedCurveList.displayedTimeAxis.displayedEnd;
 		}			
 		/// <summary>
 		/// Sets a new view range. Any argument of -1 leaves that bound unchanged. The response
@@ -1600,8 +1592,6 @@ namespace GalmeLio
 		/// </summary>
 		public void SetDisplayedDataRanges ( float displayedBegin_Time, float displayedEnd_Time, float displayedBegin_Response, float displayedEnd_Response)
 		{
-			DisplayedCurveList displayedCurveList1 = null;
-			displayedCurveList1 = this.displayedCurveList;
 			DetectorDataList detectorDataList_parent = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
 
@@ -1612,19 +1602,19 @@ namespace GalmeLio
 
 			if(displayedBegin_Time != -1)
 			{
-				displayedCurveList1.displayedTimeAxis.displayedBegin = displayedBegin_Time;
+				displayedCurveList.displayedTimeAxis.displayedBegin = displayedBegin_Time;
 			}
 			if(displayedEnd_Time != -1)
 			{
-				displayedCurveList1.displayedTimeAxis.displayedEnd = displayedEnd_Time;
+				displayedCurveList.displayedTimeAxis.displayedEnd = displayedEnd_Time;
 			}
 
-			displayedCurveList1.tobeExclusivelyUsed.WaitOne();
+			displayedCurveList.tobeExclusivelyUsed.WaitOne();
 
 			int i;
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < displayedCurveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = displayedCurveList[i];
 		
 				DetectorData detectorData = null;
 
@@ -1668,7 +1658,7 @@ namespace GalmeLio
 				}
 			}
 
-			displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+			displayedCurveList.tobeExclusivelyUsed.ReleaseMutex();
 
 			if(detectorCurve_UserControl != null)
 			{
@@ -2318,7 +2308,6 @@ namespace GalmeLio
 				Peak peak_Smaller = null;
 				Peak peak_Greater = null;
 				int	index = 0;
-				index = 0;
 				for(; index < peakList_WLCali.Count - 1;index++)
 				{
 					peak_Smaller = peakList_WLCali[index];
@@ -2384,7 +2373,6 @@ namespace GalmeLio
 				Peak peak_Smaller = null;
 			Peak peak_Greater = null;
 			int	index = 0;
-				index = 0;
 				for(; index < peakList_WLCali.Count - 1;index++)
 				{
 					peak_Smaller = peakList_WLCali[index];

@@ -88,9 +88,7 @@ namespace GalmeLio
 #region List Manipulation
 		public int Add(DetectorPoint detectorPoint)
 		{
-			int addedIdx = List.Add(detectorPoint);
-	
-			return addedIdx;                        
+			return List.Add(detectorPoint);
 		}
         public ArrayList InnerList_Ext
         {

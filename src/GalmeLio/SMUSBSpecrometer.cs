@@ -312,9 +312,7 @@ namespace GalmeLio
             {
                 newNum[i] = byteAS[i];
             }
-            int lReturn = 9;
-            lReturn = LoginFixtrueA(ref newNum[0]);
-            return lReturn;
+            return LoginFixtrueA(ref newNum[0]);
         }
 
         /// <summary>
@@ -322,9 +320,7 @@ namespace GalmeLio
         /// </summary>
         public int TrsPWDLL(double[] pWave, ref int pRealDataSize, ref double pMinWave, ref double pMaxWave)
         {
-            int lReturn = 9;
-            lReturn = TrsPWDLLA(ref pWave[0], ref pRealDataSize, ref pMinWave, ref pMaxWave);
-            return lReturn;
+            return TrsPWDLLA(ref pWave[0], ref pRealDataSize, ref pMinWave, ref pMaxWave);
         }
         /// <summary>
         /// The DLL writes each pixel into pData from its first element; pData must hold at least
@@ -341,9 +337,7 @@ namespace GalmeLio
         /// </summary>
         public int xy(ref double px, ref double py)
         {
-            int lReturn = 9;
-            lReturn = CIE1931xyA(ref px, ref py);
-            return lReturn;
+            return CIE1931xyA(ref px, ref py);
         }
 
         public int LpLdLL(ref double pLpV, ref double pLpIR, ref double pLd, ref double pLL)
