@@ -643,7 +643,6 @@ namespace GalmeLio
         /// </summary>
         public void DeSerialize( System.IO.Stream stream, System.Runtime.Serialization.IFormatter formatter)
 		{
-			DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 			purposes = (enum_Purposes)formatter.Deserialize(stream);
 			fileName_Compared = (string)formatter.Deserialize(stream);
 			this.acquisitionParameters.DeSerialize(stream, formatter);
@@ -1084,7 +1083,6 @@ namespace GalmeLio
 		/// </summary>
 		public void ExportRawData_Txt_RawDataOnly(string filePathName)
 		{
-			DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
 
 			Stream stream = null;
@@ -2055,7 +2053,6 @@ namespace GalmeLio
 		/// </summary>
 		public void UpdatePeakIdentification()
 		{
-			MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
 			DetectorDataList detectorDataList_Parent
 					= (DetectorDataList)Get_ParentObject("DetectorDataList");
 

@@ -35,7 +35,6 @@ namespace GalmeLio
         public static extern int Peak_SearchAndFitting_UseBuffers(int countData, [In]  float[] rawPoint_xData, [In] float[] rawPointResponses, float baseLineLevel, bool smoothEnable, int smoothPoints, float noiseAmplititude, int searchPeakNumber, int fitPeakFunction, [Out] float[] peakStartPositions, [Out] float[] peakCentralPositions, [Out] float[] peakEndPositions, [Out] float[] peakFWHMs);
         public bool Do_Peak_SearchAndFitting()
         {
-            MainForm parentForm = (MainForm)Get_ParentObject("MainForm");
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
             detectorData.UpdatePeakIdentification();
             return true;

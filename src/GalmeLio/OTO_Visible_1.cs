@@ -146,7 +146,6 @@ namespace GalmeLio
         public bool OTO_Save_DeviceFeatures_ThreadSyn()
         {
             if (this.hDevice == -1) { return false; }
-            DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
             OTO_Save_DeviceNameAndVersion(this.hDevice, this.deviceNameAndVersion);
             OTO_Save_DeviceID(this.hDevice, this.deviceID);
             OTO_Save_DeviceFirmWareVersion(this.hDevice, this.deviceFirmWareVersion);
