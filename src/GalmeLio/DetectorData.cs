@@ -983,8 +983,8 @@ namespace GalmeLio
 			// frame afterwards.
 			while(this.detectorPointList.Count < this.device.PixelForOneFrame)
 			{
-				DetectorPoint detectorPoint1 = new DetectorPoint(this.detectorPointList, 0);
-				this.detectorPointList.Add(detectorPoint1);
+				DetectorPoint paddingPoint = new DetectorPoint(this.detectorPointList, 0);
+				this.detectorPointList.Add(paddingPoint);
 			}
 			inStream.Close();
 			fsin.Close();
@@ -1308,16 +1308,16 @@ namespace GalmeLio
 			{
 				return false;
 			}
-			DisplayedCurveList displayedCurveList1 = null;
+			DisplayedCurveList curveList = null;
 			if(displayedCurveList != null)
 			{
-				displayedCurveList1 = displayedCurveList;
+				curveList = displayedCurveList;
 			}
 			else
 			{
-				displayedCurveList1 = this.displayedCurveList;
+				curveList = this.displayedCurveList;
 			}
-	        displayedCurveList1.tobeExclusivelyUsed.WaitOne();
+	        curveList.tobeExclusivelyUsed.WaitOne();
 
 			// -1 is the "not set yet" marker. A real bound of exactly -1 is therefore overwritten
 			// by the next curve's bound instead of being compared with it.
@@ -1327,9 +1327,9 @@ namespace GalmeLio
 
 			int i;
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = null;
 
@@ -1387,9 +1387,9 @@ namespace GalmeLio
 				}
 			}
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = this;
 
@@ -1402,18 +1402,18 @@ namespace GalmeLio
 				{
 					if(totalDisplayedBegin < displayedCurve.DisplayedBegin)
 					{
-						displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+						curveList.tobeExclusivelyUsed.ReleaseMutex();
 						return true;
 					}
 					else if(totalDisplayedEnd > displayedCurve.DisplayedEnd)
 					{
-						displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+						curveList.tobeExclusivelyUsed.ReleaseMutex();
 						return true;
 					}
 				}
 			}
 
-			displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+			curveList.tobeExclusivelyUsed.ReleaseMutex();
 			return false;
 		}
 
@@ -1425,14 +1425,14 @@ namespace GalmeLio
 		/// </summary>
 		public void InitialDisplayedRanges(DisplayedCurveList displayedCurveList)
 		{
-			DisplayedCurveList displayedCurveList1 = null;
+			DisplayedCurveList curveList = null;
 			if(displayedCurveList != null)
 			{
-				displayedCurveList1 = displayedCurveList;
+				curveList = displayedCurveList;
 			}
 			else
 			{
-				displayedCurveList1 = this.displayedCurveList;
+				curveList = this.displayedCurveList;
 			}
 
 			int i;
@@ -1444,11 +1444,11 @@ namespace GalmeLio
 			// with no points.
 			if( detectorDataList_parent.name ==  "cIE_CIEXYZ_DetectorDataList")
 			{
-				displayedCurveList1.displayedTimeAxis.displayedBegin = -0.1f;
-				displayedCurveList1.displayedTimeAxis.displayedEnd = 1f;
-				for(i = 0; i < displayedCurveList1.Count; i++)
+				curveList.displayedTimeAxis.displayedBegin = -0.1f;
+				curveList.displayedTimeAxis.displayedEnd = 1f;
+				for(i = 0; i < curveList.Count; i++)
 				{
-					DisplayedCurve displayedCurve = displayedCurveList1[i];
+					DisplayedCurve displayedCurve = curveList[i];
 					displayedCurve.displayedBegin = -0.1f;
 					displayedCurve.displayedEnd = 1f;
 				}
@@ -1456,11 +1456,11 @@ namespace GalmeLio
 			}
 			else if( detectorDataList_parent.name ==  "cIE_CIELUV_DetectorDataList")
 			{
-				displayedCurveList1.displayedTimeAxis.displayedBegin = -0.1f;
-				displayedCurveList1.displayedTimeAxis.displayedEnd = 0.7f;
-				for(i = 0; i < displayedCurveList1.Count; i++)
+				curveList.displayedTimeAxis.displayedBegin = -0.1f;
+				curveList.displayedTimeAxis.displayedEnd = 0.7f;
+				for(i = 0; i < curveList.Count; i++)
 				{
-					DisplayedCurve displayedCurve = displayedCurveList1[i];
+					DisplayedCurve displayedCurve = curveList[i];
 					displayedCurve.displayedBegin = -0.1f;
 					displayedCurve.displayedEnd = 0.7f;
 				}
@@ -1472,21 +1472,21 @@ namespace GalmeLio
 				return;
 			}
 
-			displayedCurveList1.displayedTimeAxis.displayedBegin = detectorDataList_parent.GetMinimumTime();
-			displayedCurveList1.displayedTimeAxis.displayedEnd = detectorDataList_parent.GetMaximumTime();
-			displayedCurveList1.displayedTimeAxis.maximum = displayedCurveList1.displayedTimeAxis.displayedEnd;
+			curveList.displayedTimeAxis.displayedBegin = detectorDataList_parent.GetMinimumTime();
+			curveList.displayedTimeAxis.displayedEnd = detectorDataList_parent.GetMaximumTime();
+			curveList.displayedTimeAxis.maximum = curveList.displayedTimeAxis.displayedEnd;
 
 
 			// The mutex is taken only after the time axis is set. The response-range pass below
 			// reads and writes curves that other threads may also use.
-			displayedCurveList1.tobeExclusivelyUsed.WaitOne();
+			curveList.tobeExclusivelyUsed.WaitOne();
 
 			float totalDisplayedBegin = -1;
 			float totalDisplayedEnd = -1;
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = null;
 
@@ -1540,9 +1540,9 @@ namespace GalmeLio
 				}
 			}
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = this;
 
@@ -1565,7 +1565,7 @@ namespace GalmeLio
 					}
 				}
 			}
-			displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+			curveList.tobeExclusivelyUsed.ReleaseMutex();
 		}
 		/// <summary>
 		/// Resets the time axis to run from its own minimum to the latest time in this detector's
@@ -2272,14 +2272,14 @@ namespace GalmeLio
 				return ;
 			}
 			int nRecords = peakList_WLCali.Count;
-			float[,] waveLenthIntensityData = new float[nRecords,2];
+			float[,] pixelWaveLengthPairs = new float[nRecords,2];
 			for(int i = 0; i < peakList_WLCali.Count;i++)
 			{
-				waveLenthIntensityData[i, 0] = peakList_WLCali[i].CentralPixel;
-				waveLenthIntensityData[i, 1] = peakList_WLCali[i].StandardWaveLength;
+				pixelWaveLengthPairs[i, 0] = peakList_WLCali[i].CentralPixel;
+				pixelWaveLengthPairs[i, 1] = peakList_WLCali[i].StandardWaveLength;
 			}
 
-			Device.set_cubic_spline(waveLenthIntensityData, ref nRecords, -1, 1);
+			Device.set_cubic_spline(pixelWaveLengthPairs, ref nRecords, -1, 1);
 			
 			this.cubic_splineDataSet = true;
 		}

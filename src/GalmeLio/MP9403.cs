@@ -92,29 +92,29 @@ namespace GalmeLio
 				//Convert intPart to 4 bytes singedValue
 				//first byte
 				_byteIndex++;
-				string curvTempParams = intPartString.Substring(0,2);
-				_bytes[_byteIndex] = Convert.ToByte(curvTempParams);
+				string twoDigits = intPartString.Substring(0,2);
+				_bytes[_byteIndex] = Convert.ToByte(twoDigits);
 				///////////////////////////////
 
 				///////////////////////////////
 				//second byte
 				_byteIndex++;
-				curvTempParams = intPartString.Substring(2,2);
-				_bytes[_byteIndex] = Convert.ToByte(curvTempParams);
+				twoDigits = intPartString.Substring(2,2);
+				_bytes[_byteIndex] = Convert.ToByte(twoDigits);
 				///////////////////////////////
 				
 				///////////////////////////////
 				//third byte
 				_byteIndex++;
-				curvTempParams = intPartString.Substring(4,2);
-				_bytes[_byteIndex] = Convert.ToByte(curvTempParams);
+				twoDigits = intPartString.Substring(4,2);
+				_bytes[_byteIndex] = Convert.ToByte(twoDigits);
 				///////////////////////////////
 
 				///////////////////////////////
 				//fourth byte
 				_byteIndex++;
-				curvTempParams = intPartString.Substring(6,2);
-				_bytes[_byteIndex] = Convert.ToByte(curvTempParams);
+				twoDigits = intPartString.Substring(6,2);
+				_bytes[_byteIndex] = Convert.ToByte(twoDigits);
 				///////////////////////////////
 
 

@@ -277,7 +277,7 @@ namespace GalmeLio
         [DllImport("SDUSB.dll", EntryPoint = "GetAutoITInformation")]
         extern static int GetAutoITInformationA(ref int pCurrentIT, ref int pCurrentPeak);
 
-        public int Login(string serielNumber, int nDeviceNumber)
+        public int Login(string serialNumber, int nDeviceNumber)
         {
             Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
@@ -285,9 +285,9 @@ namespace GalmeLio
                 return -1;
             // Returns -1 before touching the DLL, since an empty string leaves no first element to
             // pass.
-            if (serielNumber.Length == 0)
+            if (serialNumber.Length == 0)
                 return -1;
-            byte[] byteUni = unicode.GetBytes(serielNumber);
+            byte[] byteUni = unicode.GetBytes(serialNumber);
             // Characters outside ASCII become '?' in the converted bytes.
             byte[] byteAS = Encoding.Convert(unicode, ascii, byteUni);
             UInt16[] newNum = new UInt16[byteAS.Length];
