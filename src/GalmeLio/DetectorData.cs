@@ -2456,7 +2456,7 @@ namespace GalmeLio
 		/// data are cleared, and every point gets response 1000 and the source's wavelength at the
 		/// same index. The source must have at least as many points.
 		/// </summary>
-		public void AddNewLightIntensityCalirationStds(DetectorPointList detectorPointList_Source)
+		public void AddNewLightIntensityCalibrationStds(DetectorPointList detectorPointList_Source)
 		{
 			detectorPointList.integrationTimes.Clear();
 

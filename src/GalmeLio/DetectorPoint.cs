@@ -154,7 +154,7 @@ namespace GalmeLio
             }
         }
 
-        public float Absoprion
+        public float Absorption
         {
 
             get
