@@ -81,7 +81,7 @@ namespace GalmeLio
             get
             {
                 DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
-                if (detectorDataList.axisUnit == 0)
+                if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
                 {
                     return WaveLength;
                 }

@@ -141,7 +141,7 @@ namespace GalmeLio
 
             DetectorDataList detectorDataList =  (DetectorDataList)Get_ParentObject("DetectorDataList");
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
                 int idx = detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthStart);
                 if ((idx - 50) >= 0)
@@ -168,7 +168,7 @@ namespace GalmeLio
                 return 0;
             DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
                 int idx = detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthEnd);
                 if ((idx + 50) < Count)
@@ -193,7 +193,7 @@ namespace GalmeLio
         {
             DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             float maxResponse = -99999;
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
                 DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
                 if ((detectorData.device.pixelStart - 1) > -1 && (detectorData.device.pixelStart - 1) < Count && (detectorData.device.pixelEnd - 1) > -1 && (detectorData.device.pixelEnd - 1) < Count)
@@ -228,7 +228,7 @@ namespace GalmeLio
         {
             DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             float minResponse = 99999;
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
                 DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
                 if ((detectorData.device.pixelStart - 1) > -1 && (detectorData.device.pixelStart - 1) < Count && (detectorData.device.pixelEnd - 1) > -1 && (detectorData.device.pixelEnd - 1) < Count)

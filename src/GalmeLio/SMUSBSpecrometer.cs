@@ -120,7 +120,7 @@ namespace GalmeLio
                 // A 50 ms test trigger proves the device answers before hDevice is marked open.
                 result = SDUSBTrigger(50, pDataArray, ref pLS, ref pPeak);
 
-                if (result != 0)
+                if (result != (int)enum_SMUSBSpecrometer.answer_Success)
                 {
                     hDevice = -1;
                     return -1;
