@@ -1960,7 +1960,7 @@ namespace GalmeLio
 		/// peak still open are stored, subject to the same 2000-peak and zero-width rules. Then all
 		/// scan state is reset. Returns the begin index of the first peak stored here, or -1.
 		/// </summary>
-		public int Finallize_DO_PeakIdentification()
+		public int Finalize_DO_PeakIdentification()
 		{
 
 			DetectorDataList detectorDataList_parent
@@ -2077,7 +2077,7 @@ namespace GalmeLio
 
 			Initial_DO_PeakIdentification();
 			DO_PeakIdentification();
-			Finallize_DO_PeakIdentification();
+			Finalize_DO_PeakIdentification();
 
 			detectorDataList_Parent.tobeExclusivelyUsed.ReleaseMutex();
 			toUse_DO_PeakIdentificationProcess.ReleaseMutex();

@@ -34,7 +34,7 @@ namespace GalmeLio.Tests
 		{
 			detectorData.Initial_DO_PeakIdentification();
 			detectorData.DO_PeakIdentification();
-			detectorData.Finallize_DO_PeakIdentification();
+			detectorData.Finalize_DO_PeakIdentification();
 		}
 
 		static void AddStandard(PeakList peakList, float centralPixel, float standardWaveLength)
