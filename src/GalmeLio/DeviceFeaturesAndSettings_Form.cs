@@ -585,7 +585,7 @@ namespace GalmeLio
                     if (mP9403.hDevice != -1)
                     {
                         mP9403.Save_DeviceFeatures();
-                        mP9403.Save_WL_CalibrationData_From_Device();
+                        mP9403.Save_WL_CalibrationData_To_Device();
                         mP9403.SetDeviceCalibrated(true);
                     }
                     else
@@ -596,7 +596,7 @@ namespace GalmeLio
                         if (mP9403.hDevice != -1)
                         {
                             mP9403.Save_DeviceFeatures();
-                            mP9403.Save_WL_CalibrationData_From_Device();
+                            mP9403.Save_WL_CalibrationData_To_Device();
                             mP9403.SetDeviceCalibrated(true);
                             MP9403.MP9403_CloseDevice(mP9403.hDevice);
                             mP9403.hDevice = -1;

@@ -413,7 +413,7 @@ namespace GalmeLio
 			
 		}
 
-		public bool Save_WL_CalibrationData_From_Device()
+		public bool Save_WL_CalibrationData_To_Device()
 		{
 			DetectorData _detectorData = (DetectorData)this.Get_ParentObject("DetectorData");
 			if (hDevice == -1) return false;
