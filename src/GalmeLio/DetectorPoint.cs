@@ -98,8 +98,8 @@ namespace GalmeLio
             {
                 if (waveLength == -1)
                 {
-                    DetectorData parent = (DetectorData)Get_ParentObject("DetectorData");
-                    waveLength = parent.GetWaveLengthFromPixel(IndexInList_1_Based);
+                    DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
+                    waveLength = detectorData.GetWaveLengthFromPixel(IndexInList_1_Based);
                 }
                     return waveLength;
             }
