@@ -643,7 +643,6 @@ namespace GalmeLio
         /// </summary>
         public void DeSerialize( System.IO.Stream stream, System.Runtime.Serialization.IFormatter formatter)
 		{
-			DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 			purposes = (enum_Purposes)formatter.Deserialize(stream);
 			fileName_Compared = (string)formatter.Deserialize(stream);
 			this.acquisitionParameters.DeSerialize(stream, formatter);
@@ -710,8 +709,7 @@ namespace GalmeLio
 		{
 			this.detectorPointList.Clear();
 
-			string fileFullName_ImportedTo = this.importRawData_FilaPathName;
-			System.IO.FileStream fsin = new System.IO.FileStream(fileFullName_ImportedTo, System.IO.FileMode.Open, 
+			System.IO.FileStream fsin = new System.IO.FileStream(this.importRawData_FilaPathName, System.IO.FileMode.Open, 
                                                                  System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
 			StreamReader inStream = new StreamReader(fsin);
 			string text = inStream.ReadToEnd();
@@ -985,8 +983,8 @@ namespace GalmeLio
 			// frame afterwards.
 			while(this.detectorPointList.Count < this.device.PixelForOneFrame)
 			{
-				DetectorPoint detectorPoint1 = new DetectorPoint(this.detectorPointList, 0);
-				this.detectorPointList.Add(detectorPoint1);
+				DetectorPoint paddingPoint = new DetectorPoint(this.detectorPointList, 0);
+				this.detectorPointList.Add(paddingPoint);
 			}
 			inStream.Close();
 			fsin.Close();
@@ -1085,7 +1083,6 @@ namespace GalmeLio
 		/// </summary>
 		public void ExportRawData_Txt_RawDataOnly(string filePathName)
 		{
-			DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
 
 			Stream stream = null;
@@ -1152,8 +1149,8 @@ namespace GalmeLio
 				for (i = 0; i < peakList.Count; i++)
 				{
 					st =	peakList[i].IndexInList.ToString() + ", " + 
-						((double)Math.Round(peakList[i].CentralWaveLength, 1)).ToString()  + ", " +   
-						((double)Math.Round(peakList[i].FWHM_WaveLength, 1)).ToString() ;
+						Math.Round(peakList[i].CentralWaveLength, 1).ToString()  + ", " +   
+						Math.Round(peakList[i].FWHM_WaveLength, 1).ToString() ;
 					
 					outFile.WriteLine("{0}",  st);
 				}
@@ -1311,16 +1308,16 @@ namespace GalmeLio
 			{
 				return false;
 			}
-			DisplayedCurveList displayedCurveList1 = null;
+			DisplayedCurveList curveList = null;
 			if(displayedCurveList != null)
 			{
-				displayedCurveList1 = displayedCurveList;
+				curveList = displayedCurveList;
 			}
 			else
 			{
-				displayedCurveList1 = this.displayedCurveList;
+				curveList = this.displayedCurveList;
 			}
-	        displayedCurveList1.tobeExclusivelyUsed.WaitOne();
+	        curveList.tobeExclusivelyUsed.WaitOne();
 
 			// -1 is the "not set yet" marker. A real bound of exactly -1 is therefore overwritten
 			// by the next curve's bound instead of being compared with it.
@@ -1330,9 +1327,9 @@ namespace GalmeLio
 
 			int i;
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = null;
 
@@ -1390,9 +1387,9 @@ namespace GalmeLio
 				}
 			}
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = this;
 
@@ -1405,18 +1402,18 @@ namespace GalmeLio
 				{
 					if(totalDisplayedBegin < displayedCurve.DisplayedBegin)
 					{
-						displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+						curveList.tobeExclusivelyUsed.ReleaseMutex();
 						return true;
 					}
 					else if(totalDisplayedEnd > displayedCurve.DisplayedEnd)
 					{
-						displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+						curveList.tobeExclusivelyUsed.ReleaseMutex();
 						return true;
 					}
 				}
 			}
 
-			displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+			curveList.tobeExclusivelyUsed.ReleaseMutex();
 			return false;
 		}
 
@@ -1428,14 +1425,14 @@ namespace GalmeLio
 		/// </summary>
 		public void InitialDisplayedRanges(DisplayedCurveList displayedCurveList)
 		{
-			DisplayedCurveList displayedCurveList1 = null;
+			DisplayedCurveList curveList = null;
 			if(displayedCurveList != null)
 			{
-				displayedCurveList1 = displayedCurveList;
+				curveList = displayedCurveList;
 			}
 			else
 			{
-				displayedCurveList1 = this.displayedCurveList;
+				curveList = this.displayedCurveList;
 			}
 
 			int i;
@@ -1447,11 +1444,11 @@ namespace GalmeLio
 			// with no points.
 			if( detectorDataList_parent.name ==  "cIE_CIEXYZ_DetectorDataList")
 			{
-				displayedCurveList1.displayedTimeAxis.displayedBegin = -0.1f;
-				displayedCurveList1.displayedTimeAxis.displayedEnd = 1f;
-				for(i = 0; i < displayedCurveList1.Count; i++)
+				curveList.displayedTimeAxis.displayedBegin = -0.1f;
+				curveList.displayedTimeAxis.displayedEnd = 1f;
+				for(i = 0; i < curveList.Count; i++)
 				{
-					DisplayedCurve displayedCurve = displayedCurveList1[i];
+					DisplayedCurve displayedCurve = curveList[i];
 					displayedCurve.displayedBegin = -0.1f;
 					displayedCurve.displayedEnd = 1f;
 				}
@@ -1459,11 +1456,11 @@ namespace GalmeLio
 			}
 			else if( detectorDataList_parent.name ==  "cIE_CIELUV_DetectorDataList")
 			{
-				displayedCurveList1.displayedTimeAxis.displayedBegin = -0.1f;
-				displayedCurveList1.displayedTimeAxis.displayedEnd = 0.7f;
-				for(i = 0; i < displayedCurveList1.Count; i++)
+				curveList.displayedTimeAxis.displayedBegin = -0.1f;
+				curveList.displayedTimeAxis.displayedEnd = 0.7f;
+				for(i = 0; i < curveList.Count; i++)
 				{
-					DisplayedCurve displayedCurve = displayedCurveList1[i];
+					DisplayedCurve displayedCurve = curveList[i];
 					displayedCurve.displayedBegin = -0.1f;
 					displayedCurve.displayedEnd = 0.7f;
 				}
@@ -1475,21 +1472,21 @@ namespace GalmeLio
 				return;
 			}
 
-			displayedCurveList1.displayedTimeAxis.displayedBegin = detectorDataList_parent.GetMinimumTime();
-			displayedCurveList1.displayedTimeAxis.displayedEnd = detectorDataList_parent.GetMaximumTime();
-			displayedCurveList1.displayedTimeAxis.maximum = displayedCurveList1.displayedTimeAxis.displayedEnd;
+			curveList.displayedTimeAxis.displayedBegin = detectorDataList_parent.GetMinimumTime();
+			curveList.displayedTimeAxis.displayedEnd = detectorDataList_parent.GetMaximumTime();
+			curveList.displayedTimeAxis.maximum = curveList.displayedTimeAxis.displayedEnd;
 
 
 			// The mutex is taken only after the time axis is set. The response-range pass below
 			// reads and writes curves that other threads may also use.
-			displayedCurveList1.tobeExclusivelyUsed.WaitOne();
+			curveList.tobeExclusivelyUsed.WaitOne();
 
 			float totalDisplayedBegin = -1;
 			float totalDisplayedEnd = -1;
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = null;
 
@@ -1543,9 +1540,9 @@ namespace GalmeLio
 				}
 			}
 
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < curveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = curveList[i];
 		
 				DetectorData detectorData = this;
 
@@ -1568,7 +1565,7 @@ namespace GalmeLio
 					}
 				}
 			}
-			displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+			curveList.tobeExclusivelyUsed.ReleaseMutex();
 		}
 		/// <summary>
 		/// Resets the time axis to run from its own minimum to the latest time in this detector's
@@ -1576,21 +1573,14 @@ namespace GalmeLio
 		/// </summary>
 		public void InitialDisplayedRanges_displayedTimeAxis(DisplayedCurveList displayedCurveList)
 		{
-			DisplayedCurveList displayedCurveList1 = displayedCurveList;
-
-			DetectorData detectorData_parent = null;
-
-
-			detectorData_parent = this;
-
-			if( detectorData_parent.detectorPointList.Count == 0)
+			if( this.detectorPointList.Count == 0)
 			{
 				return;
 			}
 
-			displayedCurveList1.displayedTimeAxis.displayedBegin = displayedCurveList1.displayedTimeAxis.minimum;
-			displayedCurveList1.displayedTimeAxis.displayedEnd = detectorPointList.GetMaximumTime();
-			displayedCurveList1.displayedTimeAxis.maximum = displayedCurveList1.displayedTimeAxis.displayedEnd;
+			displayedCurveList.displayedTimeAxis.displayedBegin = displayedCurveList.displayedTimeAxis.minimum;
+			displayedCurveList.displayedTimeAxis.displayedEnd = detectorPointList.GetMaximumTime();
+			displayedCurveList.displayedTimeAxis.maximum = displayedCurveList.displayedTimeAxis.displayedEnd;
 		}			
 		/// <summary>
 		/// Sets a new view range. Any argument of -1 leaves that bound unchanged. The response
@@ -1600,8 +1590,6 @@ namespace GalmeLio
 		/// </summary>
 		public void SetDisplayedDataRanges ( float displayedBegin_Time, float displayedEnd_Time, float displayedBegin_Response, float displayedEnd_Response)
 		{
-			DisplayedCurveList displayedCurveList1 = null;
-			displayedCurveList1 = this.displayedCurveList;
 			DetectorDataList detectorDataList_parent = (DetectorDataList)Get_ParentObject("DetectorDataList");
 
 
@@ -1612,19 +1600,19 @@ namespace GalmeLio
 
 			if(displayedBegin_Time != -1)
 			{
-				displayedCurveList1.displayedTimeAxis.displayedBegin = displayedBegin_Time;
+				displayedCurveList.displayedTimeAxis.displayedBegin = displayedBegin_Time;
 			}
 			if(displayedEnd_Time != -1)
 			{
-				displayedCurveList1.displayedTimeAxis.displayedEnd = displayedEnd_Time;
+				displayedCurveList.displayedTimeAxis.displayedEnd = displayedEnd_Time;
 			}
 
-			displayedCurveList1.tobeExclusivelyUsed.WaitOne();
+			displayedCurveList.tobeExclusivelyUsed.WaitOne();
 
 			int i;
-			for(i = 0; i < displayedCurveList1.Count; i++)
+			for(i = 0; i < displayedCurveList.Count; i++)
 			{
-				DisplayedCurve displayedCurve = displayedCurveList1[i]; ;
+				DisplayedCurve displayedCurve = displayedCurveList[i];
 		
 				DetectorData detectorData = null;
 
@@ -1668,7 +1656,7 @@ namespace GalmeLio
 				}
 			}
 
-			displayedCurveList1.tobeExclusivelyUsed.ReleaseMutex();
+			displayedCurveList.tobeExclusivelyUsed.ReleaseMutex();
 
 			if(detectorCurve_UserControl != null)
 			{
@@ -1972,7 +1960,7 @@ namespace GalmeLio
 		/// peak still open are stored, subject to the same 2000-peak and zero-width rules. Then all
 		/// scan state is reset. Returns the begin index of the first peak stored here, or -1.
 		/// </summary>
-		public int Finallize_DO_PeakIdentification()
+		public int Finalize_DO_PeakIdentification()
 		{
 
 			DetectorDataList detectorDataList_parent
@@ -2065,7 +2053,6 @@ namespace GalmeLio
 		/// </summary>
 		public void UpdatePeakIdentification()
 		{
-			MainForm mainForm = (MainForm)Get_ParentObject("MainForm");
 			DetectorDataList detectorDataList_Parent
 					= (DetectorDataList)Get_ParentObject("DetectorDataList");
 
@@ -2090,7 +2077,7 @@ namespace GalmeLio
 
 			Initial_DO_PeakIdentification();
 			DO_PeakIdentification();
-			Finallize_DO_PeakIdentification();
+			Finalize_DO_PeakIdentification();
 
 			detectorDataList_Parent.tobeExclusivelyUsed.ReleaseMutex();
 			toUse_DO_PeakIdentificationProcess.ReleaseMutex();
@@ -2285,14 +2272,14 @@ namespace GalmeLio
 				return ;
 			}
 			int nRecords = peakList_WLCali.Count;
-			float[,] waveLenthIntensityData = new float[nRecords,2];
+			float[,] pixelWaveLengthPairs = new float[nRecords,2];
 			for(int i = 0; i < peakList_WLCali.Count;i++)
 			{
-				waveLenthIntensityData[i, 0] = peakList_WLCali[i].CentralPixel;
-				waveLenthIntensityData[i, 1] = peakList_WLCali[i].StandardWaveLength;
+				pixelWaveLengthPairs[i, 0] = peakList_WLCali[i].CentralPixel;
+				pixelWaveLengthPairs[i, 1] = peakList_WLCali[i].StandardWaveLength;
 			}
 
-			Device.set_cubic_spline(waveLenthIntensityData, ref nRecords, -1, 1);
+			Device.set_cubic_spline(pixelWaveLengthPairs, ref nRecords, -1, 1);
 			
 			this.cubic_splineDataSet = true;
 		}
@@ -2318,7 +2305,6 @@ namespace GalmeLio
 				Peak peak_Smaller = null;
 				Peak peak_Greater = null;
 				int	index = 0;
-				index = 0;
 				for(; index < peakList_WLCali.Count - 1;index++)
 				{
 					peak_Smaller = peakList_WLCali[index];
@@ -2384,7 +2370,6 @@ namespace GalmeLio
 				Peak peak_Smaller = null;
 			Peak peak_Greater = null;
 			int	index = 0;
-				index = 0;
 				for(; index < peakList_WLCali.Count - 1;index++)
 				{
 					peak_Smaller = peakList_WLCali[index];
@@ -2471,7 +2456,7 @@ namespace GalmeLio
 		/// data are cleared, and every point gets response 1000 and the source's wavelength at the
 		/// same index. The source must have at least as many points.
 		/// </summary>
-		public void AddNewLightIntensityCalirationStds(DetectorPointList detectorPointList_Source)
+		public void AddNewLightIntensityCalibrationStds(DetectorPointList detectorPointList_Source)
 		{
 			detectorPointList.integrationTimes.Clear();
 
@@ -2502,14 +2487,14 @@ namespace GalmeLio
 			{
 				for(int i = 0; i < device.spectrumFrame.Length; i++)
 				{
-					detectorPointList[i].response = (float)device.spectrumFrame[i];
+					detectorPointList[i].response = device.spectrumFrame[i];
 				}
 			}
 			else
 			{
 				for(int i = 0; i < device.spectrumFrame.Length; i++)
 				{
-					detectorPointList[i].response = (float)(device.spectrumFrame[i] - mainForm.availableDevices[IndexInList].detectorPointList_BackGround[i].response);
+					detectorPointList[i].response = device.spectrumFrame[i] - mainForm.availableDevices[IndexInList].detectorPointList_BackGround[i].response;
 				}
 			}
 

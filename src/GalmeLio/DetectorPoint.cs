@@ -81,7 +81,7 @@ namespace GalmeLio
             get
             {
                 DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
-                if (detectorDataList.axisUnit == 0)
+                if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
                 {
                     return WaveLength;
                 }
@@ -98,8 +98,8 @@ namespace GalmeLio
             {
                 if (waveLength == -1)
                 {
-                    DetectorData parent = (DetectorData)Get_ParentObject("DetectorData");
-                    waveLength = parent.GetWaveLengthFromPixel(IndexInList_1_Based);
+                    DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
+                    waveLength = detectorData.GetWaveLengthFromPixel(IndexInList_1_Based);
                 }
                     return waveLength;
             }
@@ -154,7 +154,7 @@ namespace GalmeLio
             }
         }
 
-        public float Absoprion
+        public float Absorption
         {
 
             get

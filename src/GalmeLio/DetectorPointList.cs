@@ -88,9 +88,7 @@ namespace GalmeLio
 #region List Manipulation
 		public int Add(DetectorPoint detectorPoint)
 		{
-			int addedIdx = List.Add(detectorPoint);
-	
-			return addedIdx;                        
+			return List.Add(detectorPoint);
 		}
         public ArrayList InnerList_Ext
         {
@@ -143,9 +141,9 @@ namespace GalmeLio
 
             DetectorDataList detectorDataList =  (DetectorDataList)Get_ParentObject("DetectorDataList");
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
-                int idx = (int)detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthStart);
+                int idx = detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthStart);
                 if ((idx - 50) >= 0)
                     idx -= 50;
                 if (idx >= 0 && idx < Count)
@@ -170,9 +168,9 @@ namespace GalmeLio
                 return 0;
             DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
-                int idx = (int)detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthEnd);
+                int idx = detectorData.GetPixelFromWaveLength(detectorData.device.waveLengthEnd);
                 if ((idx + 50) < Count)
                     idx += 50;
                 if (idx >= 0 && idx < Count)
@@ -195,7 +193,7 @@ namespace GalmeLio
         {
             DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             float maxResponse = -99999;
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
                 DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
                 if ((detectorData.device.pixelStart - 1) > -1 && (detectorData.device.pixelStart - 1) < Count && (detectorData.device.pixelEnd - 1) > -1 && (detectorData.device.pixelEnd - 1) < Count)
@@ -230,7 +228,7 @@ namespace GalmeLio
         {
             DetectorDataList detectorDataList = (DetectorDataList)Get_ParentObject("DetectorDataList");
             float minResponse = 99999;
-            if (detectorDataList.axisUnit == 0)
+            if (detectorDataList.axisUnit == DetectorDataList.enum_AxisUnit.WavelengthAsXAxisUnit)
             {
                 DetectorData detectorData = (DetectorData)Get_ParentObject("DetectorData");
                 if ((detectorData.device.pixelStart - 1) > -1 && (detectorData.device.pixelStart - 1) < Count && (detectorData.device.pixelEnd - 1) > -1 && (detectorData.device.pixelEnd - 1) < Count)

@@ -120,7 +120,7 @@ namespace GalmeLio
                 // A 50 ms test trigger proves the device answers before hDevice is marked open.
                 result = SDUSBTrigger(50, pDataArray, ref pLS, ref pPeak);
 
-                if (result != 0)
+                if (result != (int)enum_SMUSBSpecrometer.answer_Success)
                 {
                     hDevice = -1;
                     return -1;
@@ -277,7 +277,7 @@ namespace GalmeLio
         [DllImport("SDUSB.dll", EntryPoint = "GetAutoITInformation")]
         extern static int GetAutoITInformationA(ref int pCurrentIT, ref int pCurrentPeak);
 
-        public int Login(string serielNumber, int nDeviceNumber)
+        public int Login(string serialNumber, int nDeviceNumber)
         {
             Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
@@ -285,9 +285,9 @@ namespace GalmeLio
                 return -1;
             // Returns -1 before touching the DLL, since an empty string leaves no first element to
             // pass.
-            if (serielNumber.Length == 0)
+            if (serialNumber.Length == 0)
                 return -1;
-            byte[] byteUni = unicode.GetBytes(serielNumber);
+            byte[] byteUni = unicode.GetBytes(serialNumber);
             // Characters outside ASCII become '?' in the converted bytes.
             byte[] byteAS = Encoding.Convert(unicode, ascii, byteUni);
             UInt16[] newNum = new UInt16[byteAS.Length];
@@ -312,9 +312,7 @@ namespace GalmeLio
             {
                 newNum[i] = byteAS[i];
             }
-            int lReturn = 9;
-            lReturn = LoginFixtrueA(ref newNum[0]);
-            return lReturn;
+            return LoginFixtrueA(ref newNum[0]);
         }
 
         /// <summary>
@@ -322,9 +320,7 @@ namespace GalmeLio
         /// </summary>
         public int TrsPWDLL(double[] pWave, ref int pRealDataSize, ref double pMinWave, ref double pMaxWave)
         {
-            int lReturn = 9;
-            lReturn = TrsPWDLLA(ref pWave[0], ref pRealDataSize, ref pMinWave, ref pMaxWave);
-            return lReturn;
+            return TrsPWDLLA(ref pWave[0], ref pRealDataSize, ref pMinWave, ref pMaxWave);
         }
         /// <summary>
         /// The DLL writes each pixel into pData from its first element; pData must hold at least
@@ -341,9 +337,7 @@ namespace GalmeLio
         /// </summary>
         public int xy(ref double px, ref double py)
         {
-            int lReturn = 9;
-            lReturn = CIE1931xyA(ref px, ref py);
-            return lReturn;
+            return CIE1931xyA(ref px, ref py);
         }
 
         public int LpLdLL(ref double pLpV, ref double pLpIR, ref double pLd, ref double pLL)
