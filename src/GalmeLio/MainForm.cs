@@ -235,10 +235,7 @@ namespace GalmeLio
 		/// </summary>
 		public static void Win32_Rectangle(Graphics gf,Rectangle rectangle,string penColor,string penStyle,int penWidth)
 		{
-			IntPtr gfhdc;
-			gfhdc = new IntPtr();
-
-			gfhdc = gf.GetHdc() ;
+			IntPtr gfhdc = gf.GetHdc() ;
 
 			MainForm.SetROP2_Win32PInvoke(gfhdc,"R2_NOTXORPEN"); 
 			MainForm.Rectangle_Win32PInvoke(gfhdc,rectangle.Left,rectangle.Top,rectangle.Right,rectangle.Bottom,penColor,penStyle,penWidth);
@@ -280,10 +277,7 @@ namespace GalmeLio
 		public static void Win32_DrawGraphicsPath(Graphics gf,GraphicsPath graphicsPath,bool toBeClosed,
 												string penColor,string penStyle,int	penWidth)
 		{
-			IntPtr gfhdc;
-			gfhdc = new IntPtr();
-
-			gfhdc = gf.GetHdc() ;
+			IntPtr gfhdc = gf.GetHdc() ;
 
 			MainForm.SetROP2_Win32PInvoke(gfhdc,"R2_NOTXORPEN"); 
 

@@ -56,7 +56,7 @@ namespace GalmeLio.Tests
 		}
 
 		[Fact]
-		public void RetriveFromFiles_ReadsEachIntervaledFileWrittenByAutoExport()
+		public void RetrieveFromFiles_ReadsEachIntervaledFileWrittenByAutoExport()
 		{
 			string folder = NewFolder("AutoExportTests_files");
 			Application application = NewApplication(folder, 1);
@@ -85,7 +85,7 @@ namespace GalmeLio.Tests
 		}
 
 		[Fact]
-		public void RetriveFromFiles_TakesTheCurrentApplicationAndChannel()
+		public void RetrieveFromFiles_TakesTheCurrentApplicationAndChannel()
 		{
 			string folder = NewFolder("AutoExportTests_channel");
 			Application application = NewApplication(folder, 2);
