@@ -253,7 +253,17 @@ namespace GalmeLio.Tests
 			// The run takes this mutex before it ends: held here, the run can't end (and close the
 			// window) before the test has looked.
 			mainForm.CurDetectorDataList.tobeExclusivelyUsed.WaitOne();
+			System.Windows.Forms.Application.DoEvents();
 			Click("barButtonItem_ContinuousScan_ItemClick");
+			// The close is asked once the run shows ON LINE: the run clears any stop asked before
+			// it begins.
+			DevExpress.XtraBars.BarItem onOffLine = (DevExpress.XtraBars.BarItem)TestHelpers.Field(mainForm, "barStaticItem_OnOffLine");
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (onOffLine.Caption != "ON LINE" && DateTime.Now < end)
+			{
+				System.Windows.Forms.Application.DoEvents();
+				Thread.Sleep(5);
+			}
 			mainForm.Close();
 			Assert.True(mainForm.Visible);
 			Assert.NotEqual(-1, device.hDevice);
