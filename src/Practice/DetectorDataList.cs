@@ -698,15 +698,14 @@ namespace Practice
 
 		public static int GetBitRangeToValue(int paramInt, int beginBitIdx, int endBitIdx)
 		{
-			int one = 1;
 			int mask;
 			int ret = 0;
 			for (int i = beginBitIdx; i <= endBitIdx; ++i)
 			{
-				mask = one << i;
+				mask = 1 << i;
 				if ((mask & paramInt) == mask)
 				{
-					ret = ret + (one << (i - beginBitIdx));
+					ret = ret + (1 << (i - beginBitIdx));
 				}
 			}
 
